@@ -1,0 +1,44 @@
+using UnityEngine;
+using System;
+using System.Collections.Generic;
+using Lanretor.AssetLoader;
+
+/// <summary>
+/// Loads every bundle in assetsToLoad and calls the callback once, after the last bundle reports
+/// back.
+/// </summary>
+public class FrameLoader : MonoBehaviour
+{
+
+	protected int count;
+
+	[SerializeField]
+	protected List<string> assetsToLoad;
+
+	protected Action<FrameLoader> loader;
+
+	public virtual void FrameLoad(Action<FrameLoader> didLoad)
+	{
+		loader = didLoad;
+		// The counter must be set before any load starts, because a load that completes
+		// synchronously decrements it right away.
+		count = assetsToLoad.Count;
+		
+		foreach (string assetBundle in assetsToLoad)
+		{
+			AssetLoader.Instance.LoadAssetBundle(assetBundle, DidLoadBundle);
+		}
+	}
+
+	protected virtual void DidLoadBundle(string bundlename)
+	{
+		count--;
+		
+		// With an empty list no load ever starts, so the callback is never invoked.
+		if (count == 0)
+		{
+			loader.Invoke(this);
+		}
+	}
+
+}

@@ -1,0 +1,12 @@
+using System;
+using UnityEngine;
+using Lanretor.AssetLocation;
+using Lanretor.DownloadManager;
+
+[Serializable]
+public class MixingCupData : BundleLocation {
+    public string front;
+    public string cupName;
+    public string back;
+    public string cupFill;
+}

@@ -1,0 +1,36 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+using Lanretor;
+using Lanretor.AssetLoader;
+
+using UnityEngine.UI;
+
+public class PatienceBarFill : PatienceBarBase
+{
+	[SerializeField]
+	private List<string> sprites;
+
+	[SerializeField]
+	private Image image;
+
+	public virtual void ChangeLevel(int level)
+	{
+		base.ChangeLevel(level);
+
+		// Levels are 1-based, so level 1 uses sprites[0]; levels outside the list keep the current
+		// sprite.
+		int index = level - 1;
+		if (index >= 0 && index < sprites.Count) {
+			string spriteStr = sprites[index];
+			Sprite sprite = AssetLoader.Instance.ObjectForKey<Sprite>(spriteStr, typeof(Sprite));
+			image.sprite = sprite;
+		}
+	}
+
+	public virtual void SetProgress(float percentage)
+	{
+		// Image fill expects 0 to 1, with 0.5 drawing half the bar.
+		image.fillAmount = percentage;
+	}
+}

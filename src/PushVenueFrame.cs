@@ -1,0 +1,38 @@
+using UnityEngine;
+using Lanretor.UI;
+
+public class PushVenueFrame : MonoBehaviour {
+
+    [SerializeField]
+    GameObject venueFramePrefab;
+
+    bool OnEnableSet;
+
+
+    /// <summary>
+    /// The venue frame is opened whenever the manager raises OnShowVenue; with no manager, Start
+    /// opens it once.
+    /// </summary>
+    private void OnEnable() {
+        if (PPFrameManager.Instance != null) {
+            PPFrameManager.Instance.OnShowVenue +=PushVenueFramePrefab;
+            OnEnableSet = true;
+        }
+    }
+    private void OnDisable() {
+        if (OnEnableSet && PPFrameManager.Instance != null) {
+            PPFrameManager.Instance.OnShowVenue -= PushVenueFramePrefab;
+        }
+    }
+    void Start () {
+        if (OnEnableSet == false) {
+            PushVenueFramePrefab();
+        }
+    }
+
+    void PushVenueFramePrefab() {
+        GameObject framePrefab = Instantiate(venueFramePrefab) as GameObject;
+        Frame framed = framePrefab.GetComponent<Frame>();
+        PPFrameManager.Instance.Show(framed, true);
+    }
+}
