@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SocialPlatforms;
-using GameCenterManager;
 using TalnoRa;
 using TalnoRa.UI;
 

@@ -7,7 +7,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 using Lanretor.AssetLocation;
-using GameCenterManager;
 
 public class AchievementsItem : EnhancedScrollerCellView {
 	[SerializeField]

@@ -1,5 +1,4 @@
 using UnityEngine;
-using CBRAssetBundle = UnityAssetBundle.AssetBundle;
 
 public class AchievementsList : ScriptableObject
 {

@@ -4,7 +4,6 @@ using EnhancedUI;
 using UnityEngine;
 using EnhancedUI.EnhancedScroller;
 using UnityEngine.UI;
-using GameCenterManager;
 using UnityEngine.SocialPlatforms;
 
 [System.Serializable]

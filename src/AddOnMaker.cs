@@ -68,7 +68,7 @@ public class AddOnMaker : MonoBehaviour, IDraggableDelegate, IGenericButtonDeleg
 
     public void SetBottle(AddOnBottle bottle)
     {
-        var sprite = AssetLoader.AssetLoader.Instance.ObjectForKey<Sprite>(bottle.backSprite, typeof(Sprite));
+        var sprite = Lanretor.AssetLoader.AssetLoader.Instance.ObjectForKey<Sprite>(bottle.backSprite, typeof(Sprite));
         // Each slot gets a band of 20 sort orders: back at +0, fill at +1, cap at +2. For example,
         // posIndex 2 gives 160, 161 and 162.
         containerImage.sortingOrder = 120 + 20 * posIndex;
@@ -76,14 +76,14 @@ public class AddOnMaker : MonoBehaviour, IDraggableDelegate, IGenericButtonDeleg
 
         fillRenderer.sortingOrder = 120 + 20 * posIndex + 1;
 
-        sprite = AssetLoader.AssetLoader.Instance.ObjectForKey<Sprite>(bottle.capSprite, typeof(Sprite));
+        sprite = Lanretor.AssetLoader.AssetLoader.Instance.ObjectForKey<Sprite>(bottle.capSprite, typeof(Sprite));
         capImage.sortingOrder = 120 + 20 * posIndex + 2;
         capImage.sprite = sprite;
     }
 
     public void SetBox(AddOnBox box, int index)
     {
-        var sprite = AssetLoader.AssetLoader.Instance.ObjectForKey<Sprite>(box.GetBoxForIndex(index), typeof(Sprite));
+        var sprite = Lanretor.AssetLoader.AssetLoader.Instance.ObjectForKey<Sprite>(box.GetBoxForIndex(index), typeof(Sprite));
         containerImage.sortingOrder = 120 + 20 * posIndex;
         containerImage.sprite = sprite;
 
@@ -151,7 +151,7 @@ public class AddOnMaker : MonoBehaviour, IDraggableDelegate, IGenericButtonDeleg
             var addOnComp = addOn.GetComponent<AddOn>();
             addOnComp.SetAddOnData(detail.Data());
             addOnComp.SetRect(detail.rectOffset, detail.rectSize);
-            addOnComp.SetSprite(AssetLoader.AssetLoader.Instance.ObjectForKey<Sprite>(detail.thumbnail.assetName, typeof(Sprite)));
+            addOnComp.SetSprite(Lanretor.AssetLoader.AssetLoader.Instance.ObjectForKey<Sprite>(detail.thumbnail.assetName, typeof(Sprite)));
 
             addOnDraggable = addOn.GetComponent<Draggable>();
             addOnDraggable.isDraggable = true;
@@ -283,7 +283,7 @@ public class AddOnMaker : MonoBehaviour, IDraggableDelegate, IGenericButtonDeleg
         {
             currentLevel = levelType;
             var key = detail.AssetForLevel(levelType);
-            var sprite = AssetLoader.AssetLoader.Instance.ObjectForKey<Sprite>(key, typeof(Sprite));
+            var sprite = Lanretor.AssetLoader.AssetLoader.Instance.ObjectForKey<Sprite>(key, typeof(Sprite));
             fillRenderer.sprite = sprite;
         }
     }

@@ -11,7 +11,7 @@ public class AssetValidator : MonoBehaviour
     {
         if(pauseStatus == false)
         {
-            if (AssetLoader.AssetLoader.Instance != null && AssetLoader.AssetLoader.Instance.AllAssetsValid() == false)
+            if (Lanretor.AssetLoader.AssetLoader.Instance != null && Lanretor.AssetLoader.AssetLoader.Instance.AllAssetsValid() == false)
             {
                 PPFrameManager.Instance.HideAll(true);
                 PPFrameManager.Instance.NavigateToScene("MainMenu");

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Lanretor.AssetLocation;
-using CBRAssetBundle = UnityAssetBundle.AssetBundle;
 
 public class BasinAssets : ScriptableObject
 {

@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using Common.IO;
-using Common.Download;
 
 public class BoosterList : ScriptableObject {
 	[SerializeField] private BoosterDetail[] boosterDetails;

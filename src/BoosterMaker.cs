@@ -37,7 +37,7 @@ public class BoosterMaker : MonoBehaviour, IDraggableDelegate
     #region Initialization
     public void SetBag(BoosterBag bag)
     {
-        var sprite = AssetLoader.AssetLoader.Instance.ObjectForKey<Sprite>(bag.backSprite, typeof(Sprite));
+        var sprite = Lanretor.AssetLoader.AssetLoader.Instance.ObjectForKey<Sprite>(bag.backSprite, typeof(Sprite));
         // Same banding as add-on containers: back at +0, gem at +1, front at +2.
         containerImage.sortingOrder = 120 + 20 * posIndex;
         containerImage.sprite = sprite;
@@ -45,7 +45,7 @@ public class BoosterMaker : MonoBehaviour, IDraggableDelegate
         gemRenderer.sortingOrder = 120 + 20 * posIndex + 1;
 
 
-        sprite = AssetLoader.AssetLoader.Instance.ObjectForKey<Sprite>(bag.frontSprite, typeof(Sprite));
+        sprite = Lanretor.AssetLoader.AssetLoader.Instance.ObjectForKey<Sprite>(bag.frontSprite, typeof(Sprite));
         topImage.sortingOrder = 120 + 20 * posIndex + 2;
         topImage.sprite = sprite;
     }
@@ -69,7 +69,7 @@ public class BoosterMaker : MonoBehaviour, IDraggableDelegate
             booster = Instantiate(boosterPrefab, spawnPoint, Quaternion.identity) as GameObject;
             var boosterComp = booster.GetComponent<Booster>();
             boosterComp.SetBoosterData(detail.BoosterData());
-            boosterComp.SetSprite(AssetLoader.AssetLoader.Instance.ObjectForKey<Sprite>(detail.thumbnail.assetName, typeof(Sprite)));
+            boosterComp.SetSprite(Lanretor.AssetLoader.AssetLoader.Instance.ObjectForKey<Sprite>(detail.thumbnail.assetName, typeof(Sprite)));
 
             boosterDraggable = booster.GetComponent<Draggable>();
             boosterDraggable.isDraggable = true;
@@ -151,7 +151,7 @@ public class BoosterMaker : MonoBehaviour, IDraggableDelegate
         {
             currentLevel = levelType;
             var key = detail.AssetForLevel(levelType);
-            var sprite = AssetLoader.AssetLoader.Instance.ObjectForKey<Sprite>(key, typeof(Sprite));
+            var sprite = Lanretor.AssetLoader.AssetLoader.Instance.ObjectForKey<Sprite>(key, typeof(Sprite));
             gemRenderer.sprite = sprite;
         }
     }

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Lanretor.AssetLocation;
-using Lanretor.DownloadManager;
 
 [Serializable]
 public class CoalAsset : BundleLocation {

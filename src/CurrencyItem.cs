@@ -147,7 +147,7 @@ public class CurrencyItem : MonoBehaviour {
 
         yield return null;
 
-        if(type == CurrencyType.Coins) {
+        if(type == CurrencyType.Coin) {
 			coinFrame.AddAnimatedCoin(value);
             coinCollected++;
             // The bar bounces on every sixth arrival of a type, then the count restarts.

@@ -1,7 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using Common.IO;
-using Common.Download;
 
 public class CustomerList : ScriptableObject {
     public CustomerBlueprint[] customerBlueprintList;

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Common.IO;
-using Common.Download;
 
 public class CustomerSpriteAssets : ScriptableObject {
 	[SerializeField] private HairSpriteAsset[] hairAssets;

@@ -195,10 +195,6 @@ public class WardrobeUnlockEvent : GameEvent
     }
 }
 
-public class RefreshCurrencyEvent : GameEvent
-{
-}
-
 public class TikiLevelChangeEvent : GameEvent
 {
     public int tikiLevel;

@@ -824,10 +824,8 @@ public class GameManager : Singleton<GameManager>, IFrameLoad, IFrameDelegate
 		
 		
 		float totalCustomerSatisfaction = dayData.FloatForKey("CUSTOMERS_SATISFACTION_KEY");
-		// customersServed is happy plus angry. When no customer was served, this float division
-		// gives NaN, which then goes into SATISFACTION_ON_DAY and into the venue satisfaction
-		// stat.
-		float customerSatisfaction = totalCustomerSatisfaction / customersServed;
+		// customersServed is happy plus angry.
+		float customerSatisfaction = customersServed == 0 ? 0.0f : totalCustomerSatisfaction / customersServed;
 		dayData.SetFloatForKey("SATISFACTION_ON_DAY", customerSatisfaction);
 		
 		float customerMasteryPercentage;

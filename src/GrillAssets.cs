@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using Lanretor.AssetLocation;
-using Lanretor.DownloadManager;
 
 public class GrillAssets : ScriptableObject {
     [SerializeField] private GrillAsset[] assets;

@@ -4,7 +4,6 @@ using Lanretor.UI;
 using TalnoRa;
 using TalnoRa.UI;
 using Inutil.Mobile;
-using GameAnalyticsSDK;
 using Lanretor.AssetLoader;
 using Lanretor.AssetLocation;
 

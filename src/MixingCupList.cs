@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Lanretor.AssetLocation;
-using Lanretor.DownloadManager;
 
 public class MixingCupList : ScriptableObject {
     [SerializeField] private List<MixingCupData> mixingCups;

@@ -2,7 +2,6 @@ using Facebook.Unity;
 using Inutil;
 using Lanretor.AssetLoader;
 using TalnoRa.Constants;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -56,22 +56,18 @@ public class PlayerData
 
 	public void SpendCoins(float coins)
 	{
-		// Adds the amount, so a caller spending coins must pass a negative value.
-		_currentCoins += coins;
+		_currentCoins -= coins;
 	}
 
-	/// <summary>
-	/// Returns a fixed constant instead of a stored balance.
-	/// </summary>
 	public float CurrentRubies {
 		get {
-			return 22345678;
+			return LevelForKey ("BOOSTER1_QUANTITY");
 		}
 	}
 
 	public float CurrentSapphires {
 		get {
-			return 22345678;
+			return LevelForKey ("BOOSTER2_QUANTITY");
 		}
 	}
 
@@ -303,14 +299,12 @@ public class PlayerData
 
 	public void SpendRubyGems (int quantity)
 	{
-		// Increments by the quantity, like the earn methods, so spending needs a negative
-		// quantity.
-		IncrementKey ("BOOSTER1_QUANTITY", quantity * 1);
+		IncrementKey ("BOOSTER1_QUANTITY", quantity * -1);
 	}
 	
 	public void SpendSapphireGems (int quantity)
 	{
-		IncrementKey ("BOOSTER2_QUANTITY", quantity * 1);
+		IncrementKey ("BOOSTER2_QUANTITY", quantity * -1);
 	}
 
 }

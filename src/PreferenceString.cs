@@ -1,5 +1,4 @@
 using Lanretor;
-using Lanretor.Venue;
 
 using UnityEngine;
 

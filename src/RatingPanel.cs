@@ -50,9 +50,8 @@ public class RatingPanel : MonoBehaviour
      
         if (progress > 0.0f && ratingLevel < ratings.Length)
         {
-            // This targets ratingLevel - 1, the last full star, and refills it to progress. With
-            // ratingLevel 0 the index is -1.
-            yield return StartCoroutine(AnimateItem(ratingLevel - 1, 0.0f, progress, durationPerStar));
+            // The partly filled star follows the full ones.
+            yield return StartCoroutine(AnimateItem(ratingLevel, 0.0f, progress, durationPerStar));
         }
 
         if (ratingDelegate != null)

@@ -22,10 +22,10 @@ public class RuneSpawner : MonoBehaviour, IDraggableDelegate
 
 	public string category;
 
-	private int _priceLevel;
+	private int _priceLevel = -1;
 	private float _price;
 
-	private int _cooldownLevel;
+	private int _cooldownLevel = -1;
 	private float _cooldown;
 
 	/// <summary>
@@ -42,7 +42,7 @@ public class RuneSpawner : MonoBehaviour, IDraggableDelegate
 	public void SetPriceLevel(int level)
 	{
 		// Initialize
-		if (_price != level) {
+		if (_priceLevel != level) {
 			_priceLevel = level;
 			_price =  runeDetail.price.GetFloatForLevel(level);
 			// runeData is built only once the bundle has loaded, so a touch before that spawns a
@@ -53,10 +53,8 @@ public class RuneSpawner : MonoBehaviour, IDraggableDelegate
 
 	public void SetCooldownLevel(int level)
 	{
-		// The level is written and then overwritten by the restock time; the comparison is against
-		// that time.
-		if (_cooldown != level) {
-			_cooldown = level;
+		if (_cooldownLevel != level) {
+			_cooldownLevel = level;
 			_cooldown =  runeDetail.restockTime.GetFloatForLevel(level);
 		}
 	}

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Lanretor.Touch;
-using Lanretor.Inventory;
 using Lanretor.AssetLoader;
-using DG.Tweening;
 using Lanretor.Recycler;
 using Inutil;
 
@@ -463,6 +461,7 @@ public class ServingCup : MonoBehaviour, IDraggable, IDropDelegate {
 	public void DidApplyRune(Rune rune) {
 		Destroy (rune.gameObject);
         contentDelegate.CupFreeWait();
+		allowDrop = true;
 		myDraggable.isDraggable = true;
         if (contentDelegate != null)
         {

@@ -4,10 +4,7 @@ using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
 
-using TalnoRa.UI.Station;
-using TalnoRa.Objects.Customers;
 using TalnoRa.Constants;
-using Lanretor.Utilities;
 
 [RequireComponent(typeof(AudioSource))]
 public class ShopMoneyBar : MonoBehaviour

@@ -362,7 +362,7 @@ public class ShopPanel : IndicatorLoad, IShopItemSelect, IShopItemGroupSource, I
             }
 
             ShopItem item = LoadShopItem(shopItem.key);
-            if (shopItem.type == ShopUpgradeItemGroup.ItemType.Individual)
+            if (shopItem.type == ShopUpgradeItemGroup.ShopUpgradeType.Single)
             {
                 item.SetUpgradeData(shopItem.descriptor);
             }

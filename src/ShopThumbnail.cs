@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 
 using TalnoRa.Constants;
-using TalnoRa.Objects.Monster;
 
 using Lanretor.AssetLocation;
 using Lanretor.AssetLoader;

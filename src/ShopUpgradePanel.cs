@@ -171,8 +171,7 @@ public class ShopUpgradePanel : MonoBehaviour {
         if (currentLevel < item.maxLevel) {
             float nextValue = item.ValueLevelProgress(currentLevel + 1);
             ratings.SetValueForIndex(nextValue, index, 1);
-            // Totals accumulate across calls, so callers must zero them first; SetPanelData does,
-            // ReloadThumbs does not.
+            // Totals accumulate across calls, so callers must zero them first.
             totalCoinPrice += item.UpgradePriceForLevel(currentLevel + 1);
             totalRubyPrice += item.UpgradeRubiesForLevel(currentLevel + 1);
             totalSapphirePrice += item.UpgradeSapphiresForLevel(currentLevel + 1);
@@ -194,16 +193,21 @@ public class ShopUpgradePanel : MonoBehaviour {
     private void DidLoadThumbBundle(string bundlename) {
         assetsToLoad--;
         if (assetsToLoad == 0) {
-            // Only group mode is reloaded; in single-item mode itemGroup is null here.
             ReloadThumbs(itemGroup);
         }
     }
 
     /// <summary>
-    /// Re-running UpdateRatingRow adds each row's next-level price to the totals again without
-    /// clearing them.
+    /// Re-runs UpdateRatingRow from zeroed totals; a null group reloads the single item.
     /// </summary>
     public void ReloadThumbs(ShopUpgradeItemGroup itemGroup) {
+        totalCoinPrice = 0f;
+        totalRubyPrice = 0f;
+        totalSapphirePrice = 0f;
+        if (itemGroup == null) {
+            UpdateRatingRow(item, currentLevel, 0);
+            return;
+        }
         currentLevel = PlayerData.Instance.LevelForKey(itemGroup.key);
 
         for (int i=0; i<itemGroup.children.Count; i++) {

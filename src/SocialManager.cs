@@ -89,7 +89,7 @@ public class SocialManager : Singleton<SocialManager>
         {
             privateAction = result;
 
-            FB.LogInWithReadPermissions(new List<string> { "public_profile", "user_friends"}, null);
+            FB.LogInWithReadPermissions(new List<string> { "public_profile", "user_friends"}, AuthCallback);
         }
     }
 

@@ -95,7 +95,7 @@ public class StatsPanel : IndicatorLoad, IEnhancedScrollerDelegate {
 
         int[] valueList = new int[countToDisplay];
         for (int i = 0; i < countToDisplay; i++) {
-            valueList [i] = dailyStats.GetIntForLevel (i + firstDay);
+            valueList [i] = (int)dailyStats.GetFloatForLevel (i + firstDay);
         }
 
         graphMaker.SetData(valueList, firstDay + 1);

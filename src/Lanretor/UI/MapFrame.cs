@@ -118,7 +118,7 @@ namespace Lanretor.UI
             {
                 ShopUpgradeItemGroup group = this.loader.items[i];
                 int val = 0;
-                if (group.type == ShopUpgradeType.GROUP)
+                if (group.type == ShopUpgradeItemGroup.ShopUpgradeType.Group)
                 {
                     ShopUpgradeItem parent = group.descriptor;
                     val = PlayerData.Instance.LevelForKey(parent.key);

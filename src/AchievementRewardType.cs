@@ -1,0 +1,7 @@
+// What claiming an achievement gives.
+public enum AchievementRewardType
+{
+	Coins,
+	RubyGems,
+	SapphireGems
+}

@@ -1,0 +1,6 @@
+// The kinds of add-on.
+public enum AddOnType
+{
+	Condiment,
+	Garnish
+}

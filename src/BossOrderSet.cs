@@ -1,0 +1,12 @@
+// A venue's boss order sizes by level.
+using System;
+
+[Serializable]
+public class BossOrderSet
+{
+	public UpgradeString potions;
+	public UpgradeString layers;
+	public UpgradeString maxEssences;
+	public UpgradeString maxAddOns;
+	public UpgradeString snacks;
+}

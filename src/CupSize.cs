@@ -1,0 +1,7 @@
+// Serving cup sizes; each value is the cup's number of layers.
+public enum CupSize
+{
+	Small = 1,
+	Medium = 2,
+	Large = 3
+}

@@ -1,0 +1,7 @@
+// Where a customer's walk leads: nowhere yet, to the counter to wait, or out of the shop.
+public enum CustomerWalkState
+{
+	Idle,
+	Wait,
+	Exit
+}

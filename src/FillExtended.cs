@@ -1,0 +1,8 @@
+// A drawn fill and the add-ons it asks for.
+public class FillExtended
+{
+	public Fill fill;
+	public bool condiment;
+	public bool garnish;
+	public bool rune;
+}

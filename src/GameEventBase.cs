@@ -1,0 +1,4 @@
+// The base of every event sent through EventManager.
+public class GameEvent
+{
+}

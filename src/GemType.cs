@@ -1,0 +1,6 @@
+// The kinds of gem.
+public enum GemType
+{
+	Ruby,
+	Sapphire
+}

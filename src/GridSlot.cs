@@ -1,0 +1,2 @@
+// Named only by an event in GameEvent.cs that nothing raises.
+public class GridSlot {}

@@ -1,0 +1,8 @@
+// The owner of a serving cup, told when its contents change or it is cleaned, and when to wait.
+public interface ICupContentDelegate
+{
+	void DidChangeCupContents(CupData cupData, int tablePosition);
+	void CupIsCleaned(CupDetail cupDetail, int tablePosition);
+	void CupShouldWait();
+	void CupFreeWait();
+}

@@ -1,0 +1,6 @@
+// The customer area, told when a customer frees its place and when it has left the shop.
+public interface ICustomerDelegate
+{
+	void DidLeaveShop(Customer customer);
+	void SpaceVacated(int position);
+}

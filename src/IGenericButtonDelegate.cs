@@ -1,0 +1,7 @@
+// Told when a GenericButton is pressed, highlighted and released.
+public interface IGenericButtonDelegate
+{
+	void DidPressButton(GenericButton button);
+	void OnHighlightButton(GenericButton button);
+	void OnUnhighlightButton(GenericButton button);
+}

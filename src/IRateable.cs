@@ -1,0 +1,5 @@
+// Told when a rating panel has finished animating.
+public interface IRateable
+{
+	void DidFinishAnimatedRating(RatingPanel panel, int ratingLevel, float progress);
+}

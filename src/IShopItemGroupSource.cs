@@ -1,0 +1,6 @@
+// Makes and takes back the rows a shop group shows for its children.
+public interface IShopItemGroupSource
+{
+	ShopItem ItemForKey(string key);
+	void ReturnItemForKey(ShopItem item, string key);
+}

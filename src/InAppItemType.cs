@@ -1,0 +1,6 @@
+// How an in-app pack is shown: a regular pack with its price, or a special one with a bottom bar.
+public enum InAppItemType
+{
+	Regular,
+	Special
+}

@@ -1,0 +1,17 @@
+// An AssetPlacer that puts its materials on particle renderers.
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Lanretor.AssetLoader
+{
+	public class ParticleAssetPlacer : AssetPlacer
+	{
+		[SerializeField]
+		private List<ParticleSystemRenderer> particleRenderers = new List<ParticleSystemRenderer>();
+
+		protected override void Place(int index, string assetName)
+		{
+			particleRenderers[index].material = AssetLoader.Instance.ObjectForKey<Material>(assetName);
+		}
+	}
+}

@@ -1,0 +1,21 @@
+// Names one asset and the asset bundle that holds it.
+using System;
+
+namespace Lanretor.AssetLocation
+{
+	[Serializable]
+	public class AssetLocation : BundleLocation
+	{
+		public string assetName;
+
+		public AssetLocation()
+		{
+		}
+
+		public AssetLocation(string assetBundleName, string assetName)
+		{
+			this.assetBundleName = assetBundleName;
+			this.assetName = assetName;
+		}
+	}
+}

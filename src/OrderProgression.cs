@@ -1,0 +1,10 @@
+// Weights for a count drawn on the days from startDay to endDay (open-ended when endDay is below startDay).
+using System;
+
+[Serializable]
+public class OrderProgression
+{
+	public int startDay;
+	public int endDay;
+	public PreferenceString chance;
+}

@@ -1,0 +1,8 @@
+// What an order asks for.
+public enum OrderType
+{
+	None,
+	Cup,
+	Snack,
+	Booster
+}

@@ -1,0 +1,11 @@
+// A whole-number range that holds from startDay to endDay.
+using System;
+
+[Serializable]
+public class RangeSpecificIntRange
+{
+	public int startDay;
+	public int endDay;
+	public int min;
+	public int max;
+}

@@ -1,0 +1,6 @@
+// The lists the shop shows.
+public enum ShopItemCategory
+{
+	Items,
+	Venues
+}

@@ -1,0 +1,10 @@
+// Tells the tutorial that a condition, named by its key, has happened.
+public class TutorialConditionEvent : GameEvent
+{
+	public string conditionKey;
+
+	public TutorialConditionEvent(string conditionKey)
+	{
+		this.conditionKey = conditionKey;
+	}
+}

@@ -1,0 +1,6 @@
+// The phases of the tutorial.
+public enum TutorialPhase
+{
+	Running,
+	Ended
+}

@@ -1,0 +1,10 @@
+// Tells the game that the tutorial has moved to another phase.
+public class TutorialPhaseChange : GameEvent
+{
+	public TutorialPhase state;
+
+	public TutorialPhaseChange(TutorialPhase state)
+	{
+		this.state = state;
+	}
+}

@@ -1,0 +1,6 @@
+// How an unlock changes its key: set to the value, or increased by it.
+public enum UnlockType
+{
+	Set,
+	Increase
+}
