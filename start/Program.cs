@@ -128,7 +128,7 @@ public static class Program
 		List<string> lines = new List<string>();
 		foreach (FrameManager manager in UnityEngine.Object.FindObjectsOfType<FrameManager>()) {
 			List<string> frames = new List<string>();
-			if (manager.CurrentFrame != null)
+			if (manager.CurrentFrame != null && manager.CurrentFrame != manager.FrameFromTop(0))
 				frames.Add(manager.CurrentFrame.name.Replace("(Clone)", ""));
 			for (int i = 0; manager.FrameFromTop(i) != null; i++)
 				frames.Add(manager.FrameFromTop(i).name.Replace("(Clone)", ""));
