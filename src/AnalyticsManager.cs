@@ -11,7 +11,7 @@ using UnityEngine.SceneManagement;
 #endif
 using UnityEngine.Purchasing;
 
-public class AnalyticsManager : Inutil.Singleton<AdManager>
+public class AnalyticsManager : Inutil.Singleton<AnalyticsManager>
 {
 	void Awake ()
 	{

@@ -84,6 +84,11 @@ public static class Program
 				button.onClick.Invoke();
 			return;
 		}
+		if (obj.GetComponent<Collider2D>() == null) {
+			foreach (UnityEngine.EventSystems.IPointerClickHandler handler in obj.GetComponents<UnityEngine.EventSystems.IPointerClickHandler>())
+				handler.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
+			return;
+		}
 		Vector3 at = obj.transform.position;
 		Engine.PointerDown(at);
 		Engine.Step(1f / 30f);

@@ -103,6 +103,10 @@ namespace UnityEngine
 			GameObject target = mouseTarget;
 			mouseTarget = null;
 			SendAll(target, "OnMouseUp");
+			Collider2D hit = Physics2D.OverlapPoint(new Vector2(screenPos.x, screenPos.y));
+			if (target != null && hit != null && hit.gameObject == target)
+				foreach (UnityEngine.EventSystems.IPointerClickHandler h in target.GetComponents<UnityEngine.EventSystems.IPointerClickHandler>())
+					h.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null) { position = screenPos });
 		}
 
 		public static void PressKey(KeyCode key) { Input.keysNext.Add(key); }
@@ -437,12 +441,10 @@ namespace UnityEngine
 			}
 			GameObject g = o as GameObject;
 			List<Component> comps = new List<Component>();
-			if (g != null)
-			{
-				foreach (GameObject x in Subtree(g, new List<GameObject>()))
-					comps.AddRange(x.comps);
-			}
-			else if (o is Component)
+			List<GameObject> tree = g == null ? new List<GameObject>() : Subtree(g, new List<GameObject>());
+			foreach (GameObject x in tree)
+				comps.AddRange(x.comps);
+			if (o is Component)
 				comps.Add((Component)o);
 			foreach (MonoBehaviour b in comps.FindAll(c => c is MonoBehaviour))
 			{
@@ -463,6 +465,8 @@ namespace UnityEngine
 					c.go.destroyed = true;
 				c.destroyed = true;
 			}
+			foreach (GameObject x in tree)
+				x.destroyed = true;
 			o.destroyed = true;
 		}
 
