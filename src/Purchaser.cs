@@ -92,7 +92,10 @@ public class Purchaser : Singleton<Purchaser>, IStoreListener
 
 		foreach (Product product in controller.products.all)
 		{
-			updatedPrices[product.definition.id] = product.metadata.localizedPriceString;
+			if (!string.IsNullOrEmpty(product.metadata.localizedPriceString))
+			{
+				updatedPrices[product.definition.id] = product.metadata.localizedPriceString;
+			}
 		}
 	}
 

@@ -44,7 +44,15 @@ public static class Program
 		case "show":
 			return Show();
 		case "tap":
-			Tap(Find(arg));
+			string[] times = arg.Split(' ');
+			int count = 1;
+			if (times.Length > 1 && int.TryParse(times[times.Length - 1], out count))
+				arg = arg.Substring(0, arg.LastIndexOf(' '));
+			for (int i = 0; i < Math.Max(count, 1); i++) {
+				if (i > 0)
+					Engine.Step(1f / 30f);
+				Tap(Find(arg));
+			}
 			break;
 		case "drag":
 			string[] ends = arg.Split(' ');
