@@ -114,6 +114,11 @@ public static class Program
 		Engine.PointerUp(to);
 	}
 
+	static string ColorUtility(Color c)
+	{
+		return string.Format("#{0:X2}{1:X2}{2:X2}", (int)(c.r * 255), (int)(c.g * 255), (int)(c.b * 255));
+	}
+
 	public static string PathOf(Transform t)
 	{
 		string path = t.gameObject.name.Replace("(Clone)", "");
@@ -159,6 +164,9 @@ public static class Program
 				item = "[slider " + slider.value.ToString("0.##") + "]";
 			else if (collider != null && collider.enabled)
 				item = "[tap/drag]";
+			Image image = obj.GetComponent<Image>();
+			if (item == null && image != null && image.enabled && (image.color != Color.white || image.fillAmount < 1f))
+				item = "[image" + (image.color != Color.white ? " colour " + ColorUtility(image.color) : "") + (image.fillAmount < 1f ? " fill " + image.fillAmount.ToString("0.##") : "") + "]";
 			if (text != null && text.enabled && !string.IsNullOrEmpty(text.text))
 				item = (item == null ? "" : item + " ") + "\"" + text.text.Replace("\n", " / ") + "\"";
 			if (item == null)
