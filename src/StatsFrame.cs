@@ -14,10 +14,11 @@ public class StatsFrame : ScalingFrame {
 
     public void DidPressDone() {
         hideGnomeBackground = true;
-        // The frame below is shown again and the blur removed before the tutorial hears that stats
-        // was closed.
+        // The frame below, if any (none under the evaluation screen), is shown again and the blur
+        // removed before the tutorial hears that stats was closed.
         PPFrameManager.Instance.HideCurrent(true);
-        PPFrameManager.Instance.FrameFromTop(1).Show(true);
+        if (PPFrameManager.Instance.FrameFromTop(1) != null)
+            PPFrameManager.Instance.FrameFromTop(1).Show(true);
 
         BlurShaderPanel blur = GameObject.FindGameObjectWithTag("BlurBackground").GetComponent<BlurShaderPanel>();
         blur.HideBlur(true);

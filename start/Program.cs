@@ -60,7 +60,11 @@ public static class Program
 			break;
 		case "slide":
 			int space = arg.LastIndexOf(' ');
-			Find(arg.Substring(0, space)).GetComponent<Slider>().value = float.Parse(arg.Substring(space + 1));
+			GameObject control = Find(arg.Substring(0, space));
+			if (control.GetComponent<Dropdown>() != null)
+				control.GetComponent<Dropdown>().value = int.Parse(arg.Substring(space + 1));
+			else
+				control.GetComponent<Slider>().value = float.Parse(arg.Substring(space + 1));
 			break;
 		case "key":
 			Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
@@ -157,11 +161,14 @@ public static class Program
 			Text text = obj.GetComponent<Text>();
 			Button button = obj.GetComponent<Button>();
 			Slider slider = obj.GetComponent<Slider>();
+			Dropdown dropdown = obj.GetComponent<Dropdown>();
 			Collider2D collider = obj.GetComponent<Collider2D>();
 			if (button != null)
 				item = "[button" + (button.IsInteractable() ? "" : ", off") + "]";
 			else if (slider != null)
 				item = "[slider " + slider.value.ToString("0.##") + "]";
+			else if (dropdown != null)
+				item = "[dropdown " + dropdown.value + ": " + string.Join(", ", dropdown.options.Select(o => o.text)) + "]";
 			else if (collider != null && collider.enabled)
 				item = "[tap/drag]";
 			Image image = obj.GetComponent<Image>();

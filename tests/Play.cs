@@ -11,7 +11,7 @@ public static class Play
 	public static void Boot(bool keepSave = false)
 	{
 		Engine.Reset();
-		string dir = Path.Combine(Path.GetTempPath(), "game-tests");
+		string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
 		if (!keepSave && Directory.Exists(dir))
 			Directory.Delete(dir, true);
 		Directory.CreateDirectory(dir);
