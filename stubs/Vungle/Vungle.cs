@@ -18,6 +18,10 @@ public static class Vungle
 	public static void init(string androidAppId, string iosAppId, string winAppId)
 	{
 		Debug.Log("Vungle.init: " + androidAppId);
+		// A new session: listeners of an earlier one (a test's earlier start) hear nothing more.
+		onAdStartedEvent = null;
+		onAdFinishedEvent = null;
+		adPlayableEvent = null;
 		AdRunner.Run(Cached());
 	}
 
