@@ -11,6 +11,7 @@ public static class Play
 	public static void Boot(bool keepSave = false)
 	{
 		Engine.Reset();
+		UnityEngine.Random.InitState(1);
 		string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
 		if (!keepSave && Directory.Exists(dir))
 			Directory.Delete(dir, true);

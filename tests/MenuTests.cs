@@ -1,0 +1,131 @@
+// Jobs J2 (main menu), J3 (save and load), J15 (options) and J18 (music and sounds), played from the start.
+using System.IO;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class MenuTests
+{
+	static AudioSource Music()
+	{
+		return Play.Find("BGMPlayer").GetComponent<AudioSource>();
+	}
+
+	[Fact]
+	public void PlayOnANewSaveShowsTheComicsThenTheMap()
+	{
+		Play.Boot();
+		Play.Do("tap MainMenuFrame/Play", "wait 5");
+		Assert.Null(PPFrameManager.Instance.FrameFromTop(0));
+		Assert.Equal("Next", Play.Text("Comics/Next"));
+
+		Play.Do("tap Comics/Next", "wait 8");
+		Assert.Equal("MAPFRAME", DayTests.Top());
+	}
+
+	[Fact]
+	public void TheTestControlsChangeDayAndVenueAndPlayThenGoesToTheMap()
+	{
+		Play.Boot();
+		Play.Do("tap MainMenuFrame/DayPlus 2", "tap MainMenuFrame/DayMinus");
+		Assert.Equal("Finished Days: 1", Play.Text("MainMenuFrame/Days"));
+		Play.Do("tap MainMenuFrame/VenuePlus");
+		Assert.Equal("Current Venue: Ironboar", Play.Text("MainMenuFrame/Venue"));
+		Play.Do("tap MainMenuFrame/VenueMinus");
+		Assert.Equal("Current Venue: Starluck", Play.Text("MainMenuFrame/Venue"));
+		Assert.Equal("Finished Days: 30", Play.Text("MainMenuFrame/Days"));
+
+		Play.Do("tap MainMenuFrame/Play", "wait 8");
+		Assert.Equal("MAPFRAME", DayTests.Top());
+	}
+
+	[Fact]
+	public void AboutClosesOnADoubleTapAndTheBackKeyAsksToQuit()
+	{
+		Play.Boot();
+		Play.Do("tap MainMenuFrame/About", "wait 1", "tap AboutFrame/Panel", "wait 1");
+		Assert.Equal("ABOUTFRAME", DayTests.Top());
+		Play.Do("tap AboutFrame/Panel 2", "wait 1");
+		Assert.Equal("MAINMENUFRAME", DayTests.Top());
+
+		Play.Do("key escape", "wait 1");
+		Assert.Equal("EXITFRAME", DayTests.Top());
+		Assert.Equal("Quit the game?", Play.Text("ExitFrame/Question"));
+		Play.Do("tap ExitFrame/Resume", "wait 1");
+		Assert.Equal("MAINMENUFRAME", DayTests.Top());
+	}
+
+	[Fact]
+	public void ProgressIsReadBackByTheNextStartAndClearSaveStartsOver()
+	{
+		Play.Boot();
+		Play.Do("tap MainMenuFrame/DayPlus", "tap MainMenuFrame/Save", "quit");
+		Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "sessionData.dat")));
+
+		Play.Boot(true);
+		Assert.Equal("Finished Days: 1", Play.Text("MainMenuFrame/Days"));
+		Play.Do("tap MainMenuFrame/ClearSave");
+		Assert.Equal("Finished Days: 0", Play.Text("MainMenuFrame/Days"));
+
+		Play.Boot(true);
+		Assert.Equal("Finished Days: 0", Play.Text("MainMenuFrame/Days"));
+	}
+
+	[Fact]
+	public void OptionsShowTheAccountAndKeepTheVolumes()
+	{
+		Play.Boot();
+		Play.Do("tap MainMenuFrame/Options", "wait 2");
+		Assert.StartsWith("Playfab ID: ", Play.Text("OptionsFrame/PlayfabId"));
+		Assert.Equal("Game Version: 1.2", Play.Text("OptionsFrame/Version"));
+
+		Play.Do("slide OptionsFrame/Music 0.25", "slide OptionsFrame/Sound 0.5", "tap OptionsFrame/Done", "wait 2");
+		Assert.Equal("MAINMENUFRAME", DayTests.Top());
+
+		Play.Boot(true);
+		Play.Do("tap MainMenuFrame/Options", "wait 2");
+		Assert.Equal(0.25f, Play.Find("OptionsFrame/Music").GetComponent<Slider>().value);
+		Assert.Equal(0.5f, Play.Find("OptionsFrame/Sound").GetComponent<Slider>().value);
+	}
+
+	[Fact]
+	public void ResetDataWaitsForTheCountdownThenErasesTheSave()
+	{
+		Play.Boot();
+		Play.Do("tap MainMenuFrame/DayPlus", "tap MainMenuFrame/Save", "tap MainMenuFrame/Options", "wait 2", "tap OptionsFrame/Reset");
+		Assert.Equal("Yes (5)", Play.Text("OptionsFrame/ResetWarning/Yes"));
+		Assert.False(Play.Find("OptionsFrame/ResetWarning/Yes").GetComponent<Button>().interactable);
+
+		Play.Do("wait 5", "tap OptionsFrame/ResetWarning/Yes", "wait 1");
+		Assert.Equal("Data reset", Play.Text("OptionsFrame/ResetComplete/Message"));
+		Play.Do("tap OptionsFrame/ResetComplete/Ok", "wait 8");
+		Assert.Equal("Finished Days: 0", Play.Text("MainMenuFrame/Days"));
+
+		Play.Boot(true);
+		Assert.Equal(0, PlayerData.Instance.LevelForKey("VENUE0_DAYS"));
+	}
+
+	[Fact]
+	public void MusicAndSoundsFollowTheScenesAndTheVolume()
+	{
+		Play.Boot();
+		Assert.Equal("menu_theme", Music().clip.name);
+		Assert.True(Music().isPlaying);
+
+		Play.Do("tap MainMenuFrame/Options", "wait 2", "slide OptionsFrame/Music 0.5");
+		Assert.Equal(0.5f, Music().volume);
+		Assert.Equal("button_press", Play.Find("AudioManager").GetComponent<AudioSource>().clip.name);
+
+		Play.Do("tap OptionsFrame/Done", "wait 2", "tap MainMenuFrame/Play", "wait 5", "tap Comics/Next", "wait 8",
+			"tap MapVenueLabel/Name", "wait 2", "tap VenueFrame/Panel/Play", "wait 3");
+		Assert.Equal("day_start", Play.Find("GameManager").GetComponent<AudioSource>().clip.name);
+		Play.Do("wait 9");
+		Assert.Equal("starluck_theme", Music().clip.name);
+		Assert.True(Music().isPlaying);
+
+		DayTests.ServeTheRedOrder();
+		Play.Do("wait 150");
+		Assert.Equal("day_end", Play.Find("GameManager").GetComponent<AudioSource>().clip.name);
+		Assert.False(Music().isPlaying);
+	}
+}
