@@ -511,7 +511,6 @@ public class Customer : MonoBehaviour, ICustomerWalk, ICustomerSpriteLoad, ICupC
 		int rating = customerData.SatisfactionRatingForPatience(Patience);
 		LeavePay();
 		Singleton<GameManager>.Instance.CustomerLeftHappy(customerData.key, rating, Time.time - orderTime);
-		Singleton<EventManager>.Instance.TriggerEvent(new TutorialConditionEvent("CUSTOMER_DID_PAY"));
 
 		PlayVoice(VoiceForRating(rating));
 		StartCoroutine(LeaveRoutine());
@@ -598,7 +597,6 @@ public class Customer : MonoBehaviour, ICustomerWalk, ICustomerSpriteLoad, ICupC
 		if (state == CustomerWalkState.Wait)
 		{
 			ShowOrdersAndCups();
-			Singleton<EventManager>.Instance.TriggerEvent(new TutorialConditionEvent("CUSTOMER_DID_ARRIVE"));
 		}
 		else if (state == CustomerWalkState.Exit)
 		{

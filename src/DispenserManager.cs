@@ -1,4 +1,4 @@
-// Places the unlocked colour dispensers at their levels, tells GameManager which fills can be ordered, applies tutorial toggles and saves how much each dispenser used.
+// Places the unlocked colour dispensers at their levels, tells GameManager which fills can be ordered and saves how much each dispenser used.
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -19,57 +19,6 @@ public class DispenserManager : MonoBehaviour, IFrameLoad
     private void Awake()
     {
         dispensers = new Hashtable();
-        Inutil.Singleton<EventManager>.Instance.AddListener<TutorialActionEvent>(DidReceiveTutorialActionEvent);
-    }
-
-    void OnDisable()
-    {
-        if(Inutil.Singleton<EventManager>.Instance != null)
-            Inutil.Singleton<EventManager>.Instance.RemoveListener<TutorialActionEvent>(DidReceiveTutorialActionEvent);
-    }
-
-    void DidReceiveTutorialActionEvent(TutorialActionEvent tutorialEvent)
-    {
-        if(tutorialEvent.eventKey == "ActivateDispensers")
-        {
-            foreach(ActionKeyPair pair in tutorialEvent.table)
-            {
-                bool activate;
-                bool.TryParse(pair.value, out activate);
-
-                if(pair.key == "ALL")
-                {
-                    foreach(Dispenser dispenser in dispensers.Values)
-                    {
-                        dispenser.SetIsActive(activate);
-                    }
-                }
-                else if(dispensers.ContainsKey(pair.key))
-                {
-                    ((Dispenser)dispensers[pair.key]).SetIsActive(activate);
-                }
-            }
-        }
-        else if(tutorialEvent.eventKey == "DispenserFill")
-        {
-            foreach(ActionKeyPair pair in tutorialEvent.table)
-            {
-                int amount = 0;
-                int.TryParse(pair.value, out amount);
-
-                if(pair.key == "ALL")
-                {
-                    foreach(Dispenser dispenser in dispensers.Values)
-                    {
-                        dispenser.SetMinimumFill(amount);
-                    }
-                }
-                else if(dispensers.ContainsKey(pair.key))
-                {
-                    ((Dispenser)dispensers[pair.key]).SetMinimumFill(amount);
-                }
-            }
-        }
     }
 
     public List<string> AssetsToLoad()

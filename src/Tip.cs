@@ -54,7 +54,6 @@ public class Tip : MonoBehaviour, ICoinParticleDelegate
 		gameObject.SetActive(false);
 
 		Singleton<EventManager>.Instance.TriggerEvent(new TipParticleSpawnEvent() { particle = particle });
-		Singleton<EventManager>.Instance.TriggerEvent(new TutorialConditionEvent("DID_COLLECT_TIP"));
 	}
 
 	public void ParticleGone()

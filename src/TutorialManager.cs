@@ -1,4 +1,4 @@
-// Runs the tutorial lessons of JSON/Tutorial: for the current venue and day, each step raises its TutorialActionEvents and waits for its TutorialConditionEvent; the lesson ends with TutorialPhaseChange(Ended).
+// Runs the tutorial lessons of Data/Tutorial: for the current venue and day, each step raises its TutorialActionEvents and waits for its TutorialConditionEvent; the lesson ends with TutorialPhaseChange(Ended).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -40,7 +40,7 @@ public class TutorialManager : Singleton<TutorialManager>
 		steps = null;
 		waitCondition = null;
 
-		TextAsset asset = Resources.Load<TextAsset>("JSON/Tutorial");
+		TextAsset asset = Resources.Load<TextAsset>("Data/Tutorial");
 		List<object> lessons = Json.Deserialize(asset.text) as List<object>;
 		foreach (Dictionary<string, object> lesson in lessons)
 		{
