@@ -131,8 +131,8 @@ public class GameManager : Singleton<GameManager>, IFrameLoad, IFrameDelegate
 	public CupData GenerateRandomCup(PreferenceString drinkPref, int components)
 	{
 		// Each flag starts true only when that add-on kind is unavailable, which tells RandomFill
-		// the kind is already spent. After each layer the flags take RandomFill's returned values,
-		// so only the last layer's result decides which add-ons are rolled.
+		// the kind is already spent. After each layer the flags also take RandomFill's picks, so a
+		// kind is picked once per cup.
 		bool[] addOnValues = new bool[]{false == addOnList.AreCondimentsAvailable(), false == addOnList.AreGarnishesAvailable(), false == runeList.AreRunesAvailable()};
 		// Splits the component count into layers, bounded by the venue's largest cup size. The
 		// returned array length becomes the cup size, so it must stay within the CupSize range.
@@ -147,9 +147,9 @@ public class GameManager : Singleton<GameManager>, IFrameLoad, IFrameDelegate
 			FillExtended fillEx = recipeList.RandomFill(layers[i], drinkPref.GetPreferenceList(), addOnValues);
 			newCup.AddFill(fillEx.fill);
 			
-			addOnValues[0] = fillEx.condiment;
-			addOnValues[1] = fillEx.garnish;
-			addOnValues[2] = fillEx.rune;
+			addOnValues[0] |= fillEx.condiment;
+			addOnValues[1] |= fillEx.garnish;
+			addOnValues[2] |= fillEx.rune;
 		}
 		
 		// A missing condiment, garnish or rune is skipped without error, so a cup may hold fewer

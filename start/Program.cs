@@ -172,8 +172,10 @@ public static class Program
 			else if (collider != null && collider.enabled)
 				item = "[tap/drag]";
 			Image image = obj.GetComponent<Image>();
-			if (item == null && image != null && image.enabled && (image.color != Color.white || image.fillAmount < 1f))
-				item = "[image" + (image.color != Color.white ? " colour " + ColorUtility(image.color) : "") + (image.fillAmount < 1f ? " fill " + image.fillAmount.ToString("0.##") : "") + "]";
+			bool thumbnail = image != null && image.sprite != null && (obj.GetComponent<SnackDisplay>() != null || obj.GetComponentInParent<DisplayCup>() != null);
+			if (item == null && image != null && image.enabled && (image.color != Color.white || image.fillAmount < 1f || thumbnail))
+				item = "[image" + (image.color != Color.white ? " colour " + ColorUtility(image.color) : "") + (image.fillAmount < 1f ? " fill " + image.fillAmount.ToString("0.##") : "")
+					+ (thumbnail ? " " + image.sprite.name : "") + "]";
 			if (text != null && text.enabled && !string.IsNullOrEmpty(text.text))
 				item = (item == null ? "" : item + " ") + "\"" + text.text.Replace("\n", " / ") + "\"";
 			if (item == null)

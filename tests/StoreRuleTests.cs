@@ -1,0 +1,81 @@
+// Rules of the store side: the billing stand-in answering unpaid, shop totals after thumbnails load, the Facebook connect reward, star ratings.
+using System.Linq;
+using Facebook.Unity;
+using Inutil;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class StoreRuleTests
+{
+	static void TapText(string text)
+	{
+		string line = Program.Show().Split('\n').Last(l => l.EndsWith("[button] \"" + text + "\""));
+		Play.Do("tap " + line.Substring(0, line.IndexOf('.')));
+	}
+
+	[Fact]
+	public void PurchasesOfUnknownOrUnpaidPacksShowAnErrorAndGrantNothing()
+	{
+		Play.Boot();
+		Singleton<Purchaser>.Instance.PurchaseInApp("no_such_pack");
+		Engine.Run(2f);
+		Assert.Equal("Reason: This item is not available.", Play.Text("PurchaseFrame/Body"));
+		Singleton<Purchaser>.Instance.PurchaseInApp("gems_small");
+		Engine.Run(2f);
+		Assert.Equal("Reason: PaymentDeclined", Play.Text("PurchaseFrame/Body"));
+		Assert.Equal(0f, PlayerData.Instance.CurrentRubies + PlayerData.Instance.CurrentSapphires);
+	}
+
+	// The thumbnail callback reloads the rows; here every bundle asset is a placeholder, so it is called as the callback does.
+	[Fact]
+	public void ReloadedThumbnailsKeepTheTotalsSoTheExactBalanceBuysAGroupAndASingleItem()
+	{
+		Play.Boot();
+		PlayerData.Instance.SetKeyValue("VENUE0_DAYS", 1);
+		PlayerData.Instance.EarnCoins(200);
+		Play.Do("tap Play", "wait 6", "tap Upgrades", "wait 4");
+		ShopUpgradePanel panel = Object.FindObjectOfType<ShopUpgradePanel>();
+		Assert.Equal("Red Dispenser", Play.Text("Detail/Title"));
+		panel.ReloadThumbs(panel.itemGroup);
+		Play.Do("tap Detail/Buy", "wait 2");
+		Assert.Equal(2, PlayerData.Instance.LevelForKey("RED_DISP_LEVEL"));
+
+		PlayerData.Instance.EarnCoins(200);
+		TapText("Table");
+		Assert.Equal("200", Play.Text("Detail/PriceSmall/CoinPrice"));
+		panel.ReloadThumbs(panel.itemGroup);
+		Play.Do("tap Detail/Buy", "wait 2");
+		Assert.Equal(2, PlayerData.Instance.LevelForKey("TABLE_LEVEL"));
+		Assert.Equal(0f, PlayerData.Instance.CurrentCoins);
+	}
+
+	[Fact]
+	public void ConnectingToFacebookPaysTheOffer()
+	{
+		Play.Boot();
+		FB.LogOut();
+		Play.Do("tap Play", "wait 5", "tap Next", "wait 5", "tap CoinIcon", "wait 1", "tap Free", "wait 1");
+		TapText("Connect to Facebook");
+		Play.Do("wait 1");
+		Assert.Equal("FB Connected! Here are your coins!", Play.Text("EarningModal/Description"));
+		Assert.Equal(1000f, PlayerData.Instance.CurrentCoins);
+		FB.LogOut();
+	}
+
+	[Fact]
+	public void AnimatedRatingsFillTheFullStarsAndThenThePartStarAfterThem()
+	{
+		Play.Boot();
+		GameObject row = Object.Instantiate(Resources.Load<GameObject>("ShopRatingRow"));
+		row.GetComponent<RatingPanel>().AnimateRating(0.5f, 1, 0.1f);
+		Engine.Run(1f);
+		Assert.Equal(1f, row.transform.Find("Current").GetComponent<Image>().fillAmount);
+		Assert.Equal(0.5f, row.transform.Find("Next").GetComponent<Image>().fillAmount);
+
+		GameObject empty = Object.Instantiate(Resources.Load<GameObject>("ShopRatingRow"));
+		empty.GetComponent<RatingPanel>().AnimateRating(0.25f, 0, 0.1f);
+		Engine.Run(1f);
+		Assert.Equal(0.25f, empty.transform.Find("Current").GetComponent<Image>().fillAmount);
+	}
+}
