@@ -95,7 +95,7 @@ public class DayTests
 		Play.Do("wait 10");
 		Assert.Equal(left, timer.fillAmount);
 
-		Play.Do("slide PauseFrame/Music 0.5", "tap PauseFrame/Resume", "wait 10");
+		Play.Do("slide PauseFrame/MusicSlider 0.5", "tap PauseFrame/Resume", "wait 10");
 		Assert.Equal(0.5f, Play.Find("BGMPlayer").GetComponent<AudioSource>().volume);
 		Assert.Equal("GAMEFRAME", Top());
 		Assert.True(timer.fillAmount < left);

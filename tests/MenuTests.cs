@@ -79,13 +79,13 @@ public class MenuTests
 		Assert.StartsWith("Playfab ID: ", Play.Text("OptionsFrame/PlayfabId"));
 		Assert.Equal("Game Version: 1.2", Play.Text("OptionsFrame/Version"));
 
-		Play.Do("slide OptionsFrame/Music 0.25", "slide OptionsFrame/Sound 0.5", "tap OptionsFrame/Done", "wait 2");
+		Play.Do("slide OptionsFrame/MusicSlider 0.25", "slide OptionsFrame/SoundSlider 0.5", "tap OptionsFrame/Done", "wait 2");
 		Assert.Equal("MAINMENUFRAME", DayTests.Top());
 
 		Play.Boot(true);
 		Play.Do("tap MainMenuFrame/Options", "wait 2");
-		Assert.Equal(0.25f, Play.Find("OptionsFrame/Music").GetComponent<Slider>().value);
-		Assert.Equal(0.5f, Play.Find("OptionsFrame/Sound").GetComponent<Slider>().value);
+		Assert.Equal(0.25f, Play.Find("OptionsFrame/MusicSlider").GetComponent<Slider>().value);
+		Assert.Equal(0.5f, Play.Find("OptionsFrame/SoundSlider").GetComponent<Slider>().value);
 	}
 
 	[Fact]
@@ -112,7 +112,7 @@ public class MenuTests
 		Assert.Equal("menu_theme", Music().clip.name);
 		Assert.True(Music().isPlaying);
 
-		Play.Do("tap MainMenuFrame/Options", "wait 2", "slide OptionsFrame/Music 0.5");
+		Play.Do("tap MainMenuFrame/Options", "wait 2", "slide OptionsFrame/MusicSlider 0.5");
 		Assert.Equal(0.5f, Music().volume);
 		Assert.Equal("button_press", Play.Find("AudioManager").GetComponent<AudioSource>().clip.name);
 
