@@ -3,6 +3,7 @@ using System.Linq;
 using Facebook.Unity;
 using Inutil;
 using UnityEngine;
+using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
 
@@ -77,5 +78,21 @@ public class StoreRuleTests
 		empty.GetComponent<RatingPanel>().AnimateRating(0.25f, 0, 0.1f);
 		Engine.Run(1f);
 		Assert.Equal(0.25f, empty.transform.Find("Current").GetComponent<Image>().fillAmount);
+	}
+
+	// Only this test's own call makes the billing stand-in answer paid.
+	[Fact]
+	public void APaidPackIsGrantedAndReportedToAnalytics()
+	{
+		Play.Boot();
+		StandardPurchasingModule.TestAnswerPaid = true;
+		try {
+			Singleton<Purchaser>.Instance.PurchaseInApp("gems_small");
+			Engine.Run(2f);
+		} finally {
+			StandardPurchasingModule.TestAnswerPaid = false;
+		}
+		Assert.True(PlayerData.Instance.CurrentRubies > 0);
+		Assert.Equal(1, PlayerData.Instance.LevelForKey("FIRST_PURCHASE"));
 	}
 }
