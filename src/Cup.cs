@@ -167,9 +167,8 @@ public class Cup : MonoBehaviour, IDraggable {
   			// still summed.
   			short newCode = (short) (newFill.FillValue | fillData.FillValue);
 
-  			Fill code = Inutil.Singleton<GameManager>.Instance.FillForKey(newCode);
-  			// These writes change the Fill returned by the lookup, not a fresh copy, if FillForKey
-  			// hands out shared instances.
+  			// A copy, so the sums don't change the shared recipe that orders are made from.
+  			Fill code = Inutil.Singleton<GameManager>.Instance.FillForKey(newCode).Copy();
   			code.patienceRefill = newFill.patienceRefill + fillData.patienceRefill;
   			code.fillPrice = newFill.fillPrice + fillData.fillPrice;
   			code.discardCost = newFill.discardCost + fillData.discardCost;
