@@ -88,7 +88,10 @@ public class OrderRuleTests
 		Play.Do("drag CupArea Red/Dispenser", "wait 5", "drag Slot0/MixingCup Blue/Dispenser", "wait 5");
 		Cup cup = Play.Find("WorkArea").GetComponentInChildren<Cup>();
 		Assert.Equal(5, cup.FillData.FillValue);
-		Assert.Equal(0, Resources.Load<PotionMasterList>("PotionMasterList").FillForKey(8).FillValue);
+		PotionMasterList recipes = Resources.Load<PotionMasterList>("PotionMasterList");
+		Assert.Equal(0, recipes.FillForKey(8).FillValue);
+		// The mix's summed price stays in the cup; the recipe that orders are made from keeps its own.
+		Assert.NotSame(recipes.FillForKey(5), cup.FillData);
 	}
 
 	[Fact]
