@@ -570,7 +570,6 @@ public class Customer : MonoBehaviour, ICustomerWalk, ICustomerSpriteLoad, ICupC
 			Destroy(boosterBubble.gameObject);
 		}
 
-		customerDelegate.SpaceVacated(index);
 		walker.WalkOut();
 	}
 
@@ -600,6 +599,7 @@ public class Customer : MonoBehaviour, ICustomerWalk, ICustomerSpriteLoad, ICupC
 		}
 		else if (state == CustomerWalkState.Exit)
 		{
+			customerDelegate.SpaceVacated(index);
 			customerDelegate.DidLeaveShop(this);
 		}
 	}
