@@ -100,7 +100,12 @@ public class GameManager : Singleton<GameManager>, IFrameLoad, IFrameDelegate
 	
 	public void PauseGame(bool isPaused)
 	{
-		if (isPaused)
+		// Before the first day's timer exists, timeScale alone holds the intro and so the timer's start.
+		if (timeTask == null)
+		{
+			Time.timeScale = isPaused ? 0 : 1;
+		}
+		else if (isPaused)
 		{
 			timeTask.Pause();
 			Time.timeScale = 0;
