@@ -18,6 +18,7 @@ namespace Lanretor.UI
         public AchievementsList achievementsList;
 
         ShopUpgradeLoader loader;
+        Coroutine loadRoutine;
 
         protected override void DidShow()
         {
@@ -97,15 +98,19 @@ namespace Lanretor.UI
         void ShowAvailableShopUpgrades()
         {
             // Shop items load first, then venue items, then the count runs. All three steps share
-            // this one loader.
+            // this one loader, so a new focus stops the previous chain before replacing it.
+            if (this.loadRoutine != null)
+            {
+                StopCoroutine(this.loadRoutine);
+            }
             this.loader = new ShopUpgradeLoader();
             this.upgradesNotif.SetActive(false);
-            StartCoroutine(this.loader.LoadJSON("JSON/ShopItems", this.CountAvailableVenueUpgrades));
+            this.loadRoutine = StartCoroutine(this.loader.LoadJSON("JSON/ShopItems", this.CountAvailableVenueUpgrades));
         }
 
         void CountAvailableVenueUpgrades()
         {
-            StartCoroutine(this.loader.LoadJSON("JSON/VenueItems", this.DidLoadUpgrades));
+            this.loadRoutine = StartCoroutine(this.loader.LoadJSON("JSON/VenueItems", this.DidLoadUpgrades));
         }
 
         void DidLoadUpgrades()
