@@ -189,13 +189,14 @@ public class OffersPanel : MonoBehaviour, IModal
 
     public void DidFBConnect()
     {
-        // Pays 1000 coins only on the first successful login, while FB_CONNECTED is still 0.
+        // Pays 1000 coins only on the first successful login, then sets FB_CONNECTED so it is paid once.
         if (FB.IsLoggedIn)
         {
             int connected = PlayerData.Instance.LevelForKey("FB_CONNECTED");
             if (connected == 0)
             {
                 ShowModal(false, "Congratulations!", "FB Connected! Here are your coins!", "OK!", 1000.0f, 0.0f, 0.0f);
+                PlayerData.Instance.SetKeyValue("FB_CONNECTED", 1);
             }
         }
         
