@@ -93,12 +93,12 @@ public class StatsTracker
         // totals.
         PlayerData.Instance.SetStringValueForKey(venuePrefix + "STATS_RACIAL_PREFERENCE", keys[averages.ToList().IndexOf(maxVal)]);
 
-        //Fastest serve time
-        if (PlayerData.Instance.FloatForKey("STATS_FASTEST_SERVE_TIME") > dayData.FloatForKey("SERVE_TIME_KEY") || PlayerData.Instance.FloatForKey("STATS_FASTEST_SERVE_TIME") == 0)
+        //Fastest serve time, from days with a serve
+        if (dayData.FloatForKey("SERVE_TIME_KEY") > 0 && (PlayerData.Instance.FloatForKey("STATS_FASTEST_SERVE_TIME") > dayData.FloatForKey("SERVE_TIME_KEY") || PlayerData.Instance.FloatForKey("STATS_FASTEST_SERVE_TIME") == 0))
         {
             PlayerData.Instance.SetFloatValue("STATS_FASTEST_SERVE_TIME", dayData.FloatForKey("SERVE_TIME_KEY"));
         }
-        if (PlayerData.Instance.FloatForKey(venuePrefix + "STATS_FASTEST_SERVE_TIME") > dayData.FloatForKey("SERVE_TIME_KEY") || PlayerData.Instance.FloatForKey(venuePrefix + "STATS_FASTEST_SERVE_TIME") == 0)
+        if (dayData.FloatForKey("SERVE_TIME_KEY") > 0 && (PlayerData.Instance.FloatForKey(venuePrefix + "STATS_FASTEST_SERVE_TIME") > dayData.FloatForKey("SERVE_TIME_KEY") || PlayerData.Instance.FloatForKey(venuePrefix + "STATS_FASTEST_SERVE_TIME") == 0))
         {
             PlayerData.Instance.SetFloatValue(venuePrefix + "STATS_FASTEST_SERVE_TIME", dayData.FloatForKey("SERVE_TIME_KEY"));
         }
