@@ -9,7 +9,7 @@ public static class Scenes
 		{ "Boot", new[] { "MainCamera", "EventManager", "BGMPlayer", "AudioManager", "PPFrameManager", "PlayerManager", "AssetLoader",
 			"AdManager", "SocialManager", "PlayfabManager", "Purchaser", "GameCenterController", "SplashScreen" } },
 		{ "MainMenu", new[] { "MainMenuLoader", "MainMenuPusher", "MainMenuObjects", "BlurBackground" } },
-		{ "Comics", new[] { "Comics" } },
+		{ "Comics", new[] { "ComicsPusher" } },
 		{ "MapScene", new[] { "MapLoader", "MapCanvas", "BlurBackground", "MapCoinLayer", "MapManager", "MapPusher", "MapAdEventCaller" } },
 		{ "Game", new[] { "ExpenseSpriter", "GameManager", "UpgradeManager", "CustomerArea", "GameFrameLoader", "BlurBackground" } },
 	};

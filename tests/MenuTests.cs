@@ -16,7 +16,7 @@ public class MenuTests
 	{
 		Play.Boot();
 		Play.Do("tap MainMenuFrame/Play", "wait 5");
-		Assert.Null(PPFrameManager.Instance.FrameFromTop(0));
+		Assert.Equal("COMICS", DayTests.Top());
 		Assert.Equal("Next", Play.Text("Comics/Next"));
 
 		Play.Do("tap Comics/Next", "wait 8");
