@@ -28,7 +28,7 @@ public class MapTests
 		Assert.Equal("MAPFRAME", DayTests.Top());
 		Assert.Equal("0", Play.Text("CoinFrame/Coins"));
 		Assert.Equal("Starluck", Play.Text("MapVenueLabel/Name"));
-		Assert.Equal("0%", Play.Text("MapVenueLabel/Progress"));
+		Assert.Equal("0%", Play.Text("MapVenueLabel/ProgressBar/Progress"));
 		Assert.DoesNotContain("Ironboar", Program.Show());
 		Assert.NotNull(Play.Find("MapVenue/MapSprite"));
 
@@ -73,7 +73,7 @@ public class MapTests
 
 		Play.Do("tap WatchAdFrame/NotifModal/Ok", "wait 2");
 		Assert.Equal("MAPFRAME", DayTests.Top());
-		Assert.Equal("3", Play.Text("MapVenueLabel/Boost/Quantity"));
+		Assert.Equal("3", Play.Text("MapVenueLabel/BoostedName/Quantity"));
 		Assert.Equal(3, PlayerData.Instance.LevelForKey("VENUE0_BOOSTS_LEFT"));
 	}
 

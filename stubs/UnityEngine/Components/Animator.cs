@@ -1,36 +1,58 @@
-// Stand-in for UnityEngine.Animator: records the parameters it is given; nothing animates.
+// Stand-in for UnityEngine.Animator: a view names, per bool parameter, the children its clip shows and the method its clip's event calls, and the clip of the state it enters when enabled; nothing else animates.
+using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Animator : Behaviour
+	public class Animator : MonoBehaviour
 	{
-		private readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+		[Serializable]
+		public class Clip
+		{
+			public string parameter;
+			public string[] shows;
+			public string method;
+			public float time;
+		}
+
+		public Clip enter;
+		public Clip[] clips;
+		private readonly Dictionary<string, bool> parameters = new Dictionary<string, bool>();
+
+		void OnEnable()
+		{
+			Play(enter);
+		}
 
 		public void SetBool(string name, bool value)
 		{
+			bool was;
+			if (!isActiveAndEnabled || (parameters.TryGetValue(name, out was) && was == value))
+				return;
 			parameters[name] = value;
+			foreach (Clip clip in Array.FindAll(clips, c => c.parameter == name))
+			{
+				foreach (string child in clip.shows)
+					transform.Find(child).gameObject.SetActive(value);
+				if (value)
+					Play(clip);
+			}
 		}
 
-		public bool GetBool(string name)
+		void Play(Clip clip)
 		{
-			object value;
-			return parameters.TryGetValue(name, out value) && value is bool && (bool)value;
-		}
-
-		public void SetTrigger(string name)
-		{
-			parameters[name] = true;
-		}
-
-		public void SetInteger(string name, int value)
-		{
-			parameters[name] = value;
-		}
-
-		public void SetFloat(string name, float value)
-		{
-			parameters[name] = value;
+			float at = Time.time + clip.time;
+			Engine.Later(() =>
+			{
+				if (Time.time < at)
+					return false;
+				if (isActiveAndEnabled && (clip == enter || parameters[clip.parameter]))
+				{
+					foreach (MonoBehaviour b in GetComponents<MonoBehaviour>())
+						Engine.Send(b, clip.method);
+				}
+				return true;
+			});
 		}
 	}
 }
