@@ -253,6 +253,7 @@ namespace UnityEngine
 					if (b.destroyed || b.started || !b.live || Pending(b))
 						continue;
 					b.started = true;
+					Send(b, "OnApplicationPause", false);
 					if (Send(b, "Start") is IEnumerator e)
 						b.StartCoroutine(e);
 				}
