@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI.Selectable, Button, Toggle, Slider and Dropdown: values and events, no drawing; events fire only on a change.
+// Stand-in for UnityEngine.UI.Selectable, Button, Toggle, ToggleGroup, Slider and Dropdown: values and events, no drawing; events fire only on a change; a group keeps one toggle on.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -54,6 +54,7 @@ namespace UnityEngine.UI
 		}
 
 		public ToggleEvent onValueChanged = new ToggleEvent();
+		public ToggleGroup group;
 		[SerializeField] private bool m_IsOn;
 
 		public bool isOn
@@ -61,9 +62,17 @@ namespace UnityEngine.UI
 			get { return m_IsOn; }
 			set
 			{
-				if (m_IsOn != value)
+				Toggle[] others = group == null ? new Toggle[0] : Array.FindAll(FindObjectsOfType<Toggle>(), t => t != this && t.group == group);
+				if (m_IsOn != value && (value || group == null || Array.Exists(others, t => t.isOn)))
 				{
 					m_IsOn = value;
+					if (value)
+					{
+						foreach (Toggle other in others)
+						{
+							other.isOn = false;
+						}
+					}
 					onValueChanged.Invoke(value);
 				}
 			}
@@ -76,6 +85,10 @@ namespace UnityEngine.UI
 				isOn = !isOn;
 			}
 		}
+	}
+
+	public class ToggleGroup : UIBehaviour
+	{
 	}
 
 	public class Slider : Selectable
