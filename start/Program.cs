@@ -92,7 +92,7 @@ public static class Program
 	{
 		Button button = obj.GetComponent<Button>();
 		if (button != null) {
-			if (button.IsInteractable())
+			if (button.isActiveAndEnabled && button.IsInteractable())
 				button.onClick.Invoke();
 			return;
 		}
