@@ -156,6 +156,8 @@ public static class Program
 				frames.Add(manager.FrameFromTop(i).name.Replace("(Clone)", ""));
 			lines.Add("frames (" + manager.name + "): " + string.Join(" < ", frames));
 		}
+		foreach (AudioSource source in UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(s => s.isPlaying && s.clip != null))
+			lines.Add("audio (" + PathOf(source.transform) + "): " + source.clip.name + ", volume " + source.volume.ToString("0.##"));
 		foreach (GameObject obj in Engine.AllObjects.Where(o => o != null && o.activeInHierarchy).ToList()) {
 			string item = null;
 			Text text = obj.GetComponent<Text>();
