@@ -13,7 +13,6 @@ namespace UnityEngine
 	{
 		internal IEnumerator routine;
 		internal MonoBehaviour owner;
-		internal string method;
 		internal bool done;
 		internal bool stopped;
 		internal object wait;

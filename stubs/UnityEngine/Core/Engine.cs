@@ -323,9 +323,9 @@ namespace UnityEngine
 				StopAll(b);
 		}
 
-		internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator routine, string method)
+		internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator routine)
 		{
-			Coroutine c = new Coroutine { routine = routine, owner = owner, method = method };
+			Coroutine c = new Coroutine { routine = routine, owner = owner };
 			coroutines.Add(c);
 			Advance(c);
 			return c;
@@ -363,7 +363,7 @@ namespace UnityEngine
 			if (y is WaitForSeconds ws)
 				c.until = Time.time + ws.seconds;
 			else if (y is IEnumerator e && !(y is CustomYieldInstruction))
-				c.wait = y = c.child = StartRoutine(c.owner, e, null);
+				c.wait = y = c.child = StartRoutine(c.owner, e);
 			if (y is Coroutine k && !k.done)
 				k.waiters.Add(c);
 		}

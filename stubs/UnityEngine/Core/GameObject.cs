@@ -13,8 +13,6 @@ namespace UnityEngine
 		internal bool keep;
 		string tagName = "Untagged";
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name) : this(name, false) { }
 
 		public GameObject(string name, params Type[] components) : this(name, false)
@@ -36,7 +34,6 @@ namespace UnityEngine
 		public Transform transform { get { return tr; } }
 		public GameObject gameObject { get { return this; } }
 		public string tag { get { return tagName; } set { tagName = value; } }
-		public int layer { get; set; }
 		public bool activeSelf { get { return self; } }
 		public bool activeInHierarchy { get { return !asset && !destroyed && ActiveChain; } }
 
@@ -52,8 +49,6 @@ namespace UnityEngine
 				return true;
 			}
 		}
-
-		public bool CompareTag(string tag) { return tagName == tag; }
 
 		public void SetActive(bool value)
 		{
@@ -124,16 +119,6 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in comps)
-			{
-				if (!c.destroyed && (c.GetType().Name == type || c.GetType().FullName == type))
-					return c;
-			}
-			return null;
-		}
-
 		public T[] GetComponents<T>()
 		{
 			List<T> list = new List<T>();
@@ -180,43 +165,16 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public static GameObject Find(string name)
-		{
-			foreach (GameObject g in Engine.objects.ToArray())
-			{
-				if (!g.destroyed && g.activeInHierarchy)
-				{
-					if (g.name == name)
-						return g;
-					int slash = name.IndexOf('/');
-					if (slash > 0 && g.tr.parentT == null && g.name == name.Substring(0, slash))
-					{
-						Transform t = g.tr.Find(name.Substring(slash + 1));
-						if (t != null && t.go.activeInHierarchy)
-							return t.go;
-					}
-				}
-			}
-			return null;
-		}
-
 		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 
 		public static GameObject FindGameObjectWithTag(string tag)
 		{
-			GameObject[] all = FindGameObjectsWithTag(tag);
-			return all.Length > 0 ? all[0] : null;
-		}
-
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			List<GameObject> list = new List<GameObject>();
 			foreach (GameObject g in Engine.objects.ToArray())
 			{
 				if (!g.destroyed && g.tagName == tag && g.activeInHierarchy)
-					list.Add(g);
+					return g;
 			}
-			return list.ToArray();
+			return null;
 		}
 	}
 }

@@ -156,14 +156,11 @@ namespace UnityEngine
 		{
 			GameObject g = new GameObject(src.name, false);
 			g.tag = src.tag;
-			g.layer = src.layer;
 			g.self = src.self;
 			if (src.tr is RectTransform sr)
 			{
 				g.MakeRect();
 				RectTransform r = (RectTransform)g.tr;
-				r.aMin = sr.aMin;
-				r.aMax = sr.aMax;
 				r.pv = sr.pv;
 				r.sd = sr.sd;
 			}

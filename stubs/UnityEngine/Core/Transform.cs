@@ -16,8 +16,6 @@ namespace UnityEngine
 		public Vector3 localPosition { get { return lp; } set { lp = value; } }
 		public Quaternion localRotation { get { return lr; } set { lr = value; } }
 		public Vector3 localScale { get { return ls; } set { ls = value; } }
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 localEulerAngles { get { return lr.eulerAngles; } set { lr = Quaternion.Euler(value); } }
 
 		public Vector3 position
 		{
@@ -132,30 +130,24 @@ namespace UnityEngine
 		}
 
 		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
 	}
 
 	public sealed class RectTransform : Transform
 	{
-		internal Vector2 aMin = new Vector2(0.5f, 0.5f);
-		internal Vector2 aMax = new Vector2(0.5f, 0.5f);
 		internal Vector2 pv = new Vector2(0.5f, 0.5f);
 		internal Vector2 sd = new Vector2(100f, 100f);
 
 		public Vector2 anchoredPosition { get { return new Vector2(lp.x, lp.y); } set { lp = new Vector3(value.x, value.y, lp.z); } }
 		public Vector2 sizeDelta { get { return ScreenCanvas ? new Vector2(Screen.width, Screen.height) : sd; } set { sd = value; } }
 		public Vector2 pivot { get { return pv; } set { pv = value; } }
-		public Vector2 anchorMin { get { return aMin; } set { aMin = value; } }
-		public Vector2 anchorMax { get { return aMax; } set { aMax = value; } }
 
-		bool ScreenCanvas { get { return !(parentT is RectTransform) && GetComponent(typeof(Canvas)) != null; } }
+		bool ScreenCanvas { get { return !(parentT is RectTransform) && GetComponent<Canvas>() != null; } }
 
 		public Rect rect
 		{
 			get
 			{
-				Rect pr = parentT is RectTransform p ? p.rect : new Rect(0f, 0f, Screen.width, Screen.height);
-				Vector2 s = ScreenCanvas ? sizeDelta : new Vector2(sd.x + (aMax.x - aMin.x) * pr.width, sd.y + (aMax.y - aMin.y) * pr.height);
+				Vector2 s = sizeDelta;
 				return new Rect(-pv.x * s.x, -pv.y * s.y, s.x, s.y);
 			}
 		}
