@@ -31,29 +31,18 @@ namespace UnityEngine
 			request.DoneNextFrame();
 			return request;
 		}
-
-		public static AsyncOperation UnloadUnusedAssets()
-		{
-			AsyncOperation op = new AsyncOperation();
-			op.Done();
-			return op;
-		}
 	}
 
 	public class AssetBundle : Object
 	{
 		Dictionary<string, Object> loaded = new Dictionary<string, Object>();
 
-		public static AssetBundle LoadFromFile(string path) { return new AssetBundle { name = Path.GetFileName(path) }; }
-
 		public static AssetBundleCreateRequest LoadFromFileAsync(string path)
 		{
-			AssetBundleCreateRequest request = new AssetBundleCreateRequest { assetBundle = LoadFromFile(path) };
+			AssetBundleCreateRequest request = new AssetBundleCreateRequest { assetBundle = new AssetBundle { name = Path.GetFileName(path) } };
 			request.DoneNextFrame();
 			return request;
 		}
-
-		public T LoadAsset<T>(string name) where T : Object { return (T)LoadAsset(name, typeof(T)); }
 
 		public Object LoadAsset(string name, Type type)
 		{
@@ -64,28 +53,8 @@ namespace UnityEngine
 			return o;
 		}
 
-		public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object { return LoadAssetAsync(name, typeof(T)); }
-
-		public AssetBundleRequest LoadAssetAsync(string name, Type type)
-		{
-			AssetBundleRequest request = new AssetBundleRequest { asset = LoadAsset(name, type) };
-			request.DoneNextFrame();
-			return request;
-		}
-
-		public string[] GetAllAssetNames() { return new string[0]; }
-
 		public void Unload(bool unloadAllLoadedObjects)
 		{
-			if (unloadAllLoadedObjects)
-			{
-				foreach (Object o in loaded.Values)
-				{
-					if (o is GameObject g)
-						Engine.DestroyNow(g);
-					o.destroyed = true;
-				}
-			}
 			loaded.Clear();
 			destroyed = true;
 		}

@@ -56,43 +56,10 @@ namespace UnityEngine
 		public override bool keepWaiting { get { return Time.realtimeSinceStartup < until; } }
 	}
 
-	public sealed class WaitUntil : CustomYieldInstruction
-	{
-		Func<bool> predicate;
-
-		public WaitUntil(Func<bool> predicate)
-		{
-			this.predicate = predicate;
-		}
-
-		public override bool keepWaiting { get { return !predicate(); } }
-	}
-
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		Func<bool> predicate;
-
-		public WaitWhile(Func<bool> predicate)
-		{
-			this.predicate = predicate;
-		}
-
-		public override bool keepWaiting { get { return predicate(); } }
-	}
-
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get; internal set; }
-		public float progress { get; internal set; }
-		public bool allowSceneActivation { get; set; } = true;
-
-		internal void Done()
-		{
-			isDone = true;
-			progress = 1f;
-		}
-
-		internal void DoneNextFrame() { Engine.Later(() => { Done(); return true; }); }
+		internal void DoneNextFrame() { Engine.Later(() => isDone = true); }
 	}
 
 	public class ResourceRequest : AsyncOperation
@@ -103,11 +70,5 @@ namespace UnityEngine
 	public class AssetBundleCreateRequest : AsyncOperation
 	{
 		public AssetBundle assetBundle { get; internal set; }
-	}
-
-	public class AssetBundleRequest : AsyncOperation
-	{
-		public Object asset { get; internal set; }
-		public Object[] allAssets { get { return asset == null ? new Object[0] : new Object[] { asset }; } }
 	}
 }

@@ -471,17 +471,14 @@ namespace UnityEngine
 			o.destroyed = true;
 		}
 
-		internal static void LoadScene(string name, LoadSceneMode mode)
+		internal static void LoadScene(string name)
 		{
-			if (mode == LoadSceneMode.Single)
+			foreach (GameObject g in objects.ToArray())
 			{
-				foreach (GameObject g in objects.ToArray())
-				{
-					if (!g.destroyed && g.tr.parentT == null && !g.keep)
-						DestroyNow(g);
-				}
+				if (!g.destroyed && g.tr.parentT == null && !g.keep)
+					DestroyNow(g);
 			}
-			SceneManager.active = new Scene(name, sceneNames.IndexOf(name));
+			SceneManager.active = new Scene(name);
 			try
 			{
 				scenes[name]();
@@ -490,7 +487,6 @@ namespace UnityEngine
 			{
 				Debug.LogException(e);
 			}
-			SceneManager.Loaded(SceneManager.active, mode);
 		}
 	}
 }

@@ -21,8 +21,6 @@ namespace UnityEngine
 		internal virtual string GetName() { return objName; }
 		internal virtual void SetName(string value) { objName = value; }
 
-		public int GetInstanceID() { return id; }
-
 		public override string ToString() { return destroyed ? "null" : name + " (" + GetType().FullName + ")"; }
 
 		public override bool Equals(object other)
@@ -67,8 +65,6 @@ namespace UnityEngine
 		public static void Destroy(Object obj) { Engine.Destroy(obj, 0f); }
 
 		public static void Destroy(Object obj, float t) { Engine.Destroy(obj, t); }
-
-		public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Engine.DestroyNow(obj); }
 
 		public static void DontDestroyOnLoad(Object target)
 		{

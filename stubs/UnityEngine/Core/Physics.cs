@@ -6,8 +6,6 @@ namespace UnityEngine
 {
 	public class Camera : Behaviour
 	{
-		public float orthographicSize = 5f;
-
 		public static Camera main
 		{
 			get
@@ -25,7 +23,6 @@ namespace UnityEngine
 		public Vector3 WorldToScreenPoint(Vector3 position) { return position; }
 		public Vector3 ScreenToWorldPoint(Vector3 position) { return position; }
 		public Vector3 WorldToViewportPoint(Vector3 position) { return new Vector3(position.x / Screen.width, position.y / Screen.height, position.z); }
-		public Vector3 ViewportToWorldPoint(Vector3 position) { return new Vector3(position.x * Screen.width, position.y * Screen.height, position.z); }
 	}
 
 	public class Collider2D : Behaviour
@@ -49,8 +46,7 @@ namespace UnityEngine
 
 	public class Collision2D
 	{
-		public Collider2D collider { get; internal set; }
-		public GameObject gameObject { get { return collider == null ? null : collider.gameObject; } }
+		public GameObject gameObject { get; internal set; }
 	}
 
 	public static class Physics2D
