@@ -56,21 +56,5 @@ namespace ChartboostSDK
 				didDismissInterstitial(location);
 			}
 		}
-
-		class AdRunner : MonoBehaviour
-		{
-			static AdRunner runner;
-
-			public static void Run(IEnumerator routine)
-			{
-				if (runner == null)
-				{
-					GameObject go = new GameObject("Chartboost");
-					DontDestroyOnLoad(go);
-					runner = go.AddComponent<AdRunner>();
-				}
-				runner.StartCoroutine(routine);
-			}
-		}
 	}
 }

@@ -66,21 +66,5 @@ namespace GoogleMobileAds.Api
 				OnAdClosed(this, EventArgs.Empty);
 			}
 		}
-
-		class AdRunner : MonoBehaviour
-		{
-			static AdRunner runner;
-
-			public static void Run(IEnumerator routine)
-			{
-				if (runner == null)
-				{
-					GameObject go = new GameObject("InterstitialAd");
-					DontDestroyOnLoad(go);
-					runner = go.AddComponent<AdRunner>();
-				}
-				runner.StartCoroutine(routine);
-			}
-		}
 	}
 }

@@ -60,20 +60,21 @@ public static class Vungle
 			onAdFinishedEvent(new AdFinishedEventArgs { IsCompletedView = true });
 		}
 	}
+}
 
-	class AdRunner : MonoBehaviour
+// Runs the ad stand-ins' coroutines (Vungle, Chartboost, AdMob, Unity Ads) on one kept object.
+class AdRunner : MonoBehaviour
+{
+	static AdRunner runner;
+
+	public static void Run(IEnumerator routine)
 	{
-		static AdRunner runner;
-
-		public static void Run(IEnumerator routine)
+		if (runner == null)
 		{
-			if (runner == null)
-			{
-				GameObject go = new GameObject("Vungle");
-				DontDestroyOnLoad(go);
-				runner = go.AddComponent<AdRunner>();
-			}
-			runner.StartCoroutine(routine);
+			GameObject go = new GameObject("AdRunner");
+			DontDestroyOnLoad(go);
+			runner = go.AddComponent<AdRunner>();
 		}
+		runner.StartCoroutine(routine);
 	}
 }

@@ -43,13 +43,11 @@ namespace UnityEngine
 
 		public static implicit operator bool(Object o) { return !IsNull(o); }
 
-		public static Object Instantiate(Object original) { return Cloner.Instantiate(original, null, null); }
-
-		public static Object Instantiate(Object original, Transform parent) { return Cloner.Instantiate(original, parent, null); }
+		public static Object Instantiate(Object original) { return Cloner.Instantiate(original, null); }
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
-			return Cloner.Instantiate(original, null, t => { t.position = position; t.rotation = rotation; });
+			return Cloner.Instantiate(original, t => { t.position = position; t.rotation = rotation; });
 		}
 
 		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }

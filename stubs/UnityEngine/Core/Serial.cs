@@ -125,7 +125,7 @@ namespace UnityEngine
 
 	internal static class Cloner
 	{
-		internal static Object Instantiate(Object original, Transform parent, Action<Transform> place)
+		internal static Object Instantiate(Object original, Action<Transform> place)
 		{
 			if (Object.IsNull(original))
 				throw new ArgumentException("The Object you want to instantiate is null.");
@@ -139,7 +139,7 @@ namespace UnityEngine
 			}
 			Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			List<KeyValuePair<Component, Component>> made = new List<KeyValuePair<Component, Component>>();
-			GameObject root = Copy(source, parent, map, made);
+			GameObject root = Copy(source, null, map, made);
 			foreach (KeyValuePair<Component, Component> pair in made)
 			{
 				Serial.CopyFields(pair.Key, pair.Value, map, 0);

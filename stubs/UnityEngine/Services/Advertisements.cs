@@ -18,8 +18,6 @@ namespace UnityEngine.Advertisements
 
 	public static class Advertisement
 	{
-		private static AdvertisementPlayer player;
-
 		public static bool IsReady()
 		{
 			return true;
@@ -28,19 +26,10 @@ namespace UnityEngine.Advertisements
 		public static void Show(string placementId, ShowOptions showOptions)
 		{
 			Debug.Log("Advertisement.Show " + placementId);
-			if (player == null)
-			{
-				GameObject go = new GameObject("AdvertisementPlayer");
-				Object.DontDestroyOnLoad(go);
-				player = go.AddComponent<AdvertisementPlayer>();
-			}
-			player.StartCoroutine(AdvertisementPlayer.Play(showOptions));
+			AdRunner.Run(Play(showOptions));
 		}
-	}
 
-	internal class AdvertisementPlayer : MonoBehaviour
-	{
-		internal static IEnumerator Play(ShowOptions options)
+		static IEnumerator Play(ShowOptions options)
 		{
 			yield return new WaitForSecondsRealtime(1f);
 			if (options != null && options.resultCallback != null)
