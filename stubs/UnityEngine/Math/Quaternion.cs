@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine.Quaternion: a plain rotation quaternion (Euler angles in degrees, Unity's Z-X-Y order).
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -134,11 +133,6 @@ namespace UnityEngine
 		public override int GetHashCode()
 		{
 			return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1);
-		}
-
-		public override string ToString()
-		{
-			return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w);
 		}
 	}
 }
