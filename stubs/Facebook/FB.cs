@@ -13,15 +13,11 @@ namespace Facebook.Unity
 
 	public enum HttpMethod
 	{
-		GET,
-		POST,
-		DELETE
+		GET
 	}
 
 	public interface IResult
 	{
-		string Error { get; }
-		bool Cancelled { get; }
 		string RawResult { get; }
 		IDictionary<string, object> ResultDictionary { get; }
 	}
@@ -152,8 +148,6 @@ namespace Facebook.Unity
 				RawResult = JsonSerializer.Serialize(answer);
 			}
 
-			public string Error { get; set; }
-			public bool Cancelled { get; set; }
 			public string RawResult { get; set; }
 			public IDictionary<string, object> ResultDictionary { get; set; }
 			public AccessToken AccessToken { get; set; }

@@ -20,6 +20,5 @@ namespace PlayFab.ClientModels
 	public class LoginResult
 	{
 		public string PlayFabId;
-		public bool NewlyCreated;
 	}
 }

@@ -22,21 +22,20 @@ namespace PlayFab
 		public static void LoginWithAndroidDeviceID(LoginWithAndroidDeviceIDRequest request, Action<LoginResult> resultCallback, Action<PlayFabError> errorCallback)
 		{
 			Debug.Log("PlayFabClientAPI.LoginWithAndroidDeviceID: " + request.AndroidDeviceId);
-			Answer(request.TitleId + "/android/" + request.AndroidDeviceId, request.CreateAccount, resultCallback);
+			Answer(request.TitleId + "/android/" + request.AndroidDeviceId, resultCallback);
 		}
 
 		public static void LoginWithFacebook(LoginWithFacebookRequest request, Action<LoginResult> resultCallback, Action<PlayFabError> errorCallback)
 		{
 			Debug.Log("PlayFabClientAPI.LoginWithFacebook: " + request.AccessToken);
-			Answer(request.TitleId + "/facebook/" + request.AccessToken, request.CreateAccount, resultCallback);
+			Answer(request.TitleId + "/facebook/" + request.AccessToken, resultCallback);
 		}
 
-		static void Answer(string key, bool? createAccount, Action<LoginResult> resultCallback)
+		static void Answer(string key, Action<LoginResult> resultCallback)
 		{
 			byte[] hash = SHA256.HashData(Encoding.UTF8.GetBytes(key));
 			LoginResult result = new LoginResult();
 			result.PlayFabId = Convert.ToHexString(hash, 0, 8);
-			result.NewlyCreated = createAccount == true;
 			if (resultCallback != null)
 			{
 				resultCallback(result);

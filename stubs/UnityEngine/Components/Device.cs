@@ -20,24 +20,17 @@ namespace UnityEngine
 		}
 
 		public static string deviceModel { get { return "Headless"; } }
-		public static string deviceName { get { return Environment.MachineName; } }
 		public static string operatingSystem { get { return RuntimeInformation.OSDescription; } }
 	}
 
 	public enum FullScreenMovieControlMode
 	{
-		Full,
-		Minimal,
-		CancelOnInput,
 		Hidden
 	}
 
 	public enum FullScreenMovieScalingMode
 	{
-		None,
-		AspectFit,
-		AspectFill,
-		Fill
+		AspectFit
 	}
 
 	public static class Handheld

@@ -25,12 +25,6 @@ namespace UnityEngine
 			copy[name] = value;
 			floats = copy;
 		}
-
-		public float GetFloat(string name)
-		{
-			float value;
-			return floats != null && floats.TryGetValue(name, out value) ? value : 0f;
-		}
 	}
 
 	public class Shader : Object

@@ -3,10 +3,7 @@ namespace UnityEngine
 {
 	public enum TextureFormat
 	{
-		Alpha8 = 1,
-		RGB24 = 3,
-		RGBA32 = 4,
-		ARGB32 = 5
+		RGBA32 = 4
 	}
 
 	public class Texture : Object
@@ -19,15 +16,11 @@ namespace UnityEngine
 	{
 		private Color[] pixels;
 
-		public Texture2D(int width, int height)
+		public Texture2D(int width, int height, TextureFormat format, bool mipChain)
 		{
 			this.width = width;
 			this.height = height;
 			pixels = new Color[width * height];
-		}
-
-		public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height)
-		{
 		}
 
 		public void SetPixel(int x, int y, Color color)

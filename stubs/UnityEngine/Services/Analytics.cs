@@ -6,9 +6,7 @@ namespace UnityEngine.Analytics
 {
 	public enum AnalyticsResult
 	{
-		Ok,
-		NotInitialized,
-		AnalyticsDisabled
+		Ok
 	}
 
 	public enum Gender

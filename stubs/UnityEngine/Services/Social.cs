@@ -9,22 +9,18 @@ namespace UnityEngine.SocialPlatforms
 	{
 		string id { get; set; }
 		double percentCompleted { get; set; }
-		bool completed { get; }
 	}
 
 	public interface ILocalUser
 	{
 		void Authenticate(Action<bool> callback);
-		bool authenticated { get; }
 		string id { get; }
-		string userName { get; }
 	}
 
 	internal class LocalUser : ILocalUser
 	{
-		public bool authenticated { get; private set; }
+		bool authenticated;
 		public string id { get { return authenticated ? "local-" + SystemInfo.deviceUniqueIdentifier.Substring(0, 8) : "0"; } }
-		public string userName { get { return authenticated ? "Local Player" : ""; } }
 
 		public void Authenticate(Action<bool> callback)
 		{
@@ -41,7 +37,6 @@ namespace UnityEngine.SocialPlatforms
 	{
 		public string id { get; set; }
 		public double percentCompleted { get; set; }
-		public bool completed { get { return percentCompleted >= 100.0; } }
 	}
 }
 
