@@ -27,8 +27,6 @@ namespace UnityEngine.Events
 
 		internal List<Delegate> calls { get { return listeners ?? (listeners = new List<Delegate>()); } }
 
-		public void RemoveAllListeners() { calls.Clear(); }
-
 		internal void InvokePersistent(object[] args)
 		{
 			foreach (PersistentCall p in persistent.ToArray())

@@ -8,25 +8,12 @@ namespace UnityEngine
 	{
 		public float time;
 		public float value;
-
-		public Keyframe(float time, float value)
-		{
-			this.time = time;
-			this.value = value;
-		}
 	}
 
 	[Serializable]
 	public class AnimationCurve
 	{
 		public Keyframe[] keys = new Keyframe[0];
-
-		public AnimationCurve(params Keyframe[] keys)
-		{
-			this.keys = keys ?? new Keyframe[0];
-		}
-
-		public int length { get { return keys.Length; } }
 
 		public float Evaluate(float time)
 		{

@@ -62,7 +62,6 @@ namespace UnityEngine.UI
 	public class Outline : UIBehaviour
 	{
 		public Color effectColor = new Color(0f, 0f, 0f, 0.5f);
-		public Vector2 effectDistance = new Vector2(1f, -1f);
 	}
 
 	public class GridLayoutGroup : UIBehaviour

@@ -1,20 +1,19 @@
-// Stand-in for UnityEngine.UI.ScrollRect: moves its content's anchoredPosition on drags and normalized-position sets.
+// Stand-in for UnityEngine.UI.ScrollRect: moves its content's anchoredPosition on normalized-position sets; a drag's start stops it.
 using System;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-	public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
+	public class ScrollRect : UIBehaviour, IBeginDragHandler, IEndDragHandler
 	{
 		public RectTransform content;
-		public RectTransform viewport;
 		public bool horizontal = true;
 		public bool vertical = true;
 		public Vector2 velocity;
 
 		private float Hidden(int axis)
 		{
-			RectTransform view = viewport != null ? viewport : transform as RectTransform;
+			RectTransform view = transform as RectTransform;
 			float viewSize = view == null ? 0f : axis == 0 ? view.rect.width : view.rect.height;
 			return (axis == 0 ? content.rect.width : content.rect.height) - viewSize;
 		}
@@ -55,22 +54,9 @@ namespace UnityEngine.UI
 			}
 		}
 
-		public void StopMovement()
-		{
-			velocity = Vector2.zero;
-		}
-
 		public virtual void OnBeginDrag(PointerEventData eventData)
 		{
-			StopMovement();
-		}
-
-		public virtual void OnDrag(PointerEventData eventData)
-		{
-			if (content != null)
-			{
-				content.anchoredPosition += new Vector2(horizontal ? eventData.delta.x : 0f, vertical ? eventData.delta.y : 0f);
-			}
+			velocity = Vector2.zero;
 		}
 
 		public virtual void OnEndDrag(PointerEventData eventData)
