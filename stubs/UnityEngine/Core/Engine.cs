@@ -253,6 +253,7 @@ namespace UnityEngine
 					if (b.destroyed || b.started || !b.live || Pending(b))
 						continue;
 					b.started = true;
+					Send(b, "OnApplicationPause", false);
 					if (Send(b, "Start") is IEnumerator e)
 						b.StartCoroutine(e);
 				}
@@ -322,9 +323,9 @@ namespace UnityEngine
 				StopAll(b);
 		}
 
-		internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator routine, string method)
+		internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator routine)
 		{
-			Coroutine c = new Coroutine { routine = routine, owner = owner, method = method };
+			Coroutine c = new Coroutine { routine = routine, owner = owner };
 			coroutines.Add(c);
 			Advance(c);
 			return c;
@@ -362,7 +363,7 @@ namespace UnityEngine
 			if (y is WaitForSeconds ws)
 				c.until = Time.time + ws.seconds;
 			else if (y is IEnumerator e && !(y is CustomYieldInstruction))
-				c.wait = y = c.child = StartRoutine(c.owner, e, null);
+				c.wait = y = c.child = StartRoutine(c.owner, e);
 			if (y is Coroutine k && !k.done)
 				k.waiters.Add(c);
 		}
@@ -470,17 +471,14 @@ namespace UnityEngine
 			o.destroyed = true;
 		}
 
-		internal static void LoadScene(string name, LoadSceneMode mode)
+		internal static void LoadScene(string name)
 		{
-			if (mode == LoadSceneMode.Single)
+			foreach (GameObject g in objects.ToArray())
 			{
-				foreach (GameObject g in objects.ToArray())
-				{
-					if (!g.destroyed && g.tr.parentT == null && !g.keep)
-						DestroyNow(g);
-				}
+				if (!g.destroyed && g.tr.parentT == null && !g.keep)
+					DestroyNow(g);
 			}
-			SceneManager.active = new Scene(name, sceneNames.IndexOf(name));
+			SceneManager.active = new Scene(name);
 			try
 			{
 				scenes[name]();
@@ -489,7 +487,6 @@ namespace UnityEngine
 			{
 				Debug.LogException(e);
 			}
-			SceneManager.Loaded(SceneManager.active, mode);
 		}
 	}
 }

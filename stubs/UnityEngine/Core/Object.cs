@@ -21,8 +21,6 @@ namespace UnityEngine
 		internal virtual string GetName() { return objName; }
 		internal virtual void SetName(string value) { objName = value; }
 
-		public int GetInstanceID() { return id; }
-
 		public override string ToString() { return destroyed ? "null" : name + " (" + GetType().FullName + ")"; }
 
 		public override bool Equals(object other)
@@ -45,13 +43,11 @@ namespace UnityEngine
 
 		public static implicit operator bool(Object o) { return !IsNull(o); }
 
-		public static Object Instantiate(Object original) { return Cloner.Instantiate(original, null, null); }
-
-		public static Object Instantiate(Object original, Transform parent) { return Cloner.Instantiate(original, parent, null); }
+		public static Object Instantiate(Object original) { return Cloner.Instantiate(original, null); }
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
-			return Cloner.Instantiate(original, null, t => { t.position = position; t.rotation = rotation; });
+			return Cloner.Instantiate(original, t => { t.position = position; t.rotation = rotation; });
 		}
 
 		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
@@ -67,8 +63,6 @@ namespace UnityEngine
 		public static void Destroy(Object obj) { Engine.Destroy(obj, 0f); }
 
 		public static void Destroy(Object obj, float t) { Engine.Destroy(obj, t); }
-
-		public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Engine.DestroyNow(obj); }
 
 		public static void DontDestroyOnLoad(Object target)
 		{
