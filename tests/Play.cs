@@ -8,6 +8,12 @@ using Xunit;
 // Starts the game as the start does, on a fresh save folder, and plays typed commands.
 public static class Play
 {
+	// A test fails when the engine caught and printed an exception.
+	static Play()
+	{
+		Application.logMessageReceived += (condition, stackTrace, type) => Assert.Fail(condition + Environment.NewLine + stackTrace);
+	}
+
 	public static void Boot(bool keepSave = false)
 	{
 		Engine.Reset();

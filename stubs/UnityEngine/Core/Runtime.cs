@@ -65,6 +65,17 @@ namespace UnityEngine
 		public static void Quit() { Engine.Quit(); }
 
 		public static void OpenURL(string url) { Console.WriteLine("OpenURL: " + url); }
+
+		public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+		public static event LogCallback logMessageReceived;
+
+		internal static void Log(string condition, string stackTrace, LogType type) { logMessageReceived?.Invoke(condition, stackTrace, type); }
+	}
+
+	public enum LogType
+	{
+		Exception = 4
 	}
 
 	public static class Debug
@@ -84,6 +95,7 @@ namespace UnityEngine
 					lines.Add(line.TrimEnd());
 			}
 			Console.WriteLine(string.Join(Environment.NewLine, lines));
+			Application.Log(lines[0], exception.StackTrace, LogType.Exception);
 		}
 	}
 
