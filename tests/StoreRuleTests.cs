@@ -1,6 +1,5 @@
 // Rules of the store side: the billing stand-in answering unpaid, shop totals after thumbnails load, the Facebook connect reward, star ratings.
 using System.Linq;
-using Facebook.Unity;
 using Inutil;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -55,13 +54,11 @@ public class StoreRuleTests
 	public void ConnectingToFacebookPaysTheOffer()
 	{
 		Play.Boot();
-		FB.LogOut();
 		Play.Do("tap Play", "wait 5", "tap Next", "wait 5", "tap CoinIcon", "wait 1", "tap Free", "wait 1");
 		TapText("Connect to Facebook");
 		Play.Do("wait 1");
 		Assert.Equal("FB Connected! Here are your coins!", Play.Text("EarningModal/Description"));
 		Assert.Equal(1000f, PlayerData.Instance.CurrentCoins);
-		FB.LogOut();
 	}
 
 	[Fact]

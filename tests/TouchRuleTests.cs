@@ -35,8 +35,6 @@ public class TouchRuleTests
 	public void ARefusedDropSnapsBackAndAMoveTellsTheOldAreaBeforeTheNewOne()
 	{
 		Play.Boot();
-		TouchManager.SetTouchEnabled(true);
-		TouchManager.ClearCategories();
 		List<string> log = new List<string>();
 		DropArea home = Area("home", 100, true, log);
 		Area("shut", 300, false, log);

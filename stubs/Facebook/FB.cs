@@ -73,6 +73,12 @@ namespace Facebook.Unity
 			}
 		}
 
+		[RuntimeInitializeOnLoadMethod]
+		static void StartFresh()
+		{
+			AccessToken.CurrentAccessToken = null;
+		}
+
 		public static void ActivateApp()
 		{
 			Debug.Log("FB.ActivateApp");

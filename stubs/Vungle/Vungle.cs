@@ -18,11 +18,15 @@ public static class Vungle
 	public static void init(string androidAppId, string iosAppId, string winAppId)
 	{
 		Debug.Log("Vungle.init: " + androidAppId);
-		// A new session: listeners of an earlier one (a test's earlier start) hear nothing more.
+		AdRunner.Run(Cached());
+	}
+
+	[RuntimeInitializeOnLoadMethod]
+	static void StartFresh()
+	{
 		onAdStartedEvent = null;
 		onAdFinishedEvent = null;
 		adPlayableEvent = null;
-		AdRunner.Run(Cached());
 	}
 
 	public static void onPause()

@@ -8,6 +8,12 @@ namespace Lanretor.Recycler
 	{
 		private static Dictionary<string, RecyclablePool> pools = new Dictionary<string, RecyclablePool>();
 
+		[RuntimeInitializeOnLoadMethod]
+		static void StartFresh()
+		{
+			pools.Clear();
+		}
+
 		public static void AddPool(RecyclablePool pool)
 		{
 			pools[pool.prefabName] = pool;

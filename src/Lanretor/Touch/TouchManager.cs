@@ -8,6 +8,13 @@ namespace Lanretor.Touch
 		private static bool allowTouches = true;
 		private static HashSet<string> categories = new HashSet<string>();
 
+		[UnityEngine.RuntimeInitializeOnLoadMethod]
+		static void StartFresh()
+		{
+			allowTouches = true;
+			categories.Clear();
+		}
+
 		public static bool AllowTouches
 		{
 			get { return allowTouches; }

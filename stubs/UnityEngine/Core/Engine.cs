@@ -157,6 +157,26 @@ namespace UnityEngine
 			mouseTarget = null;
 			quitSent = false;
 			Quitting = false;
+			RunInitializers();
+		}
+
+		// A new start's statics: runs the [RuntimeInitializeOnLoadMethod] methods of the engine and of the assemblies built on it.
+		static void RunInitializers()
+		{
+			string engine = typeof(Engine).Assembly.GetName().Name;
+			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+			{
+				if (a.GetName().Name != engine && !Array.Exists(a.GetReferencedAssemblies(), n => n.Name == engine))
+					continue;
+				foreach (Type t in a.GetTypes())
+				{
+					foreach (MethodInfo m in t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					{
+						if (m.IsDefined(typeof(RuntimeInitializeOnLoadMethodAttribute), false))
+							m.Invoke(null, null);
+					}
+				}
+			}
 		}
 
 		internal static void Later(Func<bool> action)

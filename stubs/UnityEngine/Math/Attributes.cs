@@ -78,4 +78,9 @@ namespace UnityEngine
 	public sealed class ExecuteInEditMode : Attribute
 	{
 	}
+
+	[AttributeUsage(AttributeTargets.Method)]
+	public class RuntimeInitializeOnLoadMethodAttribute : Attribute
+	{
+	}
 }

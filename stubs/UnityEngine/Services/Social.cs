@@ -54,6 +54,12 @@ namespace UnityEngine
 
 		public static ILocalUser localUser { get { return user; } }
 
+		[RuntimeInitializeOnLoadMethod]
+		static void StartFresh()
+		{
+			reported.Clear();
+		}
+
 		public static void ReportProgress(string achievementID, double progress, Action<bool> callback)
 		{
 			Debug.Log("Social.ReportProgress " + achievementID + " " + progress);
