@@ -24,17 +24,11 @@ public class PayRuleTests
 		Assert.Equal("8", Play.Text("CoinPanel/Coins"));
 	}
 
-	static void EndQuietDay()
-	{
-		GameManager.Instance.ForceEndDay();
-		RuleKit.Until(() => RuleKit.IsShown("EVALFRAME"));
-	}
-
 	[Fact]
 	public void ADayWithNobodyServedPaysTheTwoEmblemsItEarnedAndKeepsSatisfactionANumber()
 	{
 		RuleKit.ToDay(1);
-		EndQuietDay();
+		RuleKit.EndDay();
 		Assert.Equal(20f, PlayerData.Instance.CurrentCoins);
 		Assert.Equal(2, PlayerData.Instance.LevelForKey("VENUE0_STATS_EMBLEMS_EARNED"));
 		Assert.Equal(2, PlayerData.Instance.LevelForKey("VENUE0_DAYS"));
@@ -46,14 +40,14 @@ public class PayRuleTests
 	public void ABoostDoublesTheDaysPayoutAndIsUsedUp()
 	{
 		RuleKit.ToDay(1, save => save.SetKeyValue("VENUE0_BOOSTS_LEFT", 1));
-		EndQuietDay();
+		RuleKit.EndDay();
 		Assert.Equal(40f, PlayerData.Instance.CurrentCoins);
 		Assert.Equal(0, PlayerData.Instance.LevelForKey("VENUE0_BOOSTS_LEFT"));
 
 		Play.Do("tap EvalFrame/Continue");
 		RuleKit.Until(() => RuleKit.IsShown("GAMEFRAME"));
 		Play.Do("wait 1.5");
-		EndQuietDay();
+		RuleKit.EndDay();
 		Assert.Equal(60f, PlayerData.Instance.CurrentCoins);
 	}
 }

@@ -21,6 +21,12 @@ public static class RuleKit
 		Engine.Run(1.5f);
 	}
 
+	public static void EndDay()
+	{
+		GameManager.Instance.ForceEndDay();
+		Until(() => IsShown("EVALFRAME"), 120f);
+	}
+
 	public static bool IsShown(string id)
 	{
 		Frame top = PPFrameManager.Instance.CurrentFrame;
