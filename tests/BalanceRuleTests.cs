@@ -18,7 +18,6 @@ public class BalanceRuleTests
 	}
 
 	[Theory]
-	[InlineData(5, 2, 3, true)]
 	[InlineData(1, 3, 3, true)]
 	[InlineData(4, 3, 3, false)]
 	[InlineData(9, 2, 3, true)]

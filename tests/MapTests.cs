@@ -81,10 +81,7 @@ public class MapTests
 	public void TheStartLogsInAndFacebookLogsIntoPlayFab()
 	{
 		Assert.Contains("Social.localUser.Authenticate", Printed(() => Play.Boot()));
-		Play.Do("tap MainMenuFrame/Options", "wait 2");
-		Assert.Matches("^Playfab ID: [0-9A-F]{16}$", Play.Text("OptionsFrame/PlayfabId"));
-
-		Play.Do("tap OptionsFrame/Done", "wait 2", "tap Play", "wait 5", "tap Next", "wait 8", "tap MapFrame/Facebook", "wait 2");
+		Play.Do("tap Play", "wait 5", "tap Next", "wait 8", "tap MapFrame/Facebook", "wait 2");
 		Assert.Equal("Log into Facebook", Play.Text("FacebookFrame/Login"));
 		string login = Printed(() => Play.Do("tap FacebookFrame/Login"));
 		Assert.Equal("Sign out of Facebook", Play.Text("FacebookFrame/Login"));

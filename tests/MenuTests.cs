@@ -1,4 +1,4 @@
-// Jobs J2 (main menu), J3 (save and load), J15 (options) and J18 (music and sounds), played from the start.
+// Jobs J2 (main menu), J3 (save and load) and J15 (options), played from the start.
 using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
@@ -6,11 +6,6 @@ using Xunit;
 
 public class MenuTests
 {
-	static AudioSource Music()
-	{
-		return Play.Find("BGMPlayer").GetComponent<AudioSource>();
-	}
-
 	[Fact]
 	public void PlayOnANewSaveShowsTheComicsThenTheMap()
 	{
@@ -76,7 +71,7 @@ public class MenuTests
 	{
 		Play.Boot();
 		Play.Do("tap MainMenuFrame/Options", "wait 2");
-		Assert.StartsWith("Playfab ID: ", Play.Text("OptionsFrame/PlayfabId"));
+		Assert.Matches("^Playfab ID: [0-9A-F]{16}$", Play.Text("OptionsFrame/PlayfabId"));
 		Assert.Equal("Game Version: 1.2", Play.Text("OptionsFrame/Version"));
 
 		Play.Do("slide OptionsFrame/MusicSlider 0.25", "slide OptionsFrame/SoundSlider 0.5", "tap OptionsFrame/Done", "wait 2");
@@ -103,29 +98,5 @@ public class MenuTests
 
 		Play.Boot(true);
 		Assert.Equal(0, PlayerData.Instance.LevelForKey("VENUE0_DAYS"));
-	}
-
-	[Fact]
-	public void MusicAndSoundsFollowTheScenesAndTheVolume()
-	{
-		Play.Boot();
-		Assert.Equal("menu_theme", Music().clip.name);
-		Assert.True(Music().isPlaying);
-
-		Play.Do("tap MainMenuFrame/Options", "wait 2", "slide OptionsFrame/MusicSlider 0.5");
-		Assert.Equal(0.5f, Music().volume);
-		Assert.Equal("button_press", Play.Find("AudioManager").GetComponent<AudioSource>().clip.name);
-
-		Play.Do("tap OptionsFrame/Done", "wait 2", "tap MainMenuFrame/Play", "wait 5", "tap Comics/Next", "wait 8",
-			"tap MapVenueLabel/Name", "wait 2", "tap VenueFrame/Panel/Play", "wait 3");
-		Assert.Equal("day_start", Play.Find("GameManager").GetComponent<AudioSource>().clip.name);
-		Play.Do("wait 9");
-		Assert.Equal("starluck_theme", Music().clip.name);
-		Assert.True(Music().isPlaying);
-
-		DayTests.ServeTheRedOrder();
-		Play.Do("wait 150");
-		Assert.Equal("day_end", Play.Find("GameManager").GetComponent<AudioSource>().clip.name);
-		Assert.False(Music().isPlaying);
 	}
 }

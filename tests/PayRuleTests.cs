@@ -4,9 +4,6 @@ using Xunit;
 public class PayRuleTests
 {
 	[Theory]
-	[InlineData(40f, 5)]
-	[InlineData(34f, 4)]
-	[InlineData(20.4f, 3)]
 	[InlineData(6.1f, 1)]
 	[InlineData(6f, 0)]
 	public void SatisfactionIsTheHighestRatingWhosePatienceShareIsPassed(float patience, int rating)

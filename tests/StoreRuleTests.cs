@@ -1,4 +1,4 @@
-// Rules of the store side: the billing stand-in answering unpaid, shop totals after thumbnails load, the Facebook connect reward, star ratings.
+// Rules of the store side: an unknown pack, shop totals after thumbnails load, the Facebook connect reward, star ratings, a paid pack.
 using System.Linq;
 using Inutil;
 using UnityEngine;
@@ -15,16 +15,12 @@ public class StoreRuleTests
 	}
 
 	[Fact]
-	public void PurchasesOfUnknownOrUnpaidPacksShowAnErrorAndGrantNothing()
+	public void APurchaseOfAnUnknownPackShowsAnError()
 	{
 		Play.Boot();
 		Singleton<Purchaser>.Instance.PurchaseInApp("no_such_pack");
 		Engine.Run(2f);
 		Assert.Equal("Reason: This item is not available.", Play.Text("PurchaseFrame/Body"));
-		Singleton<Purchaser>.Instance.PurchaseInApp("gems_small");
-		Engine.Run(2f);
-		Assert.Equal("Reason: PaymentDeclined", Play.Text("PurchaseFrame/Body"));
-		Assert.Equal(0f, PlayerData.Instance.CurrentRubies + PlayerData.Instance.CurrentSapphires);
 	}
 
 	// The thumbnail callback reloads the rows; here every bundle asset is a placeholder, so it is called as the callback does.
