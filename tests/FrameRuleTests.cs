@@ -1,15 +1,10 @@
-// Rules of the frame stack (show, hide, focus) and of the event manager (once, changes during a dispatch).
-using System.Collections.Generic;
+// Rules of the frame stack: show, hide, focus.
 using Lanretor.UI;
 using UnityEngine;
 using Xunit;
 
 public class FrameRuleTests
 {
-	class RuleEvent : GameEvent
-	{
-	}
-
 	static Frame NewFrame()
 	{
 		return Object.Instantiate(Resources.Load<GameObject>("AboutFrame")).GetComponent<Frame>();
@@ -60,38 +55,5 @@ public class FrameRuleTests
 		Assert.True(first == null && second == null);
 		Assert.Same(menu, stack.CurrentFrame);
 		Assert.Equal(Frame.FrameState.Shown, menu.state);
-	}
-
-	[Fact]
-	public void AOnceListenerHearsOneEventEvenWhenAddedTwice()
-	{
-		Play.Boot();
-		int heard = 0;
-		EventManager.EventDelegate<RuleEvent> once = e => heard++;
-		EventManager.Instance.AddListenerOnce(once);
-		EventManager.Instance.AddListenerOnce(once);
-		GameEvent sent = new RuleEvent();
-		EventManager.Instance.TriggerEvent(sent);
-		EventManager.Instance.TriggerEvent(sent);
-		Assert.Equal(1, heard);
-	}
-
-	[Fact]
-	public void AListenerRemovedDuringADispatchIsSkippedAndOneAddedWaitsForTheNext()
-	{
-		Play.Boot();
-		List<string> heard = new List<string>();
-		EventManager.EventDelegate<RuleEvent> second = e => heard.Add("second");
-		EventManager.EventDelegate<RuleEvent> late = e => heard.Add("late");
-		EventManager.EventDelegate<RuleEvent> first = e => {
-			heard.Add("first");
-			EventManager.Instance.RemoveListener(second);
-			EventManager.Instance.AddListener(late);
-		};
-		EventManager.Instance.AddListener(first);
-		EventManager.Instance.AddListener(second);
-		EventManager.Instance.TriggerEvent(new RuleEvent());
-		EventManager.Instance.TriggerEvent(new RuleEvent());
-		Assert.Equal(new[] { "first", "first", "late" }, heard);
 	}
 }

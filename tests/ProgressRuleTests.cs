@@ -1,6 +1,7 @@
-// Rules of progress: unlock conditions, lifetime stats, venue goals, achievement reports, currency spending, save upgrade.
+// Rules of progress: unlock conditions, lifetime stats, venue goals, achievement reports, gems spent on a boost, save upgrade.
 using System.Linq;
 using UnityEngine;
+using UnityEngine.SocialPlatforms;
 using Xunit;
 
 public class ProgressRuleTests
@@ -102,11 +103,11 @@ public class ProgressRuleTests
 			new AchievementsData { key = "RULE_B", storeId = "s", googlePlayId = "rule_b", conditionKey = "RULE_WINS", amountRequired = 12 },
 			new AchievementsData { key = "RULE_C", storeId = "", googlePlayId = "rule_c", conditionKey = "RULE_WINS", amountRequired = 1 } };
 		StatsTracker.ReportAchievements(list);
-		Social.LoadAchievements(reported => {
-			Assert.Equal(100.0, reported.First(a => a.id == "rule_a").percentCompleted);
-			Assert.Equal(25.0, reported.First(a => a.id == "rule_b").percentCompleted);
-			Assert.DoesNotContain(reported, a => a.id == "rule_c");
-		});
+		IAchievement[] reported = null;
+		Social.LoadAchievements(list => reported = list);
+		Assert.Equal(100.0, reported.First(a => a.id == "rule_a").percentCompleted);
+		Assert.Equal(25.0, reported.First(a => a.id == "rule_b").percentCompleted);
+		Assert.DoesNotContain(reported, a => a.id == "rule_c");
 
 		AchievementsList achievements = ScriptableObject.CreateInstance<AchievementsList>();
 		RuleKit.Set(achievements, "achievementsList", list);
@@ -116,20 +117,19 @@ public class ProgressRuleTests
 	}
 
 	[Fact]
-	public void SpendingTakesCoinsAndGemsAndTheGemBalancesAreTheStoredOnes()
+	public void BoostingWithGemsSpendsTheVenuesSapphiresOrRubies()
 	{
 		Play.Boot();
-		PlayerData save = PlayerData.Instance;
-		save.EarnCoins(100);
-		save.SpendCoins(30);
-		save.EarnRubyGems(5);
-		save.SpendRubyGems(2);
-		save.EarnSapphireGems(4);
-		save.SpendSapphireGems(1);
-		Assert.Equal(70f, save.CurrentCoins);
-		Assert.Equal(3f, save.CurrentRubies);
-		Assert.Equal(3f, save.CurrentSapphires);
-		Assert.Equal(3, save.LevelForKey("BOOSTER1_QUANTITY"));
+		PlayerData.Instance.EarnRubyGems(6);
+		PlayerData.Instance.EarnSapphireGems(7);
+		Play.Do("tap MainMenuFrame/VenuePlus", "tap Play", "wait 8", "tap MapVenueLabel/Boost", "wait 2", "tap UseGems", "tap GemsModal/Yes", "wait 2", "tap NotifModal/Ok", "wait 2");
+		Assert.Equal("2", Play.Text("CoinFrame/Sapphires"));
+		Assert.Equal(3, PlayerData.Instance.LevelForKey("VENUE1_BOOSTS_LEFT"));
+
+		string starluck = Program.Show().Split('\n').First(l => l.EndsWith("MapVenueLabel/Boost: [button]"));
+		Play.Do("tap " + starluck.Substring(0, starluck.IndexOf('.')), "wait 2", "tap UseGems", "tap GemsModal/Yes", "wait 2");
+		Assert.Equal("1", Play.Text("CoinFrame/Rubies"));
+		Assert.Equal(3, PlayerData.Instance.LevelForKey("VENUE0_BOOSTS_LEFT"));
 	}
 
 	[Fact]

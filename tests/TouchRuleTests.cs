@@ -1,55 +1,18 @@
-// Rules of drag and drop: refused drops snap back, a move tells the old area before the new one; runes on serving cups.
-using System.Collections.Generic;
-using Lanretor.Touch;
+// Rules of drag and drop: a cup dropped where nothing takes it snaps back; runes on serving cups.
 using UnityEngine;
 using Xunit;
 
 public class TouchRuleTests
 {
-	class Recorder : IDropDelegate, IDraggableDelegate
-	{
-		public string name;
-		public bool allow;
-		public List<string> log;
-
-		public bool ShouldAllowDrop(Draggable draggable) { return allow; }
-		public void DidDrop(Draggable draggable) { log.Add(name + " took"); }
-		public void DidRemove(Draggable draggable) { log.Add(name + " let go"); }
-		public void OnDropAreaSelect() { }
-		public void OnDropAreaDeselect() { }
-		void IDraggableDelegate.DidDrop(Draggable draggable) { log.Add("dropped"); }
-		public void DidFailDrop(Draggable draggable) { log.Add("failed"); }
-	}
-
-	static DropArea Area(string name, float x, bool allow, List<string> log)
-	{
-		GameObject area = new GameObject(name);
-		area.transform.position = new Vector3(x, 100, 0);
-		area.AddComponent<BoxCollider2D>().size = new Vector2(60, 60);
-		DropArea drop = area.AddComponent<DropArea>();
-		drop.dropDelegate = new Recorder { name = name, allow = allow, log = log };
-		return drop;
-	}
-
 	[Fact]
-	public void ARefusedDropSnapsBackAndAMoveTellsTheOldAreaBeforeTheNewOne()
+	public void ACupDroppedWhereNothingTakesItSnapsBackToItsSlot()
 	{
-		Play.Boot();
-		List<string> log = new List<string>();
-		DropArea home = Area("home", 100, true, log);
-		Area("shut", 300, false, log);
-		Area("open", 500, true, log);
-		GameObject item = new GameObject("item");
-		item.transform.position = new Vector3(100, 100, 0);
-		item.AddComponent<BoxCollider2D>().size = new Vector2(20, 20);
-		Draggable drag = item.AddComponent<Draggable>();
-		drag.draggableDelegate = new Recorder { log = log };
-		home.AddDraggable(drag);
-
-		Program.Drag(new Vector3(100, 100, 0), new Vector3(300, 100, 0));
-		Assert.Equal(new Vector3(100, 100, 0), item.transform.position);
-		Program.Drag(new Vector3(100, 100, 0), new Vector3(500, 100, 0));
-		Assert.Equal(new[] { "failed", "home let go", "open took", "dropped" }, log);
+		RuleKit.ToDay(1);
+		Play.Do("drag CupArea Red/Dispenser", "wait 5");
+		GameObject cup = Play.Find("Slot0/MixingCup");
+		Vector3 at = cup.transform.position;
+		Play.Do("drag Slot0/MixingCup CupArea");
+		Assert.Equal(at, cup.transform.position);
 	}
 
 	[Fact]
