@@ -1,4 +1,3 @@
-// What claiming an achievement gives.
 public enum AchievementRewardType
 {
 	Coins,

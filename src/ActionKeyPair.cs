@@ -1,6 +1,8 @@
-// One parameter of a tutorial action.
 using System;
 
+/// <summary>
+/// One parameter of a tutorial action.
+/// </summary>
 [Serializable]
 public class ActionKeyPair
 {

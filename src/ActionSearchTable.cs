@@ -1,8 +1,10 @@
-// The key and value parameters of a tutorial action, looked up by key.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 
+/// <summary>
+/// The key and value parameters of a tutorial action, looked up by key.
+/// </summary>
 [Serializable]
 public class ActionSearchTable : IEnumerable<ActionKeyPair>
 {

@@ -1,4 +1,3 @@
-// The kinds of add-on.
 public enum AddOnType
 {
 	Condiment,

@@ -1,6 +1,8 @@
-// A rating panel whose stars fill smoothly to each new value.
 using UnityEngine;
 
+/// <summary>
+/// A rating panel whose stars fill smoothly to each new value.
+/// </summary>
 public class AnimatedRatingPanel : RatingPanel
 {
 	public float animationDuration = 0.25f;

@@ -1,6 +1,8 @@
-// What boosting a venue costs in gems.
 using System;
 
+/// <summary>
+/// What boosting a venue costs in gems.
+/// </summary>
 [Serializable]
 public class BoostCost
 {

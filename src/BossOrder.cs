@@ -1,4 +1,6 @@
-// The size of a boss customer's order on one day.
+/// <summary>
+/// The size of a boss customer's order on one day.
+/// </summary>
 public class BossOrder
 {
 	public int potions;

@@ -1,6 +1,8 @@
-// A venue's boss order sizes by level.
 using System;
 
+/// <summary>
+/// A venue's boss order sizes by level.
+/// </summary>
 [Serializable]
 public class BossOrderSet
 {

@@ -1,4 +1,6 @@
-// Serving cup sizes; each value is the cup's number of layers.
+/// <summary>
+/// Serving cup sizes; each value is the cup's number of layers.
+/// </summary>
 public enum CupSize
 {
 	Small = 1,

@@ -1,4 +1,6 @@
-// The currencies that fly to the currency bar.
+/// <summary>
+/// The currencies that fly to the currency bar.
+/// </summary>
 public enum CurrencyType
 {
 	Coin,

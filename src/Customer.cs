@@ -1,10 +1,14 @@
-// A customer at the counter: orders drinks, snacks and boosters (tutorial presets separated by ';'), waits with running patience, takes what is served, pays with a Tip or leaves angry, and frees its spot.
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Inutil;
 using Lanretor.Touch;
 
+/// <summary>
+/// A customer at the counter: orders drinks, snacks and boosters (tutorial presets separated by
+/// ';'), waits with running patience, takes what is served, pays with a Tip or leaves angry, and
+/// frees its spot.
+/// </summary>
 public class Customer : MonoBehaviour, ICustomerWalk, ICustomerSpriteLoad, ICupContentDelegate, IDropDelegate
 {
 	public ICustomerDelegate customerDelegate;

@@ -1,6 +1,8 @@
-// The weight with which a kind of customer is drawn.
 using System;
 
+/// <summary>
+/// The weight with which a kind of customer is drawn.
+/// </summary>
 [Serializable]
 public class CustomerChance
 {

@@ -1,9 +1,12 @@
-// Places the unlocked colour dispensers at their levels, tells GameManager which fills can be ordered and saves how much each dispenser used.
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Lanretor.Touch;
 
+/// <summary>
+/// Places the unlocked colour dispensers at their levels, tells GameManager which fills can be
+/// ordered and saves how much each dispenser used.
+/// </summary>
 public class DispenserManager : MonoBehaviour, IFrameLoad
 {
     [SerializeField] private Transform[] positions;

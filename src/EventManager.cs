@@ -1,8 +1,10 @@
-// Delivers game events to the listeners of each event type; kept across scenes.
 using System;
 using System.Collections.Generic;
 using Inutil;
 
+/// <summary>
+/// Delivers game events to the listeners of each event type; kept across scenes.
+/// </summary>
 public class EventManager : Singleton<EventManager>
 {
 	public delegate void EventDelegate<T>(T e) where T : GameEvent;

@@ -1,7 +1,9 @@
-// Shows floating expense labels at world positions, reusing the labels that have finished.
 using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// Shows floating expense labels at world positions, reusing the labels that have finished.
+/// </summary>
 public class ExpenseSpriter : MonoBehaviour
 {
 	[SerializeField]

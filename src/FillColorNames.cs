@@ -1,4 +1,6 @@
-// Colour names by fill value: the three primaries are bits, the mixes their sums.
+/// <summary>
+/// Colour names by fill value: the three primaries are bits, the mixes their sums.
+/// </summary>
 public enum FillColorNames
 {
 	Red = 1,

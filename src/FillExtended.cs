@@ -1,4 +1,6 @@
-// A drawn fill and the add-ons it asks for.
+/// <summary>
+/// A drawn fill and the add-ons it asks for.
+/// </summary>
 public class FillExtended
 {
 	public Fill fill;

@@ -1,4 +1,6 @@
-// The base of every event sent through EventManager.
+/// <summary>
+/// The base of every event sent through EventManager.
+/// </summary>
 public class GameEvent
 {
 }

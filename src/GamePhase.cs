@@ -1,4 +1,3 @@
-// The phases of a day.
 public enum GamePhase
 {
 	Invalid,

@@ -1,4 +1,3 @@
-// The kinds of gem.
 public enum GemType
 {
 	Ruby,

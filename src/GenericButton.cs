@@ -1,7 +1,9 @@
-// A tappable world object: highlights while pressed and reports a press released over it.
 using Lanretor.Touch;
 using UnityEngine;
 
+/// <summary>
+/// A tappable world object: highlights while pressed and reports a press released over it.
+/// </summary>
 public class GenericButton : MonoBehaviour
 {
 	public IGenericButtonDelegate buttonDelegate;

@@ -1,6 +1,8 @@
-// Hair a headgear hides.
 using System;
 
+/// <summary>
+/// Hair a headgear hides.
+/// </summary>
 [Flags]
 public enum HeadgearType
 {

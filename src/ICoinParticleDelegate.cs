@@ -1,4 +1,6 @@
-// Told when a coin particle has arrived and gone.
+/// <summary>
+/// Told when a coin particle has arrived and gone.
+/// </summary>
 public interface ICoinParticleDelegate
 {
 	void ParticleGone();

@@ -1,4 +1,6 @@
-// The owner of a serving cup, told when its contents change or it is cleaned, and when to wait.
+/// <summary>
+/// The owner of a serving cup, told when its contents change or it is cleaned, and when to wait.
+/// </summary>
 public interface ICupContentDelegate
 {
 	void DidChangeCupContents(CupData cupData, int tablePosition);

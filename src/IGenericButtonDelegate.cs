@@ -1,4 +1,6 @@
-// Told when a GenericButton is pressed, highlighted and released.
+/// <summary>
+/// Told when a GenericButton is pressed, highlighted and released.
+/// </summary>
 public interface IGenericButtonDelegate
 {
 	void DidPressButton(GenericButton button);

@@ -1,4 +1,6 @@
-// Buys an in-app product for a store row.
+/// <summary>
+/// Buys an in-app product for a store row.
+/// </summary>
 public interface IInAppItemSource
 {
 	void BuyItem(string productId);

@@ -1,4 +1,6 @@
-// Told when a modal is confirmed or closed.
+/// <summary>
+/// Told when a modal is confirmed or closed.
+/// </summary>
 public interface IModal
 {
 	void DidCloseModal(BasicModal modal);

@@ -1,4 +1,6 @@
-// Told the page a snapping scroll view has moved to.
+/// <summary>
+/// Told the page a snapping scroll view has moved to.
+/// </summary>
 public interface IScrollSnap
 {
 	void ChangeScreen(int page);

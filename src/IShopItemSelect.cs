@@ -1,4 +1,6 @@
-// Told when a shop row, a group or a single item, is selected.
+/// <summary>
+/// Told when a shop row, a group or a single item, is selected.
+/// </summary>
 public interface IShopItemSelect
 {
 	void DidSelectItemGroup(ShopUpgradeItemGroup itemGroup);

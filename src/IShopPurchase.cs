@@ -1,4 +1,6 @@
-// Prices and buys shop upgrade levels for the shop's detail panel.
+/// <summary>
+/// Prices and buys shop upgrade levels for the shop's detail panel.
+/// </summary>
 public interface IShopPurchase
 {
 	bool CanBuyKey(string key, int level);

@@ -1,4 +1,6 @@
-// Answers a venue card's questions about its venue and carries out its buttons.
+/// <summary>
+/// Answers a venue card's questions about its venue and carries out its buttons.
+/// </summary>
 public interface IVenueItemSource
 {
 	bool IsVenueShown(int index);

@@ -1,4 +1,6 @@
-// What an in-app pack or offer gives.
+/// <summary>
+/// What an in-app pack or offer gives.
+/// </summary>
 public enum InAppType
 {
 	Coins,

@@ -1,4 +1,6 @@
-// Sorting orders of the grill's parts, below the snacks (65) except the smoke.
+/// <summary>
+/// Sorting orders of the grill's parts, below the snacks (65) except the smoke.
+/// </summary>
 public enum Layer
 {
 	Grill = 50,

@@ -1,6 +1,9 @@
-// Weights for a count drawn on the days from startDay to endDay (open-ended when endDay is below startDay).
 using System;
 
+/// <summary>
+/// Weights for a count drawn on the days from startDay to endDay (open-ended when endDay is below
+/// startDay).
+/// </summary>
 [Serializable]
 public class OrderProgression
 {

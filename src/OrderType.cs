@@ -1,4 +1,3 @@
-// What an order asks for.
 public enum OrderType
 {
 	None,

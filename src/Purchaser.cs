@@ -1,9 +1,12 @@
-// The in-app store: sells the InAppList packs through Unity IAP; a bought pack goes to ShowPurchaseSuccess (which grants it), a failure to ShowPurchaseError.
 using UnityEngine;
 using UnityEngine.Purchasing;
 using System.Collections;
 using Inutil;
 
+/// <summary>
+/// The in-app store: sells the InAppList packs through Unity IAP; a bought pack goes to
+/// ShowPurchaseSuccess (which grants it), a failure to ShowPurchaseError.
+/// </summary>
 public class Purchaser : Singleton<Purchaser>, IStoreListener
 {
 	[SerializeField] private InAppList inAppList;

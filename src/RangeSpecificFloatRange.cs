@@ -1,6 +1,8 @@
-// A range of values that holds from startDay to endDay.
 using System;
 
+/// <summary>
+/// A range of values that holds from startDay to endDay.
+/// </summary>
 [Serializable]
 public class RangeSpecificFloatRange
 {

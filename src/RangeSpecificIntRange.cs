@@ -1,6 +1,8 @@
-// A whole-number range that holds from startDay to endDay.
 using System;
 
+/// <summary>
+/// A whole-number range that holds from startDay to endDay.
+/// </summary>
 [Serializable]
 public class RangeSpecificIntRange
 {

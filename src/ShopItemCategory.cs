@@ -1,4 +1,6 @@
-// The lists the shop shows.
+/// <summary>
+/// The lists the shop shows.
+/// </summary>
 public enum ShopItemCategory
 {
 	Items,

@@ -1,6 +1,9 @@
-// One statistic: its key, its label and how its value is shown ("string", "float", "time", else whole).
 using System;
 
+/// <summary>
+/// One statistic: its key, its label and how its value is shown ("string", "float", "time", else
+/// whole).
+/// </summary>
 [Serializable]
 public class StatsCategory
 {

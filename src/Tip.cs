@@ -1,10 +1,13 @@
-// A customer's payment left on the counter: a tap (or closing time) turns it into a CoinParticle that flies to the coin counter and credits the bill and tip.
 using UnityEngine;
 using System.Collections.Generic;
 using Inutil;
 using Lanretor.Touch;
 using Lanretor.AssetLoader;
 
+/// <summary>
+/// A customer's payment left on the counter: a tap (or closing time) turns it into a CoinParticle
+/// that flies to the coin counter and credits the bill and tip.
+/// </summary>
 public class Tip : MonoBehaviour, ICoinParticleDelegate
 {
 	public Customer controller;

@@ -1,2 +1,4 @@
-// Named only by an event in GameEvent.cs that nothing raises.
+/// <summary>
+/// Named only by an event in GameEvent.cs that nothing raises.
+/// </summary>
 public class Trigger {}

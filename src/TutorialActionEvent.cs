@@ -1,4 +1,6 @@
-// A command from the tutorial to the game, with its parameters.
+/// <summary>
+/// A command from the tutorial to the game, with its parameters.
+/// </summary>
 public class TutorialActionEvent : GameEvent
 {
 	public string eventKey;

@@ -1,4 +1,6 @@
-// Tells the tutorial that a condition, named by its key, has happened.
+/// <summary>
+/// Tells the tutorial that a condition, named by its key, has happened.
+/// </summary>
 public class TutorialConditionEvent : GameEvent
 {
 	public string conditionKey;

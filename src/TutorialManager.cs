@@ -1,10 +1,14 @@
-// Runs the tutorial lessons of Data/Tutorial: for the current venue and day, each step raises its TutorialActionEvents and waits for its TutorialConditionEvent; the lesson ends with TutorialPhaseChange(Ended).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 using MiniJSON;
 using Inutil;
 
+/// <summary>
+/// Runs the tutorial lessons of Data/Tutorial: for the current venue and day, each step raises its
+/// TutorialActionEvents and waits for its TutorialConditionEvent; the lesson ends with
+/// TutorialPhaseChange(Ended).
+/// </summary>
 public class TutorialManager : Singleton<TutorialManager>
 {
 	private List<object> steps;

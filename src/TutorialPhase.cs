@@ -1,4 +1,3 @@
-// The phases of the tutorial.
 public enum TutorialPhase
 {
 	Running,

@@ -1,4 +1,6 @@
-// Tells the game that the tutorial has moved to another phase.
+/// <summary>
+/// Tells the game that the tutorial has moved to another phase.
+/// </summary>
 public class TutorialPhaseChange : GameEvent
 {
 	public TutorialPhase state;

@@ -1,9 +1,11 @@
-// Small reusable coroutines: move a component's object, spin a transform.
 using System.Collections;
 using UnityEngine;
 
 namespace Inutil
 {
+	/// <summary>
+	/// Small reusable coroutines: move a component's object, spin a transform.
+	/// </summary>
 	public static class Actions
 	{
 		public static IEnumerator MoveObject(Component target, Vector3 from, Vector3 to, float duration)

@@ -1,8 +1,10 @@
-// The one live instance of a MonoBehaviour type: cached, else found in the scene, else created.
 using UnityEngine;
 
 namespace Inutil
 {
+	/// <summary>
+	/// The one live instance of a MonoBehaviour type: cached, else found in the scene, else created.
+	/// </summary>
 	public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
 	{
 		private static T instance;

@@ -1,9 +1,11 @@
-// A coroutine run on its owner that can be paused, resumed and stopped.
 using System.Collections;
 using UnityEngine;
 
 namespace Inutil
 {
+	/// <summary>
+	/// A coroutine run on its owner that can be paused, resumed and stopped.
+	/// </summary>
 	public class Task
 	{
 		private MonoBehaviour owner;

@@ -1,8 +1,10 @@
-// Cubic Bezier curves for easing values and paths.
 using UnityEngine;
 
 namespace Inutil.Math
 {
+	/// <summary>
+	/// Cubic Bezier curves for easing values and paths.
+	/// </summary>
 	public static class Bezier
 	{
 		public static float CubicBezier(float p0, float p1, float p2, float p3, float t)

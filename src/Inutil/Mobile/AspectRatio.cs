@@ -1,6 +1,8 @@
-// Screen shapes a device is sorted into.
 namespace Inutil.Mobile
 {
+	/// <summary>
+	/// Screen shapes a device is sorted into.
+	/// </summary>
 	public enum AspectRatio
 	{
 		_4x3,

@@ -1,8 +1,10 @@
-// Sorts a screen size into the nearest known aspect ratio, in either orientation.
 using UnityEngine;
 
 namespace Inutil.Mobile
 {
+	/// <summary>
+	/// Sorts a screen size into the nearest known aspect ratio, in either orientation.
+	/// </summary>
 	public static class Device
 	{
 		private static readonly float[] ratios = { 4f / 3f, 3f / 2f, 16f / 10f, 16f / 9f };

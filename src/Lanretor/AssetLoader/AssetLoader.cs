@@ -1,4 +1,3 @@
-// Loads asset bundles by name, answering each request once on a later frame, and finds assets in them by name.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -7,6 +6,10 @@ using UnityEngine;
 
 namespace Lanretor.AssetLoader
 {
+	/// <summary>
+	/// Loads asset bundles by name, answering each request once on a later frame, and finds assets in
+	/// them by name.
+	/// </summary>
 	public class AssetLoader : Inutil.Singleton<AssetLoader>
 	{
 		private Dictionary<string, AssetBundle> bundles = new Dictionary<string, AssetBundle>();

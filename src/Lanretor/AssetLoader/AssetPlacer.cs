@@ -1,10 +1,12 @@
-// Loads the bundles of its assets and puts each asset on its sprite renderer, then reports back.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 
 namespace Lanretor.AssetLoader
 {
+	/// <summary>
+	/// Loads the bundles of its assets and puts each asset on its sprite renderer, then reports back.
+	/// </summary>
 	public class AssetPlacer : MonoBehaviour
 	{
 		[SerializeField]

@@ -1,10 +1,12 @@
-// An AssetPlacer that puts its sprites on UI images.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
 namespace Lanretor.AssetLoader
 {
+	/// <summary>
+	/// An AssetPlacer that puts its sprites on UI images.
+	/// </summary>
 	public class ImageAssetPlacer : AssetPlacer
 	{
 		[SerializeField]

@@ -1,9 +1,11 @@
-// An AssetPlacer that puts its materials on particle renderers.
 using System.Collections.Generic;
 using UnityEngine;
 
 namespace Lanretor.AssetLoader
 {
+	/// <summary>
+	/// An AssetPlacer that puts its materials on particle renderers.
+	/// </summary>
 	public class ParticleAssetPlacer : AssetPlacer
 	{
 		[SerializeField]

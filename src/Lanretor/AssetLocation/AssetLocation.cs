@@ -1,8 +1,10 @@
-// Names one asset and the asset bundle that holds it.
 using System;
 
 namespace Lanretor.AssetLocation
 {
+	/// <summary>
+	/// Names one asset and the asset bundle that holds it.
+	/// </summary>
 	[Serializable]
 	public class AssetLocation : BundleLocation
 	{

@@ -1,8 +1,10 @@
-// Names the asset bundle that holds a set of assets.
 using System;
 
 namespace Lanretor.AssetLocation
 {
+	/// <summary>
+	/// Names the asset bundle that holds a set of assets.
+	/// </summary>
 	[Serializable]
 	public class BundleLocation
 	{

@@ -1,9 +1,11 @@
-// A bundle and the names of several of its assets, each under a key.
 using System;
 using System.Collections.Generic;
 
 namespace Lanretor.AssetLocation
 {
+	/// <summary>
+	/// A bundle and the names of several of its assets, each under a key.
+	/// </summary>
 	[Serializable]
 	public class MultipleAssetLocation : BundleLocation
 	{

@@ -1,9 +1,11 @@
-// Spawns objects from named pools and takes them back.
 using System.Collections.Generic;
 using UnityEngine;
 
 namespace Lanretor.Recycler
 {
+	/// <summary>
+	/// Spawns objects from named pools and takes them back.
+	/// </summary>
 	public static class ObjectRecycler
 	{
 		private static Dictionary<string, RecyclablePool> pools = new Dictionary<string, RecyclablePool>();

@@ -1,9 +1,11 @@
-// Marks a pooled object and tells its listeners when it is spawned and recycled.
 using System;
 using UnityEngine;
 
 namespace Lanretor.Recycler
 {
+	/// <summary>
+	/// Marks a pooled object and tells its listeners when it is spawned and recycled.
+	/// </summary>
 	public class Recyclable : MonoBehaviour
 	{
 		public event Action OnSpawnDelegate;

@@ -1,9 +1,11 @@
-// A named pool of inactive copies of one prefab, kept under a root object in the scene.
 using System.Collections.Generic;
 using UnityEngine;
 
 namespace Lanretor.Recycler
 {
+	/// <summary>
+	/// A named pool of inactive copies of one prefab, kept under a root object in the scene.
+	/// </summary>
 	public class RecyclablePool
 	{
 		public string prefabName;

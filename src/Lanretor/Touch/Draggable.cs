@@ -1,8 +1,11 @@
-// An object the pointer can drag and drop on a DropArea; it returns to its place if the drop fails.
 using UnityEngine;
 
 namespace Lanretor.Touch
 {
+	/// <summary>
+	/// An object the pointer can drag and drop on a DropArea; it returns to its place if the drop
+	/// fails.
+	/// </summary>
 	public class Draggable : MonoBehaviour
 	{
 		public bool isDraggable = true;

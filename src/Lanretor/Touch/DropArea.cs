@@ -1,9 +1,11 @@
-// A place draggables can be dropped on; its delegate decides and receives them.
 using System.Collections.Generic;
 using UnityEngine;
 
 namespace Lanretor.Touch
 {
+	/// <summary>
+	/// A place draggables can be dropped on; its delegate decides and receives them.
+	/// </summary>
 	public class DropArea : MonoBehaviour
 	{
 		public IDropDelegate dropDelegate;

@@ -1,6 +1,8 @@
-// Told by its Draggable when a drag begins and ends.
 namespace Lanretor.Touch
 {
+	/// <summary>
+	/// Told by its Draggable when a drag begins and ends.
+	/// </summary>
 	public interface IDraggable
 	{
 		void DidBeginDrag(Draggable draggable);

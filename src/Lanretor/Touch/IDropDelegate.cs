@@ -1,6 +1,8 @@
-// Decides on and receives the items dropped on a DropArea.
 namespace Lanretor.Touch
 {
+	/// <summary>
+	/// Decides on and receives the items dropped on a DropArea.
+	/// </summary>
 	public interface IDropDelegate
 	{
 		bool ShouldAllowDrop(Draggable draggable);

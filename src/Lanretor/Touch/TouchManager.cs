@@ -1,8 +1,10 @@
-// The global touch gate: touches on or off, and the categories allowed (all while none is named).
 using System.Collections.Generic;
 
 namespace Lanretor.Touch
 {
+	/// <summary>
+	/// The global touch gate: touches on or off, and the categories allowed (all while none is named).
+	/// </summary>
 	public static class TouchManager
 	{
 		private static bool allowTouches = true;

@@ -1,6 +1,8 @@
-// Told when a frame shows, hides, gains or loses focus.
 namespace Lanretor.UI
 {
+	/// <summary>
+	/// Told when a frame shows, hides, gains or loses focus.
+	/// </summary>
 	public interface IFrameDelegate
 	{
 		void FrameWillShow(Frame frame);

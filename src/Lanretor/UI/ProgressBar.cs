@@ -1,9 +1,11 @@
-// A bar whose fill image shows a progress from 0 to 1.
 using UnityEngine;
 using UnityEngine.UI;
 
 namespace Lanretor.UI
 {
+	/// <summary>
+	/// A bar whose fill image shows a progress from 0 to 1.
+	/// </summary>
 	public class ProgressBar : MonoBehaviour
 	{
 		[SerializeField]
