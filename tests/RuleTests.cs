@@ -21,6 +21,7 @@ public static class RuleKit
 		Engine.Run(1.5f);
 	}
 
+	// Ends the day as time running out does; the evaluation shows once the counter is empty.
 	public static void EndDay()
 	{
 		GameManager.Instance.ForceEndDay();
