@@ -21,6 +21,13 @@ public static class RuleKit
 		Engine.Run(1.5f);
 	}
 
+	// Ends the day as time running out does; the evaluation shows once the counter is empty.
+	public static void EndDay()
+	{
+		GameManager.Instance.ForceEndDay();
+		Until(() => IsShown("EVALFRAME"), 120f);
+	}
+
 	public static bool IsShown(string id)
 	{
 		Frame top = PPFrameManager.Instance.CurrentFrame;

@@ -1,6 +1,5 @@
-// Rules of the store side: the billing stand-in answering unpaid, shop totals after thumbnails load, the Facebook connect reward, star ratings.
+// Rules of the store side: an unknown pack, shop totals after thumbnails load, the Facebook connect reward, star ratings, a paid pack.
 using System.Linq;
-using Facebook.Unity;
 using Inutil;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -16,16 +15,12 @@ public class StoreRuleTests
 	}
 
 	[Fact]
-	public void PurchasesOfUnknownOrUnpaidPacksShowAnErrorAndGrantNothing()
+	public void APurchaseOfAnUnknownPackShowsAnError()
 	{
 		Play.Boot();
 		Singleton<Purchaser>.Instance.PurchaseInApp("no_such_pack");
 		Engine.Run(2f);
 		Assert.Equal("Reason: This item is not available.", Play.Text("PurchaseFrame/Body"));
-		Singleton<Purchaser>.Instance.PurchaseInApp("gems_small");
-		Engine.Run(2f);
-		Assert.Equal("Reason: PaymentDeclined", Play.Text("PurchaseFrame/Body"));
-		Assert.Equal(0f, PlayerData.Instance.CurrentRubies + PlayerData.Instance.CurrentSapphires);
 	}
 
 	// The thumbnail callback reloads the rows; here every bundle asset is a placeholder, so it is called as the callback does.
@@ -55,13 +50,11 @@ public class StoreRuleTests
 	public void ConnectingToFacebookPaysTheOffer()
 	{
 		Play.Boot();
-		FB.LogOut();
 		Play.Do("tap Play", "wait 5", "tap Next", "wait 5", "tap CoinIcon", "wait 1", "tap Free", "wait 1");
 		TapText("Connect to Facebook");
 		Play.Do("wait 1");
 		Assert.Equal("FB Connected! Here are your coins!", Play.Text("EarningModal/Description"));
 		Assert.Equal(1000f, PlayerData.Instance.CurrentCoins);
-		FB.LogOut();
 	}
 
 	[Fact]

@@ -49,4 +49,9 @@ namespace UnityEngine
 	public sealed class ExecuteInEditMode : Attribute
 	{
 	}
+
+	[AttributeUsage(AttributeTargets.Method)]
+	public class RuntimeInitializeOnLoadMethodAttribute : Attribute
+	{
+	}
 }
