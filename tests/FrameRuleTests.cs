@@ -1,4 +1,4 @@
-// Rules of the frame stack: show, hide, focus.
+// Rules of the frame stack: show, hide, focus, a pause before the day's timer.
 using Lanretor.UI;
 using UnityEngine;
 using Xunit;
@@ -55,5 +55,19 @@ public class FrameRuleTests
 		Assert.True(first == null && second == null);
 		Assert.Same(menu, stack.CurrentFrame);
 		Assert.Equal(Frame.FrameState.Shown, menu.state);
+	}
+
+	[Fact]
+	public void APauseBeforeTheDaysTimerHoldsTheDayUntilResume()
+	{
+		Play.Boot();
+		PlayerData.Instance.SetKeyValue("VENUE0_DAYS", 1);
+		PPFrameManager.Instance.NavigateToScene("Game");
+		RuleKit.Until(() => RuleKit.IsShown("GAMEFRAME"));
+		Play.Do("tap PauseButton", "wait 5");
+		Assert.Equal("PAUSEFRAME", PPFrameManager.Instance.CurrentFrame.Identifier);
+		Assert.Null(Object.FindObjectOfType<Customer>());
+		Play.Do("tap PauseFrame/Resume", "wait 10");
+		Assert.NotNull(Object.FindObjectOfType<Customer>());
 	}
 }

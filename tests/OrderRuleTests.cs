@@ -1,4 +1,4 @@
-// Rules of order generation and matching: random cups, order lists, mixes, CupData equality, a customer's check of a served drink.
+// Rules of order generation and matching: random cups, order lists, mixes, CupData equality, a customer's check of a served drink, the lesson customer's patience.
 using System.Linq;
 using Inutil;
 using UnityEngine;
@@ -105,5 +105,13 @@ public class OrderRuleTests
 
 		Play.Do("drag Cup0/ServingCup WashBasin", "wait 3", "drag CupArea Red/Dispenser", "wait 5", "drag Slot0/MixingCup Cup0/ServingCup", "wait 5");
 		Assert.Equal("1", Play.Text("CustomerPanel/Served"));
+	}
+
+	[Fact]
+	public void TheLessonsCustomerLosesPatienceAgainOnceTheLessonEnds()
+	{
+		DayTests.ToFirstDay();
+		Play.Do("wait 9", "drag CupArea Yellow/Dispenser", "wait 3", "drag Slot0/MixingCup Cup0/ServingCup");
+		RuleKit.EndDay();
 	}
 }

@@ -1,4 +1,4 @@
-// Rules of pay: satisfaction rating, tip value, the end-of-day daily tasks, emblem bonus and boost.
+// Rules of pay: satisfaction rating, tip value, a tip left at closing, the end-of-day daily tasks, emblem bonus and boost.
 using Xunit;
 
 public class PayRuleTests
@@ -46,5 +46,16 @@ public class PayRuleTests
 		Play.Do("wait 1.5");
 		RuleKit.EndDay();
 		Assert.Equal(60f, PlayerData.Instance.CurrentCoins);
+	}
+
+	[Fact]
+	public void ATipLeftOnTheCounterAtClosingIsPaidBeforeTheEvaluation()
+	{
+		RuleKit.ToDay(1);
+		RuleKit.PresetCustomer("0|1|1|");
+		Play.Do("drag CupArea Red/Dispenser", "wait 5", "drag Slot0/MixingCup Cup0/ServingCup");
+		RuleKit.EndDay();
+		Assert.Equal("2", Play.Text("EvalFrame/Earnings/Value"));
+		Assert.NotEqual("0", Play.Text("EvalFrame/Tips/Value"));
 	}
 }

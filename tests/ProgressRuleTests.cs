@@ -1,4 +1,4 @@
-// Rules of progress: unlock conditions, lifetime stats, venue goals, achievement reports, gems spent on a boost, save upgrade.
+// Rules of progress: unlock conditions, lifetime stats and the fastest serve, venue goals, achievement reports, gems spent on a boost, save upgrade.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
@@ -58,11 +58,13 @@ public class ProgressRuleTests
 	}
 
 	[Fact]
-	public void DaysAddUpIntoAveragesPreferencesBestSellerAndTheEmblemStreak()
+	public void DaysAddUpIntoAveragesPreferencesBestSellerTheEmblemStreakAndTheFastestServe()
 	{
 		Play.Boot();
 		PlayerData save = PlayerData.Instance;
-		StatsTracker.AddToStats(Day(3, 0, 4f, 3));
+		DataTable served = Day(3, 0, 4f, 3);
+		served.SetFloatForKey("SERVE_TIME_KEY", 3f);
+		StatsTracker.AddToStats(served);
 		StatsTracker.AddToStats(Day(2, 2, 1f, 3));
 		Assert.Equal(5, save.LevelForKey("STATS_CUSTOMERS_SERVED"));
 		Assert.Equal(2, save.LevelForKey("VENUE0_STATS_CUSTOMERS_LOST"));
@@ -72,6 +74,7 @@ public class ProgressRuleTests
 		Assert.Equal(2, save.LevelForKey("STATS_ALL_EMBLEMS_STRAIGHT"));
 		StatsTracker.AddToStats(Day(0, 1, 0f, 2));
 		Assert.Equal(0, save.LevelForKey("STATS_ALL_EMBLEMS_STRAIGHT"));
+		Assert.Equal(3f, save.FloatForKey("VENUE0_STATS_FASTEST_SERVE_TIME"));
 	}
 
 	[Fact]

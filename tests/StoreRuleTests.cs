@@ -1,4 +1,4 @@
-// Rules of the store side: an unknown pack, shop totals after thumbnails load, the Facebook connect reward, star ratings, a paid pack.
+// Rules of the store side: an unknown pack, shop totals after thumbnails load, the Facebook connect reward paid once, the upgrades badge, star ratings, a paid pack.
 using System.Linq;
 using Inutil;
 using UnityEngine;
@@ -47,13 +47,20 @@ public class StoreRuleTests
 	}
 
 	[Fact]
-	public void ConnectingToFacebookPaysTheOffer()
+	public void ConnectingToFacebookPaysTheOfferOnce()
 	{
 		Play.Boot();
 		Play.Do("tap Play", "wait 5", "tap Next", "wait 5", "tap CoinIcon", "wait 1", "tap Free", "wait 1");
 		TapText("Connect to Facebook");
 		Play.Do("wait 1");
 		Assert.Equal("FB Connected! Here are your coins!", Play.Text("EarningModal/Description"));
+		Assert.Equal(1000f, PlayerData.Instance.CurrentCoins);
+
+		Play.Do("tap EarningModal/Confirm", "wait 3", "tap OffersFrame/Back", "wait 1", "tap InAppFrame/Back", "wait 1", "tap MapFrame/Facebook", "wait 1",
+			"tap FacebookFrame/Login", "wait 1", "tap FacebookFrame/Back", "wait 1", "tap CoinIcon", "wait 1", "tap Free", "wait 1");
+		TapText("Connect to Facebook");
+		Play.Do("wait 1");
+		Assert.Equal("You have already claimed this offer!", Play.Text("EarningModal/Description"));
 		Assert.Equal(1000f, PlayerData.Instance.CurrentCoins);
 	}
 
@@ -87,5 +94,15 @@ public class StoreRuleTests
 		}
 		Assert.True(PlayerData.Instance.CurrentRubies > 0);
 		Assert.Equal(1, PlayerData.Instance.LevelForKey("FIRST_PURCHASE"));
+	}
+
+	[Fact]
+	public void TheUpgradesBadgeIsCountedAfterTheShopIsLeftQuickly()
+	{
+		Play.Boot();
+		PlayerData.Instance.SetKeyValue("VENUE0_DAYS", 1);
+		PlayerData.Instance.EarnCoins(1000);
+		Play.Do("tap Play", "wait 6", "tap Upgrades", "tap ShopFrame/Back", "tap Upgrades", "tap ShopFrame/Back", "wait 8");
+		Assert.Equal("20", Play.Text("MapFrame/Upgrades/Badge"));
 	}
 }
