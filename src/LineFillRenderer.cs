@@ -50,6 +50,10 @@ public class LineFillRenderer : MonoBehaviour {
 		mesh = new Mesh();
         meshFilter.mesh = mesh;
 
+		for (int i = 0; i < nodes; i++) {
+            centers[i] = new Vector3(0, i * nodeSpacing, 0);
+        }
+
         // One quad joins each pair of neighbouring nodes, so 10 nodes give 9 quads and 20
         // vertices.
         int quads = nodes - 1;

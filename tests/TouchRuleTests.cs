@@ -1,4 +1,5 @@
-// Rules of drag and drop: a cup dropped where nothing takes it snaps back; runes on serving cups.
+// Rules of drag and drop: a cup dropped where nothing takes it snaps back; a poured cup's stream; runes on serving cups.
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -13,6 +14,17 @@ public class TouchRuleTests
 		Vector3 at = cup.transform.position;
 		Play.Do("drag Slot0/MixingCup CupArea");
 		Assert.Equal(at, cup.transform.position);
+	}
+
+	[Fact]
+	public void ACupPouredIntoAServingCupStreamsDownItsDropHeight()
+	{
+		RuleKit.ToDay(1);
+		RuleKit.PresetCustomer("0|1|1|");
+		Play.Do("drag CupArea Red/Dispenser", "wait 5");
+		MeshFilter line = Play.Find("Slot0/MixingCup/Line").GetComponent<MeshFilter>();
+		Play.Do("drag Slot0/MixingCup Cup0/ServingCup", "wait 5");
+		Assert.Equal(-54f, line.mesh.vertices.Min(v => v.y));
 	}
 
 	[Fact]
