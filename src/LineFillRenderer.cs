@@ -47,7 +47,9 @@ public class LineFillRenderer : MonoBehaviour {
 	/// forms a two-triangle quad.
 	/// </summary>
 	void CreateMesh(int nodes, float nodeSpacing) {
-		mesh = new Mesh();
+		if (mesh == null) {
+			mesh = new Mesh();
+		}
         meshFilter.mesh = mesh;
 
 		for (int i = 0; i < nodes; i++) {
