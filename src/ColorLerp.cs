@@ -25,13 +25,12 @@ public class ColorLerp : MonoBehaviour {
         while (startTime < duration) {
             startTime += Time.deltaTime;
 
-            // Blends toward the targetColor field, not the endColor argument.
-            particle.SetColor(Color.Lerp(startColor, targetColor, startTime / duration));
+            particle.SetColor(Color.Lerp(startColor, endColor, startTime / duration));
 
             yield return null;
         }
 
-        // Snaps to the exact target once elapsed time passes duration.
-        particle.SetColor(targetColor);
+        // Snaps to the exact end colour once elapsed time passes duration.
+        particle.SetColor(endColor);
     }
 }
