@@ -17,9 +17,12 @@ public class AddOnManager : MonoBehaviour, IFrameLoad
     private void Awake()
     {
         addOns = new Hashtable();
-        // Subscribed in Awake but removed in OnDisable, so a re-enabled object no longer receives
-        // tutorial events.
         Inutil.Singleton<EventManager>.Instance.AddListener<TutorialActionEvent>((DidReceiveTutorialActionEvent));
+    }
+
+    void OnEnable()
+    {
+        Inutil.Singleton<EventManager>.Instance.AddListener<TutorialActionEvent>(DidReceiveTutorialActionEvent);
     }
 
     void OnDisable()

@@ -20,6 +20,11 @@ public class BoosterManager : MonoBehaviour, IFrameLoad
         Inutil.Singleton<EventManager>.Instance.AddListener<TutorialActionEvent>((DidReceiveTutorialActionEvent));
     }
 
+    void OnEnable()
+    {
+        Inutil.Singleton<EventManager>.Instance.AddListener<TutorialActionEvent>(DidReceiveTutorialActionEvent);
+    }
+
     void OnDisable()
     {
         if(Inutil.Singleton<EventManager>.Instance != null)

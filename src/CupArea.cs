@@ -88,6 +88,7 @@ public class CupArea : MonoBehaviour, IDraggableDelegate, IFrameLoad {
 		OnCupReturn += CupWasReturned;
 		OnCupAcquire += CupWasAcquired;
 		Inutil.Singleton<EventManager>.Instance.AddListener<GamePhaseEvent>(GamePhaseDidChange);
+		Inutil.Singleton<EventManager>.Instance.AddListener<TutorialActionEvent>(DidReceiveTutorialActionEvent);
 	}
 
 	private void OnDisable()

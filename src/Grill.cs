@@ -129,6 +129,11 @@ public class Grill : MonoBehaviour, IFrameLoad
         }
     }
 
+    private void OnEnable()
+    {
+        Singleton<EventManager>.Instance.AddListener<TutorialActionEvent>(DidReceiveTutorialActionEvent);
+    }
+
     private void OnDisable()
     {
         if (Singleton<EventManager>.Instance != null)

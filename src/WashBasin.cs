@@ -125,6 +125,11 @@ public class WashBasin : MonoBehaviour, IDropDelegate, IFrameLoad {
 	}
 
 
+	void OnEnable()
+	{
+		Singleton<EventManager>.Instance.AddListener<TutorialActionEvent>(DidReceiveTutorialActionEvent);
+	}
+
 	void OnDisable()
 	{
 		if (Singleton<EventManager>.Instance != null) {
