@@ -719,7 +719,7 @@ public class CustomerSprite : MonoBehaviour
 			yield return new WaitForSeconds(blinkDuration);
 			isBlinking = false;
 
-			SetEyeSpriteLevel(currentSatisfactionLevel);
+			SetEyeSpriteLevel(Mathf.Min(currentSatisfactionLevel, eyeSprites.Count - 1));
 		}
 	}
 }
