@@ -28,7 +28,7 @@ public class PatienceBar : PatienceBarBase
 		barSprite.color = color;
 	}
 	
-	public virtual void SetProgress(float percentage)
+	public override void SetProgress(float percentage)
 	{
 		Vector3 scale = transform.localScale;
 		// Only Y is scaled, e.g. a start scale of 2 and 0.25 progress gives a Y scale of 0.5.

@@ -14,7 +14,7 @@ public class PatienceBarFill : PatienceBarBase
 	[SerializeField]
 	private Image image;
 
-	public virtual void ChangeLevel(int level)
+	public override void ChangeLevel(int level)
 	{
 		base.ChangeLevel(level);
 
@@ -28,7 +28,7 @@ public class PatienceBarFill : PatienceBarBase
 		}
 	}
 
-	public virtual void SetProgress(float percentage)
+	public override void SetProgress(float percentage)
 	{
 		// Image fill expects 0 to 1, with 0.5 drawing half the bar.
 		image.fillAmount = percentage;
