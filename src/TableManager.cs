@@ -71,8 +71,7 @@ public class TableManager : MonoBehaviour, IFrameLoad {
 	}
 
     /// <summary>
-    /// This also caches all four locations. The returned list holds only the bundle names of the
-    /// legs and top locations.
+    /// This also caches all four locations. The returned list holds the bundle names of all four.
     /// </summary>
     public List<string> AssetsToLoad() {
 
@@ -83,7 +82,7 @@ public class TableManager : MonoBehaviour, IFrameLoad {
         rackLocation = tableAssets.RackAssetForKey(level);
 		centerLocation = tableAssets.CenterAssetForLevel(level);
 
-        List<string> assets = new List<string> { legsLocation.assetBundleName, topLocation.assetBundleName };
+        List<string> assets = new List<string> { legsLocation.assetBundleName, topLocation.assetBundleName, rackLocation.assetBundleName, centerLocation.assetBundleName };
 		return assets;
 	}
 }
