@@ -113,7 +113,9 @@ public class PotionMasterList : ScriptableObject
                 returnFill.rune = true;
             }
         }
-        // Combined bits, e.g. 1|4 = 5, must be an unlocked fill or the result is null.
+        // Combined bits, e.g. 1|4 = 5, that are no unlocked fill give the first unlocked fill holding
+        // them all.
+        if (!availableFills.Contains(returnFillValue) && availableFills.Count > 0) returnFillValue = availableFills[0];
         returnFill.fill = (Fill) availableFillTable[returnFillValue];
         return returnFill;
     }
