@@ -53,10 +53,10 @@ public class AddOnManager : MonoBehaviour, IFrameLoad
                 }
                 else
                 {
-                    // A key that isn't loaded returns null from the table, and setting canMake on
-                    // it then throws.
+                    // A key that isn't loaded returns null from the table and is skipped.
                     AddOnMaker addon = (AddOnMaker)addOns[pair.key];
-                    addon.canMake = activate;
+                    if (addon != null)
+                        addon.canMake = activate;
                 }
             }
         }

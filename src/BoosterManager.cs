@@ -52,7 +52,8 @@ public class BoosterManager : MonoBehaviour, IFrameLoad
                 else
                 {
                     BoosterMaker boosterMaker = (BoosterMaker)boosters[pair.key];
-                    boosterMaker.canMake = activate;
+                    if (boosterMaker != null)
+                        boosterMaker.canMake = activate;
                 }
             }
         }
@@ -75,10 +76,10 @@ public class BoosterManager : MonoBehaviour, IFrameLoad
                 }
                 else
                 {
-                    // A key that isn't loaded returns null from the table, and setting the fill on
-                    // it then throws.
+                    // A key that isn't loaded returns null from the table and is skipped.
                     BoosterMaker boosterMaker = (BoosterMaker)boosters[pair.key];
-                    boosterMaker.SetMinimumFill(amount);
+                    if (boosterMaker != null)
+                        boosterMaker.SetMinimumFill(amount);
                 }
             }
         }
