@@ -37,6 +37,12 @@ public class OrderBubble : MonoBehaviour
 
 	public void HideInstantly()
 	{
+		if (routine != null)
+		{
+			StopCoroutine(routine);
+			routine = null;
+		}
+
 		this.transform.localScale = Vector3.zero;
 	}
 	

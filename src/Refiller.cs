@@ -124,6 +124,7 @@ public class Refiller : MonoBehaviour, IGenericButtonDelegate
 		indicatorRotate = null;
 
 		indicatorIcon.enabled = indicator.enabled = false;
+		isEmpty = false;
 		refillable.DidFull ();
 	}
 	
