@@ -45,8 +45,8 @@ public class RuneSpawner : MonoBehaviour, IDraggableDelegate
 		if (_priceLevel != level) {
 			_priceLevel = level;
 			_price =  runeDetail.price.GetFloatForLevel(level);
-			// runeData is built only once the bundle has loaded, so a touch before that spawns a
-			// rune with null data.
+			// runeData is built only once the bundle has loaded, so a touch before that spawns
+			// nothing.
 			AssetLoader.Instance.LoadAssetBundle(runeDetail.runeSprites.assetBundleName, DidLoadBundle);
 		}
 	}
@@ -80,9 +80,9 @@ public class RuneSpawner : MonoBehaviour, IDraggableDelegate
 
 	void OnMouseDown ()
 	{
-		// Spawns only when no rune is being dragged, this spawner is ready and its touch category
-		// is allowed.
-		if (currentRune == null && _isReady && TouchManager.AllowCategoryTouch(category)) {
+		// Spawns only when no rune is being dragged, this spawner is ready with its rune data and
+		// its touch category is allowed.
+		if (currentRune == null && _isReady && runeData != null && TouchManager.AllowCategoryTouch(category)) {
 			screenPoint = Camera.main.WorldToScreenPoint (gameObject.transform.position);
 			Vector3 runePos = Camera.main.ScreenToWorldPoint (new Vector3 (Input.mousePosition.x, Input.mousePosition.y, screenPoint.z));
 		
