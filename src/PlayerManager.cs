@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using Inutil;
 using UnityEngine;
@@ -172,8 +173,18 @@ public class PlayerManager : MonoBehaviour
         {
             BinaryFormatter formatter = new BinaryFormatter();
             FileStream file = File.Open(path, FileMode.Open);
-            _playerData = (PlayerData)formatter.Deserialize(file);
-            file.Close();
+            try
+            {
+                _playerData = (PlayerData)formatter.Deserialize(file);
+            }
+            catch (SerializationException)
+            {
+                return false;
+            }
+            finally
+            {
+                file.Close();
+            }
 
             _playerData.SaveFileMigration();
 
@@ -190,8 +201,18 @@ public class PlayerManager : MonoBehaviour
         {
             BinaryFormatter formatter = new BinaryFormatter();
             FileStream file = File.Open(path, FileMode.Open);
-            _phoneSettings = (PhoneSettings)formatter.Deserialize(file);
-            file.Close();
+            try
+            {
+                _phoneSettings = (PhoneSettings)formatter.Deserialize(file);
+            }
+            catch (SerializationException)
+            {
+                return false;
+            }
+            finally
+            {
+                file.Close();
+            }
 
             UpdatePhoneSettings();
 
@@ -208,8 +229,18 @@ public class PlayerManager : MonoBehaviour
         {
             BinaryFormatter formatter = new BinaryFormatter();
             FileStream file = File.Open(path, FileMode.Open);
-            _shopDisplayData = (ShopDisplayData)formatter.Deserialize(file);
-            file.Close();
+            try
+            {
+                _shopDisplayData = (ShopDisplayData)formatter.Deserialize(file);
+            }
+            catch (SerializationException)
+            {
+                return false;
+            }
+            finally
+            {
+                file.Close();
+            }
 
             return true;
         }
@@ -224,8 +255,18 @@ public class PlayerManager : MonoBehaviour
         {
             BinaryFormatter formatter = new BinaryFormatter();
             FileStream file = File.Open(path, FileMode.Open);
-            _sessionData = (SessionData)formatter.Deserialize(file);
-            file.Close();
+            try
+            {
+                _sessionData = (SessionData)formatter.Deserialize(file);
+            }
+            catch (SerializationException)
+            {
+                return false;
+            }
+            finally
+            {
+                file.Close();
+            }
 
             return true;
         }

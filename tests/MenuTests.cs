@@ -51,7 +51,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void ProgressIsReadBackByTheNextStartAndClearSaveStartsOver()
+	public void ProgressIsReadBackByTheNextStartAndClearSaveOrAnUnreadableSaveStartsOver()
 	{
 		Play.Boot();
 		Play.Do("tap MainMenuFrame/DayPlus", "tap MainMenuFrame/Save", "quit");
@@ -62,6 +62,10 @@ public class MenuTests
 		Play.Do("tap MainMenuFrame/ClearSave");
 		Assert.Equal("Finished Days: 0", Play.Text("MainMenuFrame/Days"));
 
+		Play.Boot(true);
+		Assert.Equal("Finished Days: 0", Play.Text("MainMenuFrame/Days"));
+
+		File.WriteAllText(Path.Combine(Application.persistentDataPath, "playerInfo.dat"), "not a save");
 		Play.Boot(true);
 		Assert.Equal("Finished Days: 0", Play.Text("MainMenuFrame/Days"));
 	}
