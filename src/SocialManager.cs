@@ -230,12 +230,14 @@ public class SocialManager : Singleton<SocialManager>
             {
                 Debug.Log("RESULT");
 
-                if(result.ResultList.Count > 0)
+                // The graph answer is {"data": [{"id", "name"}, ...]}; a failed request has no dictionary.
+                List<object> friends = result.ResultDictionary != null && result.ResultDictionary.ContainsKey("data") ? result.ResultDictionary["data"] as List<object> : null;
+                if(friends != null && friends.Count > 0)
                 {
                     int friendsFound = 0; 
-                    foreach(object s in result.ResultList)
+                    foreach(object s in friends)
                     {
-                        string id = (string)s;
+                        string id = (string)((Dictionary<string, object>)s)["id"];
 
                         if (PlayerData.Instance.fbFriends.Contains(id))
                         {

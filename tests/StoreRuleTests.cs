@@ -1,4 +1,4 @@
-// Rules of the store side: an unknown pack, shop totals after thumbnails load, the Facebook connect reward paid once, the upgrades badge, star ratings, a paid pack.
+// Rules of the store side: an unknown pack, shop totals after thumbnails load, the Facebook connect reward paid once and an invited friend's, the upgrades badge, star ratings, a paid pack.
 using System.Linq;
 using Inutil;
 using UnityEngine;
@@ -47,7 +47,7 @@ public class StoreRuleTests
 	}
 
 	[Fact]
-	public void ConnectingToFacebookPaysTheOfferOnce()
+	public void ConnectingToFacebookPaysTheOfferOnceAndAnInvitedFriendOnResume()
 	{
 		Play.Boot();
 		Play.Do("tap Play", "wait 5", "tap Next", "wait 5", "tap CoinIcon", "wait 1", "tap Free", "wait 1");
@@ -56,12 +56,17 @@ public class StoreRuleTests
 		Assert.Equal("FB Connected! Here are your coins!", Play.Text("EarningModal/Description"));
 		Assert.Equal(1000f, PlayerData.Instance.CurrentCoins);
 
-		Play.Do("tap EarningModal/Confirm", "wait 3", "tap OffersFrame/Back", "wait 1", "tap InAppFrame/Back", "wait 1", "tap MapFrame/Facebook", "wait 1",
+		Play.Do("tap EarningModal/Confirm", "wait 3");
+		TapText("Invite friends");
+		Play.Do("tap EarningModal/Confirm", "wait 1", "pause", "resume", "wait 1");
+		Assert.Equal(1010f, PlayerData.Instance.CurrentCoins);
+
+		Play.Do("tap OffersFrame/Back", "wait 1", "tap InAppFrame/Back", "wait 1", "tap MapFrame/Facebook", "wait 1",
 			"tap FacebookFrame/Login", "wait 1", "tap FacebookFrame/Back", "wait 1", "tap CoinIcon", "wait 1", "tap Free", "wait 1");
 		TapText("Connect to Facebook");
 		Play.Do("wait 1");
 		Assert.Equal("You have already claimed this offer!", Play.Text("EarningModal/Description"));
-		Assert.Equal(1000f, PlayerData.Instance.CurrentCoins);
+		Assert.Equal(1010f, PlayerData.Instance.CurrentCoins);
 	}
 
 	[Fact]

@@ -1,4 +1,5 @@
 // Stand-in for the Facebook SDK (Facebook.Unity): a local user, logged in when asked; calls are printed and answered at once.
+// A graph answer is an object, so ResultList stays null; me/friends gives {"data": [{"id", "name"}, ...]}.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -113,7 +114,10 @@ namespace Facebook.Unity
 			List<object> list = new List<object>();
 			if (path == "me/friends")
 			{
-				list.AddRange(invitedFriends);
+				foreach (string id in invitedFriends)
+				{
+					list.Add(new Dictionary<string, object> { { "id", id }, { "name", "Friend " + id } });
+				}
 				answer["data"] = list;
 			}
 			else if (path == "me" && IsLoggedIn)
@@ -122,7 +126,7 @@ namespace Facebook.Unity
 			}
 			if (callback != null)
 			{
-				callback(new Result(answer) { ResultList = list });
+				callback(new Result(answer));
 			}
 		}
 
