@@ -66,8 +66,8 @@ public class ShopThumbnailLoader : IndicatorLoad
 					if (position.levelKey != null && position.levelKey.Length > 0) {
 						int level = PlayerData.Instance.LevelForKey(position.levelKey);
 						// The level picks the asset: level 1 uses assetKeys[0], level 3 uses
-						// assetKeys[2].
-						string assetKey = position.assetKeys[level - 1];
+						// assetKeys[2]; level 0 (not bought) shows none.
+						string assetKey = level > 0 ? position.assetKeys[level - 1] : null;
 						if (assetKey != null && assetKey.Length > 0) {
 							ShopThumbnailAsset asset = list.AssetForKey(assetKey);
 							if (asset != null) {
@@ -94,6 +94,10 @@ public class ShopThumbnailLoader : IndicatorLoad
 			
 			foreach(string bundle in bundles) {
 				AssetLoader.Instance.LoadAssetBundle(bundle, DidLoadBundle);
+			}
+			// With no bundle requested no callback comes, so the indicator is stopped here.
+			if (bundles.Count == 0) {
+				StopIndicator();
 			}
 		}
 	}

@@ -1,4 +1,4 @@
-// Rules of the store side: an unknown pack, shop totals after thumbnails load, the Facebook connect reward paid once and an invited friend's, the upgrades badge, star ratings, a paid pack.
+// Rules of the store side: an unknown pack, shop totals after thumbnails load, a preview with nothing to load, the Facebook connect reward paid once and an invited friend's, the upgrades badge, star ratings, a paid pack.
 using System.Linq;
 using Inutil;
 using UnityEngine;
@@ -44,6 +44,20 @@ public class StoreRuleTests
 		Play.Do("tap Detail/Buy", "wait 2");
 		Assert.Equal(2, PlayerData.Instance.LevelForKey("TABLE_LEVEL"));
 		Assert.Equal(0f, PlayerData.Instance.CurrentCoins);
+	}
+
+	// A save from before the table level reads it as 0: the preview then has nothing to load.
+	[Fact]
+	public void APreviewWithNothingToLoadStopsItsIndicator()
+	{
+		Play.Boot();
+		PlayerData.Instance.SetKeyValue("VENUE0_DAYS", 1);
+		PlayerData.Instance.SetKeyValue("TABLE_LEVEL", 0);
+		Play.Do("tap Play", "wait 6", "tap Upgrades", "wait 4");
+		TapText("Table");
+		Play.Do("wait 1");
+		Assert.Equal("Table", Play.Text("Detail/Title"));
+		Assert.Throws<System.ArgumentException>(() => Play.Find("Detail/Preview/Loading"));
 	}
 
 	[Fact]
