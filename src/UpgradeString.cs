@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -52,15 +53,15 @@ public class UpgradeString {
 	public int GetIntForLevel(int level)
 	{
 		ParseIfDirty();
-		// level is zero-based, and float.Parse below follows the current culture's decimal
-		// separator.
+		// level is zero-based, and float.Parse below reads a decimal point whatever the device's
+		// culture.
 		return int.Parse(upgradeList[level]);
 	}
 
 	public float GetFloatForLevel(int level)
 	{
 		ParseIfDirty();
-		return float.Parse(upgradeList[level]);
+		return float.Parse(upgradeList[level], CultureInfo.InvariantCulture);
 	}
 
 	public int Count

@@ -1,4 +1,5 @@
-// Rules of the store side: an unknown pack, shop totals after thumbnails load, a preview with nothing to load, the Facebook connect reward paid once and an invited friend's, the upgrades badge, star ratings, a paid pack.
+// Rules of the store side: an unknown pack, shop totals after thumbnails load, a preview with nothing to load, decimals under a comma locale, the Facebook connect reward paid once and an invited friend's, the upgrades badge, star ratings, a paid pack.
+using System.Globalization;
 using System.Linq;
 using Inutil;
 using UnityEngine;
@@ -58,6 +59,24 @@ public class StoreRuleTests
 		Play.Do("wait 1");
 		Assert.Equal("Table", Play.Text("Detail/Title"));
 		Assert.Throws<System.ArgumentException>(() => Play.Find("Detail/Preview/Loading"));
+	}
+
+	// A device whose locale writes decimal commas still reads the data's decimal points.
+	[Fact]
+	public void RatingsReadDecimalPointsUnderACommaLocale()
+	{
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try {
+			Play.Boot();
+			PlayerData.Instance.SetKeyValue("VENUE0_DAYS", 1);
+			Play.Do("tap Play", "wait 6", "tap Upgrades", "wait 4", "tap Switch", "wait 4");
+			TapText("Starluck: bigger tips");
+			Play.Do("wait 1");
+			Assert.Equal(0.25f, Play.Find("Detail/Ratings/ShopRatingRow/Next").GetComponent<Image>().fillAmount);
+		} finally {
+			CultureInfo.CurrentCulture = culture;
+		}
 	}
 
 	[Fact]
