@@ -174,6 +174,13 @@ public class ShopPanel : IndicatorLoad, IShopItemSelect, IShopItemGroupSource, I
     private void OnEnable()
     {
         EventManager.Instance.AddListener<TutorialActionEvent>(DidLoadTutorialEvent);
+
+        // A load that deactivation stopped is started again.
+        if (this.loadedRoutine != null)
+        {
+            this.loadedRoutine = null;
+            this.LoadStoreItems();
+        }
     }
 
     private void OnDisable()
@@ -226,7 +233,8 @@ public class ShopPanel : IndicatorLoad, IShopItemSelect, IShopItemGroupSource, I
                     this.StartIndicator();
                     this.loaderItems.Clear();
                     this.switchTabButton.interactable = false;
-                    this.loadedRoutine = this.StartCoroutine(this.loaderItems.LoadJSON("JSON/ShopItems", this.DidLoadStore));
+                    // The finished load marks its own category, then the active category is shown or loaded.
+                    this.loadedRoutine = this.StartCoroutine(this.loaderItems.LoadJSON("JSON/ShopItems", () => { this.isLoadedItems = true; this.loadedRoutine = null; this.LoadStoreItems(); }));
                 }
             }
             else
@@ -243,7 +251,7 @@ public class ShopPanel : IndicatorLoad, IShopItemSelect, IShopItemGroupSource, I
                     this.StartIndicator();
                     this.loaderVenues.Clear();
                     this.switchTabButton.interactable = false;
-                    this.loadedRoutine = this.StartCoroutine(this.loaderVenues.LoadJSON("JSON/VenueItems", this.DidLoadStore));
+                    this.loadedRoutine = this.StartCoroutine(this.loaderVenues.LoadJSON("JSON/VenueItems", () => { this.isLoadedVenues = true; this.loadedRoutine = null; this.LoadStoreItems(); }));
                 }
             }
             else
