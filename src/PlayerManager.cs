@@ -66,7 +66,7 @@ public class PlayerManager : MonoBehaviour
             _phoneSettings.UpdateSettings();
             BinaryFormatter settingsFormatter = new BinaryFormatter();
             FileStream settingsFile = File.Open(Application.persistentDataPath
-                       + "/phoneSettings.dat", FileMode.OpenOrCreate);
+                       + "/phoneSettings.dat", FileMode.Create);
             settingsFormatter.Serialize(settingsFile, _phoneSettings);
             settingsFile.Close();
             AudioManager.musicVolume = _phoneSettings.musicVolume;
@@ -80,7 +80,7 @@ public class PlayerManager : MonoBehaviour
         {
             BinaryFormatter playerFormatter = new BinaryFormatter();
             FileStream playerFile = File.Open(Application.persistentDataPath
-                        + "/playerInfo.dat", FileMode.OpenOrCreate);
+                        + "/playerInfo.dat", FileMode.Create);
             playerFormatter.Serialize(playerFile, _playerData);
             playerFile.Close();
         }
@@ -89,7 +89,7 @@ public class PlayerManager : MonoBehaviour
             _phoneSettings.UpdateSettings();
             BinaryFormatter settingsFormatter = new BinaryFormatter();
             FileStream settingsFile = File.Open(Application.persistentDataPath
-                       + "/phoneSettings.dat", FileMode.OpenOrCreate);
+                       + "/phoneSettings.dat", FileMode.Create);
             settingsFormatter.Serialize(settingsFile, _phoneSettings);
             settingsFile.Close();
             AudioManager.musicVolume = _phoneSettings.musicVolume;
@@ -146,7 +146,7 @@ public class PlayerManager : MonoBehaviour
         {
             BinaryFormatter formatter = new BinaryFormatter();
             FileStream file = File.Open(Application.persistentDataPath
-                        + "/shopDisplayData.dat", FileMode.OpenOrCreate);
+                        + "/shopDisplayData.dat", FileMode.Create);
             formatter.Serialize(file, _shopDisplayData);
             file.Close();
 
@@ -159,7 +159,7 @@ public class PlayerManager : MonoBehaviour
         {
             BinaryFormatter formatter = new BinaryFormatter();
             FileStream file = File.Open(Application.persistentDataPath
-                        + "/sessionData.dat", FileMode.OpenOrCreate);
+                        + "/sessionData.dat", FileMode.Create);
             formatter.Serialize(file, _sessionData);
             file.Close();
         }
@@ -280,30 +280,30 @@ public class PlayerManager : MonoBehaviour
         if (File.Exists(path))
         {
             File.Delete(path);
-            _playerData = new PlayerData();
         }
+        _playerData = new PlayerData();
 
         string shopPath = Application.persistentDataPath + "/shopDisplayData.dat";
         if (File.Exists(shopPath))
         {
             File.Delete(shopPath);
-            _shopDisplayData = new ShopDisplayData();
         }
+        _shopDisplayData = new ShopDisplayData();
 
         string sessionPath = Application.persistentDataPath + "/sessionData.dat";
         if (File.Exists(sessionPath))
         {
             File.Delete(sessionPath);
-            _sessionData = new SessionData();
         }
+        _sessionData = new SessionData();
 
         string settingsPath = Application.persistentDataPath + "/phoneSettings.dat";
         if (File.Exists(settingsPath))
         {
             File.Delete(settingsPath);
-            _phoneSettings = new PhoneSettings();
-            UpdatePhoneSettings();
         }
+        _phoneSettings = new PhoneSettings();
+        UpdatePhoneSettings();
     }
 
     private void UpdatePhoneSettings()
