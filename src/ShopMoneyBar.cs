@@ -84,7 +84,7 @@ public class ShopMoneyBar : MonoBehaviour
     {
         if (coins >= (Mathf.Pow(10f, maxDigits) - 1f) && maxDigits > 0)
         {
-            if (coins > 1000000)
+            if (coins >= 1000000)
             {
                 return (coins / 1000000) + "m";
             }

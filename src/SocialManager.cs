@@ -122,7 +122,7 @@ public class SocialManager : Singleton<SocialManager>
 	{
         Debug.Log("RESULT :" + result);
 
-        if (result.ResultDictionary.ContainsKey("gender"))
+        if (result.ResultDictionary != null && result.ResultDictionary.ContainsKey("gender"))
         {
             AnalyticsManager.SetGender(result.ResultDictionary["gender"]);
 
