@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using Inutil;
 using UnityEngine;
@@ -65,7 +66,7 @@ public class PlayerManager : MonoBehaviour
             _phoneSettings.UpdateSettings();
             BinaryFormatter settingsFormatter = new BinaryFormatter();
             FileStream settingsFile = File.Open(Application.persistentDataPath
-                       + "/phoneSettings.dat", FileMode.OpenOrCreate);
+                       + "/phoneSettings.dat", FileMode.Create);
             settingsFormatter.Serialize(settingsFile, _phoneSettings);
             settingsFile.Close();
             AudioManager.musicVolume = _phoneSettings.musicVolume;
@@ -79,7 +80,7 @@ public class PlayerManager : MonoBehaviour
         {
             BinaryFormatter playerFormatter = new BinaryFormatter();
             FileStream playerFile = File.Open(Application.persistentDataPath
-                        + "/playerInfo.dat", FileMode.OpenOrCreate);
+                        + "/playerInfo.dat", FileMode.Create);
             playerFormatter.Serialize(playerFile, _playerData);
             playerFile.Close();
         }
@@ -88,7 +89,7 @@ public class PlayerManager : MonoBehaviour
             _phoneSettings.UpdateSettings();
             BinaryFormatter settingsFormatter = new BinaryFormatter();
             FileStream settingsFile = File.Open(Application.persistentDataPath
-                       + "/phoneSettings.dat", FileMode.OpenOrCreate);
+                       + "/phoneSettings.dat", FileMode.Create);
             settingsFormatter.Serialize(settingsFile, _phoneSettings);
             settingsFile.Close();
             AudioManager.musicVolume = _phoneSettings.musicVolume;
@@ -145,7 +146,7 @@ public class PlayerManager : MonoBehaviour
         {
             BinaryFormatter formatter = new BinaryFormatter();
             FileStream file = File.Open(Application.persistentDataPath
-                        + "/shopDisplayData.dat", FileMode.OpenOrCreate);
+                        + "/shopDisplayData.dat", FileMode.Create);
             formatter.Serialize(file, _shopDisplayData);
             file.Close();
 
@@ -158,7 +159,7 @@ public class PlayerManager : MonoBehaviour
         {
             BinaryFormatter formatter = new BinaryFormatter();
             FileStream file = File.Open(Application.persistentDataPath
-                        + "/sessionData.dat", FileMode.OpenOrCreate);
+                        + "/sessionData.dat", FileMode.Create);
             formatter.Serialize(file, _sessionData);
             file.Close();
         }
@@ -172,8 +173,18 @@ public class PlayerManager : MonoBehaviour
         {
             BinaryFormatter formatter = new BinaryFormatter();
             FileStream file = File.Open(path, FileMode.Open);
-            _playerData = (PlayerData)formatter.Deserialize(file);
-            file.Close();
+            try
+            {
+                _playerData = (PlayerData)formatter.Deserialize(file);
+            }
+            catch (SerializationException)
+            {
+                return false;
+            }
+            finally
+            {
+                file.Close();
+            }
 
             _playerData.SaveFileMigration();
 
@@ -190,8 +201,18 @@ public class PlayerManager : MonoBehaviour
         {
             BinaryFormatter formatter = new BinaryFormatter();
             FileStream file = File.Open(path, FileMode.Open);
-            _phoneSettings = (PhoneSettings)formatter.Deserialize(file);
-            file.Close();
+            try
+            {
+                _phoneSettings = (PhoneSettings)formatter.Deserialize(file);
+            }
+            catch (SerializationException)
+            {
+                return false;
+            }
+            finally
+            {
+                file.Close();
+            }
 
             UpdatePhoneSettings();
 
@@ -208,8 +229,18 @@ public class PlayerManager : MonoBehaviour
         {
             BinaryFormatter formatter = new BinaryFormatter();
             FileStream file = File.Open(path, FileMode.Open);
-            _shopDisplayData = (ShopDisplayData)formatter.Deserialize(file);
-            file.Close();
+            try
+            {
+                _shopDisplayData = (ShopDisplayData)formatter.Deserialize(file);
+            }
+            catch (SerializationException)
+            {
+                return false;
+            }
+            finally
+            {
+                file.Close();
+            }
 
             return true;
         }
@@ -224,8 +255,18 @@ public class PlayerManager : MonoBehaviour
         {
             BinaryFormatter formatter = new BinaryFormatter();
             FileStream file = File.Open(path, FileMode.Open);
-            _sessionData = (SessionData)formatter.Deserialize(file);
-            file.Close();
+            try
+            {
+                _sessionData = (SessionData)formatter.Deserialize(file);
+            }
+            catch (SerializationException)
+            {
+                return false;
+            }
+            finally
+            {
+                file.Close();
+            }
 
             return true;
         }
@@ -239,30 +280,30 @@ public class PlayerManager : MonoBehaviour
         if (File.Exists(path))
         {
             File.Delete(path);
-            _playerData = new PlayerData();
         }
+        _playerData = new PlayerData();
 
         string shopPath = Application.persistentDataPath + "/shopDisplayData.dat";
         if (File.Exists(shopPath))
         {
             File.Delete(shopPath);
-            _shopDisplayData = new ShopDisplayData();
         }
+        _shopDisplayData = new ShopDisplayData();
 
         string sessionPath = Application.persistentDataPath + "/sessionData.dat";
         if (File.Exists(sessionPath))
         {
             File.Delete(sessionPath);
-            _sessionData = new SessionData();
         }
+        _sessionData = new SessionData();
 
         string settingsPath = Application.persistentDataPath + "/phoneSettings.dat";
         if (File.Exists(settingsPath))
         {
             File.Delete(settingsPath);
-            _phoneSettings = new PhoneSettings();
-            UpdatePhoneSettings();
         }
+        _phoneSettings = new PhoneSettings();
+        UpdatePhoneSettings();
     }
 
     private void UpdatePhoneSettings()

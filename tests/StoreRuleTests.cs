@@ -1,4 +1,5 @@
-// Rules of the store side: an unknown pack, shop totals after thumbnails load, the Facebook connect reward paid once, the upgrades badge, star ratings, a paid pack.
+// Rules of the store side: an unknown pack, shop totals after thumbnails load, a preview with nothing to load, decimals under a comma locale, the Facebook connect reward paid once and an invited friend's, the upgrades badge, star ratings, a paid pack.
+using System.Globalization;
 using System.Linq;
 using Inutil;
 using UnityEngine;
@@ -46,8 +47,40 @@ public class StoreRuleTests
 		Assert.Equal(0f, PlayerData.Instance.CurrentCoins);
 	}
 
+	// A save from before the table level reads it as 0: the preview then has nothing to load.
 	[Fact]
-	public void ConnectingToFacebookPaysTheOfferOnce()
+	public void APreviewWithNothingToLoadStopsItsIndicator()
+	{
+		Play.Boot();
+		PlayerData.Instance.SetKeyValue("VENUE0_DAYS", 1);
+		PlayerData.Instance.SetKeyValue("TABLE_LEVEL", 0);
+		Play.Do("tap Play", "wait 6", "tap Upgrades", "wait 4");
+		TapText("Table");
+		Play.Do("wait 1");
+		Assert.Equal("Table", Play.Text("Detail/Title"));
+		Assert.Throws<System.ArgumentException>(() => Play.Find("Detail/Preview/Loading"));
+	}
+
+	// A device whose locale writes decimal commas still reads the data's decimal points.
+	[Fact]
+	public void RatingsReadDecimalPointsUnderACommaLocale()
+	{
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try {
+			Play.Boot();
+			PlayerData.Instance.SetKeyValue("VENUE0_DAYS", 1);
+			Play.Do("tap Play", "wait 6", "tap Upgrades", "wait 4", "tap Switch", "wait 4");
+			TapText("Starluck: bigger tips");
+			Play.Do("wait 1");
+			Assert.Equal(0.25f, Play.Find("Detail/Ratings/ShopRatingRow/Next").GetComponent<Image>().fillAmount);
+		} finally {
+			CultureInfo.CurrentCulture = culture;
+		}
+	}
+
+	[Fact]
+	public void ConnectingToFacebookPaysTheOfferOnceAndAnInvitedFriendOnResume()
 	{
 		Play.Boot();
 		Play.Do("tap Play", "wait 5", "tap Next", "wait 5", "tap CoinIcon", "wait 1", "tap Free", "wait 1");
@@ -56,12 +89,17 @@ public class StoreRuleTests
 		Assert.Equal("FB Connected! Here are your coins!", Play.Text("EarningModal/Description"));
 		Assert.Equal(1000f, PlayerData.Instance.CurrentCoins);
 
-		Play.Do("tap EarningModal/Confirm", "wait 3", "tap OffersFrame/Back", "wait 1", "tap InAppFrame/Back", "wait 1", "tap MapFrame/Facebook", "wait 1",
+		Play.Do("tap EarningModal/Confirm", "wait 3");
+		TapText("Invite friends");
+		Play.Do("tap EarningModal/Confirm", "wait 1", "pause", "resume", "wait 1");
+		Assert.Equal(1010f, PlayerData.Instance.CurrentCoins);
+
+		Play.Do("tap OffersFrame/Back", "wait 1", "tap InAppFrame/Back", "wait 1", "tap MapFrame/Facebook", "wait 1",
 			"tap FacebookFrame/Login", "wait 1", "tap FacebookFrame/Back", "wait 1", "tap CoinIcon", "wait 1", "tap Free", "wait 1");
 		TapText("Connect to Facebook");
 		Play.Do("wait 1");
 		Assert.Equal("You have already claimed this offer!", Play.Text("EarningModal/Description"));
-		Assert.Equal(1000f, PlayerData.Instance.CurrentCoins);
+		Assert.Equal(1010f, PlayerData.Instance.CurrentCoins);
 	}
 
 	[Fact]
