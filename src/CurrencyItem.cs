@@ -94,7 +94,7 @@ public class CurrencyItem : MonoBehaviour {
     }
 
     /// <summary>
-    /// At scale 0.5 this runs for 2 s, then the scale snaps to one.
+    /// At scale 0.5 this runs for 2 s, then the scale is set to the end exactly.
     /// </summary>
     IEnumerator ScaleTowards(Vector3 start, Vector3 end, float scale) {
         float waitTime = 0;
@@ -103,7 +103,7 @@ public class CurrencyItem : MonoBehaviour {
             transform.localScale = Vector3.Lerp(start, end, waitTime);
             yield return null;
         }
-        transform.localScale = Vector3.one;
+        transform.localScale = end;
     }
 
     IEnumerator RotateTowards(float duration, Vector3 amount) {

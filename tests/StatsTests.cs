@@ -76,7 +76,9 @@ public class StatsTests
 		Assert.Equal(2, ClaimButtons());
 
 		TapFirst("Claim");
-		Play.Do("wait 5");
+		Play.Do("wait 3");
+		Assert.Equal(0f, UnityEngine.Object.FindObjectsOfType<CurrencyItem>().Max(c => c.transform.localScale.x));
+		Play.Do("wait 2");
 		Assert.Equal(127f, PlayerData.Instance.CurrentCoins);
 		Assert.Equal(PlayerData.Instance.CurrentCoinsString, Play.Text("CoinFrame/Coins"));
 		Assert.Equal(1, ClaimButtons());
