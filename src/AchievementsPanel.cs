@@ -52,6 +52,7 @@ public class AchievementsPanel : IndicatorLoad, IEnhancedScrollerDelegate {
 
 	public void FinishedShowing() {
 		AchievementsData[] allData = achievementsList.GetAchievementsList();
+		achievementsDataList = new SmallList<AchievementsData>();
 		// Claimable entries are added first so they appear at the top, then unfinished and claimed
 		// ones; hidden entries are never listed.
 		foreach (AchievementsData data in allData) {
@@ -67,7 +68,7 @@ public class AchievementsPanel : IndicatorLoad, IEnhancedScrollerDelegate {
 			}
 		}
 
-		// Items are appended on every call, so each call adds the entries again.
+		// The list is rebuilt on every call, so a second show lists each entry once.
 		scroller.ReloadData();
 
 		StopIndicator();
