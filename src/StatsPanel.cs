@@ -50,7 +50,12 @@ public class StatsPanel : IndicatorLoad, IEnhancedScrollerDelegate {
             options.Add(new Dropdown.OptionData (venueTemplates.GetVenueForIndex(i).name));
         }
         dropdown.options = options;
+        // An unchanged value fires no change event, so the selection is shown here instead.
+        int shownValue = dropdown.value;
         dropdown.value = currentVenueSelection + 1;
+        if (dropdown.value == shownValue) {
+            VenueSelectionChanged(shownValue);
+        }
     }
 
     public void VenueSelectionChanged(int index) {
