@@ -180,7 +180,7 @@ public class StatsPanel : IndicatorLoad, IEnhancedScrollerDelegate {
                 value = PlayerData.Instance.LevelForKey(venueString + category.key) + string.Empty;
             }
             // Empty and zero values are left out, so the list holds only stats with data.
-            if (value != string.Empty && value != "0") {
+            if (value != string.Empty && value != "0" && value != "00:00") {
                 statsDataList.Add (new StatsData(category.label, value));
             }
         }
