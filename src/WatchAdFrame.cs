@@ -68,8 +68,7 @@ public class WatchAdFrame : ScalingFrame
     {
         if (AdManager.HasIncentivizedAds())
         {
-            // The ad callback's success flag is ignored by WatchAdSuccess, so any callback grants
-            // the boost.
+            // WatchAdSuccess grants the boost only when the ad callback reports success.
             AdManager.RequestIncentivized(WatchAdSuccess);
         }
         else
@@ -113,6 +112,12 @@ public class WatchAdFrame : ScalingFrame
 
     public void WatchAdSuccess(bool success)
     {
+        if (!success)
+        {
+            WatchAdFail("The video was not watched to the end, so " + venueName + " was not boosted.");
+            return;
+        }
+
         mainModal.SetActive(false);
         notifModal.SetActive(true);
         notifText.text = "You have successfully boosted " + venueName + " for 3 days";
