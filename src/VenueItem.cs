@@ -58,6 +58,7 @@ public class VenueItem : MonoBehaviour {
             infoPanel.SetActive(true);
             unlockPanel.SetActive(false);
             StatsTracker.TrackUpgradeVenueGoals(venueData.venueGoals, venueData.index);
+            statsButton.interactable = true;
             for (int i = 0; i < venueData.venueGoals.Length; i++) {
                 VenueGoal goal = venueData.venueGoals[i];
                 // The cast to float prevents integer division; e.g. 15 of 30 required gives 0.5.
