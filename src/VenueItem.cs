@@ -59,18 +59,21 @@ public class VenueItem : MonoBehaviour {
             unlockPanel.SetActive(false);
             StatsTracker.TrackUpgradeVenueGoals(venueData.venueGoals, venueData.index);
             statsButton.interactable = true;
+            float totalProgress = 0f;
             for (int i = 0; i < venueData.venueGoals.Length; i++) {
                 VenueGoal goal = venueData.venueGoals[i];
                 // The cast to float prevents integer division; e.g. 15 of 30 required gives 0.5.
                 float goalProgress = (float)PlayerData.Instance.LevelForKey(goal.conditionKey) / goal.amountRequired;
                 goalItems[i].goalText.text = goal.description;
                 goalItems[i].goalProgressFill.fillAmount = goalProgress;
+                // Each goal adds an equal share of the overall bar, capped at its full share.
+                totalProgress += Mathf.Min(goalProgress, 1f) / venueData.venueGoals.Length;
             }
 
             customersStat.text = PlayerData.Instance.LevelForKey("VENUE" + venueData.index + "_CUSTOMERS") + string.Empty;
             earningsStat.text = PlayerData.Instance.LevelForKey("VENUE" + venueData.index + "_EARNINGS") + string.Empty;
             daysStat.text = PlayerData.Instance.LevelForKey("VENUE" + venueData.index + "_DAYS") + string.Empty;
-            progressImage.fillAmount = 0f;
+            progressImage.fillAmount = totalProgress;
         } else {
             infoPanel.SetActive(false);
             unlockPanel.SetActive(true);
