@@ -34,6 +34,7 @@ public class AchievementsItem : EnhancedScrollerCellView {
 
 	private AchievementsData data;
 	private string achievementKey;
+	private Material iconMaterial;
 
 	public Action<string> didAchieveCallback;
 
@@ -81,11 +82,13 @@ public class AchievementsItem : EnhancedScrollerCellView {
 		progressBarContainer.gameObject.SetActive(false);
 		claimButton.gameObject.SetActive(false);
 		checkIcon.gameObject.SetActive(false);
-		// The icon gets a fresh material copy on each refresh so its _Progress value does not leak
-		// to other recycled cells.
-		var newMat = Instantiate(icon.material);
-		newMat.SetFloat("_Progress", 0f);
-		icon.material = newMat;
+		// The icon gets its own material copy, made once per cell and reused on each refresh, so its
+		// _Progress value does not leak to other recycled cells.
+		if (iconMaterial == null) {
+			iconMaterial = Instantiate(icon.material);
+		}
+		iconMaterial.SetFloat("_Progress", 0f);
+		icon.material = iconMaterial;
 		titleOutline.enabled = false;
 		description.color = new Color (0.72f, 0.33f, 0.53f);
 		background.sprite = AssetLoader.Instance.ObjectForKey<Sprite>("achvui_row_unclaimed", typeof(Sprite));
