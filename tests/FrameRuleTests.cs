@@ -34,6 +34,26 @@ public class FrameRuleTests
 	}
 
 	[Fact]
+	public void AFrameReshownAsItsHideEndsIsHiddenAgainByTheNextFrame()
+	{
+		Play.Boot();
+		PPFrameManager stack = PPFrameManager.Instance;
+		Frame below = Object.Instantiate(Resources.Load<GameObject>("Comics")).GetComponent<Frame>();
+		stack.Show(below);
+		Engine.Run(2f);
+		// Refocused as its hide's animation has ended and its DidHide is a frame away, then covered
+		// again while it shows.
+		stack.Show(NewFrame());
+		Engine.Step(1f / 30f);
+		stack.HideCurrent();
+		Engine.Step(1f / 30f);
+		stack.Show(NewFrame());
+		Engine.Run(2f);
+		Assert.Equal(Frame.FrameState.Hidden, below.state);
+		Assert.False(below.menuGroup.interactable);
+	}
+
+	[Fact]
 	public void OnTopAndShouldHideKeepTheFrameBelowVisibleAndHideToIdentifierPopsDownToIt()
 	{
 		Play.Boot();

@@ -54,9 +54,12 @@ namespace Lanretor.UI
             canvas = GetComponent<Canvas>();
             canvas.worldCamera = Camera.main;
 
-            // Input stays off for the whole transition and is enabled again only in DidShow.
+            // Input stays off for the whole transition and is enabled again only in DidShow. A
+            // show or hide still running is stopped, so its DidHide or DidShow never follows.
             Interactable = false;
-            StartCoroutine(AnimateShow(animate));
+            if (routine != null)
+                StopCoroutine(routine);
+            routine = StartCoroutine(AnimateShow(animate));
         }
 
         protected virtual IEnumerator AnimateShow(bool shouldAnimate)
@@ -108,7 +111,9 @@ namespace Lanretor.UI
             canvas.worldCamera = Camera.main;
 
             Interactable = false;
-            StartCoroutine(AnimateHide(animate));
+            if (routine != null)
+                StopCoroutine(routine);
+            routine = StartCoroutine(AnimateHide(animate));
         }
 
         protected virtual IEnumerator AnimateHide(bool shouldAnimate)
