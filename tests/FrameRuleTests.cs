@@ -10,6 +10,18 @@ public class FrameRuleTests
 		return Object.Instantiate(Resources.Load<GameObject>("AboutFrame")).GetComponent<Frame>();
 	}
 
+	// Counts the hide reports that reach the stack's callback.
+	class Hides : IFrameDelegate
+	{
+		public int count;
+		public void FrameWillShow(Frame frame) { }
+		public void FrameDidShow(Frame frame) { }
+		public void FrameWillHide(Frame frame) { count++; }
+		public void FrameDidHide(Frame frame) { count++; }
+		public void FrameDidFocus(Frame frame) { }
+		public void FrameDidUnfocus(Frame frame) { }
+	}
+
 	[Fact]
 	public void ShowingHidesTheFrameBelowAndHidingDestroysTheTopAndReshowsIt()
 	{
@@ -25,8 +37,11 @@ public class FrameRuleTests
 		Assert.Equal(Frame.FrameState.Hidden, menu.state);
 		Assert.False(menu.isFocused);
 
+		Hides hides = new Hides();
+		stack.callback = hides;
 		stack.HideCurrent();
 		Engine.Run(2f);
+		Assert.Equal(2, hides.count);
 		Assert.True(about == null);
 		Assert.Same(menu, stack.CurrentFrame);
 		Assert.Equal(Frame.FrameState.Shown, menu.state);

@@ -6,7 +6,8 @@ namespace Lanretor.UI
 {
     /// <summary>
     /// Base screen: Show and Hide run WillX, an optional animation coroutine, one more frame, then
-    /// DidX, reporting each step to frameDelegate, which must be set before Show or Hide.
+    /// DidX, reporting each step to frameDelegate, which must be set before Show or Hide. A Hide
+    /// that takes over a running hide skips WillHide, already reported.
     /// </summary>
     public class Frame : MonoBehaviour
     {
@@ -118,7 +119,8 @@ namespace Lanretor.UI
 
         protected virtual IEnumerator AnimateHide(bool shouldAnimate)
         {
-            WillHide();
+            if (state != FrameState.Hiding)
+                WillHide();
             if (shouldAnimate)
             {
                 if (animationRoutine != null)
