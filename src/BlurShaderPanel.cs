@@ -73,6 +73,7 @@ public class BlurShaderPanel : MonoBehaviour
             } ));
         }else{
             SetProgress(0f);
+            image.enabled = false;
         }
     }
 
