@@ -38,11 +38,11 @@ public class AutoScrollRect : ScrollRect
 
             if(autoCycle){
                 // The countdown runs only while the content sits near the far end in the current
-                // scroll direction; the 0.002 and 0.098 bounds are where that end is detected.
+                // scroll direction; the 0.002 and 0.998 bounds are where that end is detected.
                 if(verticalNormalizedPosition < 0.002f && scrollDirection.y > 0f ||
-                    verticalNormalizedPosition > 0.098f && scrollDirection.y < 0f || 
+                    verticalNormalizedPosition > 0.998f && scrollDirection.y < 0f || 
                     horizontalNormalizedPosition < 0.002f && scrollDirection.x > 0f ||
-                    horizontalNormalizedPosition > 0.098f && scrollDirection.x < 0f){
+                    horizontalNormalizedPosition > 0.998f && scrollDirection.x < 0f){
                     autocycleWaitTime -= Time.deltaTime;
                 }
             }
@@ -53,7 +53,7 @@ public class AutoScrollRect : ScrollRect
                     verticalNormalizedPosition = 1;
                     autocycleWaitTime = autoCycleWaitDuration;
                 }
-                if(verticalNormalizedPosition > 0.098f && scrollDirection.y < 0f && autocycleWaitTime <= 0f){
+                if(verticalNormalizedPosition > 0.998f && scrollDirection.y < 0f && autocycleWaitTime <= 0f){
                     verticalNormalizedPosition = 0;
                     autocycleWaitTime = autoCycleWaitDuration;
                 }
@@ -63,7 +63,7 @@ public class AutoScrollRect : ScrollRect
                     horizontalNormalizedPosition = 1;
                     autocycleWaitTime = autoCycleWaitDuration;
                 }
-                if(horizontalNormalizedPosition > 0.098f && scrollDirection.x < 0f && autocycleWaitTime <= 0f){
+                if(horizontalNormalizedPosition > 0.998f && scrollDirection.x < 0f && autocycleWaitTime <= 0f){
                     horizontalNormalizedPosition = 0;
                     autocycleWaitTime = autoCycleWaitDuration;
                 }
