@@ -65,16 +65,16 @@ public class ScrollRectSnap : MonoBehaviour, IBeginDragHandler, IEventSystemHand
 
         _positions = new List<Vector3>();
 
-        // Snap positions are spaced by the GridLayoutGroup cell width, not by the width that
-        // DistributePages used. These must match or snapping will drift.
-        float cellSize = _screensContainer.GetComponent<GridLayoutGroup>().cellSize.x;
+        // Snap positions are spaced by the screen width, as DistributePages spaced the pages, so
+        // snapping lands on a page.
+        float pageWidth = Screen.width;
 
         if (_screens > 0)
         {
             for (int i = 0; i < _screensContainer.childCount; i++)
             {
                 // First position is where child recttransform position is.
-                Vector3 p = new Vector3(_screensContainer.localPosition.x - (cellSize * i), _screensContainer.localPosition.y, _screensContainer.localPosition.z);
+                Vector3 p = new Vector3(_screensContainer.localPosition.x - (pageWidth * i), _screensContainer.localPosition.y, _screensContainer.localPosition.z);
                 _positions.Add(p);
             }
         }
