@@ -23,6 +23,11 @@ public class FrameLoader : MonoBehaviour
 		// The counter must be set before any load starts, because a load that completes
 		// synchronously decrements it right away.
 		count = assetsToLoad.Count;
+		// With an empty list no load will report back, so the callback is invoked at once.
+		if (count == 0)
+		{
+			loader.Invoke(this);
+		}
 		
 		foreach (string assetBundle in assetsToLoad)
 		{
@@ -34,7 +39,6 @@ public class FrameLoader : MonoBehaviour
 	{
 		count--;
 		
-		// With an empty list no load ever starts, so the callback is never invoked.
 		if (count == 0)
 		{
 			loader.Invoke(this);
