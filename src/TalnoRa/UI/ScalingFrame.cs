@@ -11,8 +11,8 @@ namespace TalnoRa.UI
     {
         public RectTransform scalingTransform;
 
-        public Vector3 shownScale = Vector3.zero;
-        public Vector3 hiddenScale = Vector3.one;
+        public Vector3 shownScale = Vector3.one;
+        public Vector3 hiddenScale = Vector3.zero;
 
         public float showDuration = 1.0f;
         public float showDelay =  0.0f;
