@@ -6,7 +6,8 @@ namespace Lanretor.UI
 {
     /// <summary>
     /// Base screen: Show and Hide run WillX, an optional animation coroutine, one more frame, then
-    /// DidX, reporting each step to frameDelegate, which must be set before Show or Hide.
+    /// DidX, reporting each step to frameDelegate, which must be set before Show or Hide. A Hide
+    /// that takes over a running hide skips WillHide, already reported.
     /// </summary>
     public class Frame : MonoBehaviour
     {
@@ -54,9 +55,12 @@ namespace Lanretor.UI
             canvas = GetComponent<Canvas>();
             canvas.worldCamera = Camera.main;
 
-            // Input stays off for the whole transition and is enabled again only in DidShow.
+            // Input stays off for the whole transition and is enabled again only in DidShow. A
+            // show or hide still running is stopped, so its DidHide or DidShow never follows.
             Interactable = false;
-            StartCoroutine(AnimateShow(animate));
+            if (routine != null)
+                StopCoroutine(routine);
+            routine = StartCoroutine(AnimateShow(animate));
         }
 
         protected virtual IEnumerator AnimateShow(bool shouldAnimate)
@@ -108,12 +112,15 @@ namespace Lanretor.UI
             canvas.worldCamera = Camera.main;
 
             Interactable = false;
-            StartCoroutine(AnimateHide(animate));
+            if (routine != null)
+                StopCoroutine(routine);
+            routine = StartCoroutine(AnimateHide(animate));
         }
 
         protected virtual IEnumerator AnimateHide(bool shouldAnimate)
         {
-            WillHide();
+            if (state != FrameState.Hiding)
+                WillHide();
             if (shouldAnimate)
             {
                 if (animationRoutine != null)
