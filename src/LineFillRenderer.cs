@@ -30,14 +30,9 @@ public class LineFillRenderer : MonoBehaviour {
     void Start() {
         meshFilter = GetComponent<MeshFilter>();
 
-		// Node i sits i * ySpacing up the local y axis; nodeCount 10 and spacing 0.1 span 0.9
-		// units.
 		centers = new Vector3[nodeCount];
 		wave = new float[nodeCount];
         var d = 0f;
-		for (int i = 0; i < nodeCount; i++) {
-            centers[i] = new Vector3(0, i * ySpacing, 0);
-        } 
 
 		CreateMesh(nodeCount, ySpacing);
 	}
@@ -52,6 +47,8 @@ public class LineFillRenderer : MonoBehaviour {
 		}
         meshFilter.mesh = mesh;
 
+		// Node i sits i * nodeSpacing up the local y axis; 10 nodes and spacing 0.1 span 0.9
+		// units.
 		for (int i = 0; i < nodes; i++) {
             centers[i] = new Vector3(0, i * nodeSpacing, 0);
         }
