@@ -202,9 +202,9 @@ namespace Lanretor.UI
         /// </summary>
         public Frame FrameFromTop(int index)
         {
-            object[] tmpArr = FrameStack.ToArray();
-            if( index < tmpArr.Length)
-                return (Frame)tmpArr[index];
+            object[] frames = FrameStack.ToArray();
+            if( index < frames.Length)
+                return (Frame)frames[index];
             return null;
         }
     }
