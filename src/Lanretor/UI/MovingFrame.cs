@@ -24,14 +24,14 @@ namespace Lanretor.UI
         /// </summary>
         private IEnumerator Lerp(Vector2 start, Vector2 target, float duration)
         {
-            float i = 0;
-            while (i < duration)
+            float elapsed = 0;
+            while (elapsed < duration)
             {
-                float progress = Mathf.Clamp(i / duration, 0, 1);
+                float progress = Mathf.Clamp(elapsed / duration, 0, 1);
                 float smoothing = Bezier.CubicBezier(0, 0.75f, 0.9f, 1f, progress);
 
                 movingTransform.anchoredPosition = Vector2.Lerp(start, target, smoothing);
-                i += Time.unscaledDeltaTime;
+                elapsed += Time.unscaledDeltaTime;
                 yield return null;
             }
             movingTransform.anchoredPosition = target;
