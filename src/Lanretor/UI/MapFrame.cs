@@ -122,14 +122,14 @@ namespace Lanretor.UI
             for (int i = 0; i < this.loader.Count; i++)
             {
                 ShopUpgradeItemGroup group = this.loader.items[i];
-                int val = 0;
+                int level = 0;
                 if (group.type == ShopUpgradeItemGroup.ShopUpgradeType.Group)
                 {
                     ShopUpgradeItem parent = group.descriptor;
-                    val = PlayerData.Instance.LevelForKey(parent.key);
-                    if (parent.maxLevel > val && val > 0 && PlayerData.Instance.CurrentCoins >= parent.UpgradePriceForLevel(val + 1) &&
-                        PlayerData.Instance.CurrentRubies >= parent.UpgradeRubiesForLevel(val + 1) &&
-                        PlayerData.Instance.CurrentSapphires >= parent.UpgradeSapphiresForLevel(val + 1))
+                    level = PlayerData.Instance.LevelForKey(parent.key);
+                    if (parent.maxLevel > level && level > 0 && PlayerData.Instance.CurrentCoins >= parent.UpgradePriceForLevel(level + 1) &&
+                        PlayerData.Instance.CurrentRubies >= parent.UpgradeRubiesForLevel(level + 1) &&
+                        PlayerData.Instance.CurrentSapphires >= parent.UpgradeSapphiresForLevel(level + 1))
                     {
                         count++;
                     }
@@ -137,10 +137,10 @@ namespace Lanretor.UI
 
                 foreach (ShopUpgradeItem item in group.children)
                 {
-                    val = PlayerData.Instance.LevelForKey(item.key);
-                    if (item.maxLevel > val && val > 0 && PlayerData.Instance.CurrentCoins >= item.UpgradePriceForLevel(val + 1) &&
-                        PlayerData.Instance.CurrentRubies >= item.UpgradeRubiesForLevel(val + 1) &&
-                        PlayerData.Instance.CurrentSapphires >= item.UpgradeSapphiresForLevel(val + 1))
+                    level = PlayerData.Instance.LevelForKey(item.key);
+                    if (item.maxLevel > level && level > 0 && PlayerData.Instance.CurrentCoins >= item.UpgradePriceForLevel(level + 1) &&
+                        PlayerData.Instance.CurrentRubies >= item.UpgradeRubiesForLevel(level + 1) &&
+                        PlayerData.Instance.CurrentSapphires >= item.UpgradeSapphiresForLevel(level + 1))
                     {
                         count++;
                     }
