@@ -10,9 +10,9 @@ namespace TalnoRa.Constants
 		/// "N0" groups thousands and rounds away decimals, so 1234.6 shows as "1,235" in the
 		/// current culture.
 		/// </summary>
-		public static string FormattedCoins(float f)
+		public static string FormattedCoins(float amount)
 		{
-			return f.ToString("N0");
+			return amount.ToString("N0");
 		}
 
 	}
