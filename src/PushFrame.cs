@@ -40,18 +40,18 @@ public class PushFrame : MonoBehaviour {
         // For "VENUE" the base frame is shown without animation and the venue frame animates in
         // above it.
         if(PPFrameManager.Instance.initialFrame == "VENUE") {
-            GameObject framePrefab = Instantiate(prefab) as GameObject;
-            Frame framed = framePrefab.GetComponent<Frame>();
-            PPFrameManager.Instance.Show(framed, false);
+            GameObject frameObject = Instantiate(prefab);
+            Frame frame = frameObject.GetComponent<Frame>();
+            PPFrameManager.Instance.Show(frame, false);
 
-            GameObject venueFramePrefab = Instantiate(venuePrefab) as GameObject;
-            Frame teFramed = venueFramePrefab.GetComponent<Frame>();
-            PPFrameManager.Instance.Show(teFramed, true);
+            GameObject venueFrameObject = Instantiate(venuePrefab);
+            Frame venueFrame = venueFrameObject.GetComponent<Frame>();
+            PPFrameManager.Instance.Show(venueFrame, true);
         }
         else {
-            GameObject framePrefab = Instantiate(prefab) as GameObject;
-            Frame framed = framePrefab.GetComponent<Frame>();
-            PPFrameManager.Instance.Show(framed, true);
+            GameObject frameObject = Instantiate(prefab);
+            Frame frame = frameObject.GetComponent<Frame>();
+            PPFrameManager.Instance.Show(frame, true);
         }
     }
 }

@@ -31,8 +31,8 @@ public class PushVenueFrame : MonoBehaviour {
     }
 
     void PushVenueFramePrefab() {
-        GameObject framePrefab = Instantiate(venueFramePrefab) as GameObject;
-        Frame framed = framePrefab.GetComponent<Frame>();
-        PPFrameManager.Instance.Show(framed, true);
+        GameObject frameObject = Instantiate(venueFramePrefab);
+        Frame frame = frameObject.GetComponent<Frame>();
+        PPFrameManager.Instance.Show(frame, true);
     }
 }
