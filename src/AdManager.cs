@@ -64,22 +64,22 @@ public class AdManager : Inutil.Singleton<AdManager>
 
 	void OnEnable()
 	{
-		CharboostOnEnable();
+		ChartboostOnEnable();
 	}
 	
 	void OnDisable()
 	{
-		CharboostOnDisable();
+		ChartboostOnDisable();
 	}
 	
-	void CharboostOnEnable()
+	void ChartboostOnEnable()
 	{
 		Chartboost.didFailToLoadInterstitial += didFailToLoadInterstitial;
 		Chartboost.didDismissInterstitial += didDismissInterstitial;
 		Chartboost.didCloseInterstitial += didCloseInterstitial;
 	}
 	
-	void CharboostOnDisable()
+	void ChartboostOnDisable()
 	{
 		Chartboost.didFailToLoadInterstitial -= didFailToLoadInterstitial;
 		Chartboost.didDismissInterstitial -= didDismissInterstitial;
@@ -245,8 +245,8 @@ public class AdManager : Inutil.Singleton<AdManager>
 
 	void RewardIncentivized ()
 	{
-		int val = PlayerData.Instance.LevelForKey (INCENTIVE_REMAINING_STRING);
-		PlayerData.Instance.SetKeyValue (INCENTIVE_REMAINING_STRING, val - 1);
+		int remaining = PlayerData.Instance.LevelForKey (INCENTIVE_REMAINING_STRING);
+		PlayerData.Instance.SetKeyValue (INCENTIVE_REMAINING_STRING, remaining - 1);
 
 		if (incentiveCallback != null) {
 			incentiveCallback (true);
@@ -265,11 +265,11 @@ public class AdManager : Inutil.Singleton<AdManager>
 				PlayerData.Instance.SetStringValueForKey(LAST_DAY_STRING, curDay.ToString());
 				PlayerData.Instance.SetKeyValue(INCENTIVE_REMAINING_STRING, INCENTIVE_ADS_PER_DAY);
 			} else {
-				DateTime lastDayLDT;
-				DateTime.TryParse(lastDay, out lastDayLDT);
+				DateTime lastDate;
+				DateTime.TryParse(lastDay, out lastDate);
 
-				Debug.Log("CUR: " + curDay.Date + " LAST: " + lastDayLDT.Date + " DIFF: " + (curDay.Date - lastDayLDT.Date).Days);
-				if ((curDay.Date - lastDayLDT.Date).Days > 0) {
+				Debug.Log("CUR: " + curDay.Date + " LAST: " + lastDate.Date + " DIFF: " + (curDay.Date - lastDate.Date).Days);
+				if ((curDay.Date - lastDate.Date).Days > 0) {
 					Debug.Log("DAYS GREATER");
 					PlayerData.Instance.SetStringValueForKey(LAST_DAY_STRING, curDay.ToString());
 					PlayerData.Instance.SetKeyValue(INCENTIVE_REMAINING_STRING, INCENTIVE_ADS_PER_DAY);
