@@ -29,7 +29,7 @@ public class SocialManager : Singleton<SocialManager>
     public const int FB_LIKED_REWARD = 200;
     public const int TW_FOLLOW_REWARD = 1000;
 
-    private Action privateAction;
+    private Action loginCallback;
 
     private bool leftApp;
 
@@ -82,12 +82,12 @@ public class SocialManager : Singleton<SocialManager>
 	}
 
     //facebook log in
-    public void TryFBLogin(Action result)
+    public void TryFBLogin(Action callback)
     {
 
         if(FB.IsInitialized && FB.IsLoggedIn == false)
         {
-            privateAction = result;
+            loginCallback = callback;
 
             FB.LogInWithReadPermissions(new List<string> { "public_profile", "user_friends"}, AuthCallback);
         }
@@ -109,8 +109,8 @@ public class SocialManager : Singleton<SocialManager>
             }
             FB.API("me?fields=gender,birthday", HttpMethod.GET, UserDataCallback);
 
-            Callback.Trigger(privateAction);
-            privateAction = null;
+            Callback.Trigger(loginCallback);
+            loginCallback = null;
         }
         else
         {
@@ -142,12 +142,12 @@ public class SocialManager : Singleton<SocialManager>
 
                 if (result.To != null)
                 {
-                    foreach (string s in result.To)
+                    foreach (string friendId in result.To)
                     {
-                        if (!PlayerData.Instance.fbFriends.Contains(s))
+                        if (!PlayerData.Instance.fbFriends.Contains(friendId))
                         {
-                            Debug.Log("ADDING : " + s + " TO WAIT");
-                            PlayerData.Instance.fbFriends.Add(s);
+                            Debug.Log("ADDING : " + friendId + " TO WAIT");
+                            PlayerData.Instance.fbFriends.Add(friendId);
                         }
                     }
                 }
@@ -235,9 +235,9 @@ public class SocialManager : Singleton<SocialManager>
                 if(friends != null && friends.Count > 0)
                 {
                     int friendsFound = 0; 
-                    foreach(object s in friends)
+                    foreach(object friend in friends)
                     {
-                        string id = (string)((Dictionary<string, object>)s)["id"];
+                        string id = (string)((Dictionary<string, object>)friend)["id"];
 
                         if (PlayerData.Instance.fbFriends.Contains(id))
                         {
