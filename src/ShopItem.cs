@@ -275,10 +275,10 @@ public class ShopItem : MonoBehaviour {
         outline.enabled = false;
 
         this.expandSign.transform.rotation = Quaternion.Euler(0.0f, 0.0f, 0.0f);
-        foreach (ShopItem s in this.expansionChildren)
+        foreach (ShopItem child in this.expansionChildren)
         {
-            s.ClearAnimation();
-            this.source.ReturnItemForKey(s, s.key);
+            child.ClearAnimation();
+            this.source.ReturnItemForKey(child, child.key);
         }
 
         this.expansionChildren.Clear();
@@ -298,18 +298,18 @@ public class ShopItem : MonoBehaviour {
         this.expandSign.transform.rotation = Quaternion.Euler(0.0f, 0.0f, -90.0f);
 
         int currentIndex = this.transform.GetSiblingIndex();
-        int indicies = 0;
+        int childIndex = 0;
 
-        foreach (ShopUpgradeItem u in this.itemGroup.children)
+        foreach (ShopUpgradeItem child in this.itemGroup.children)
         {
-            ShopItem s = this.source.ItemForKey(u.key);
-            s.transform.SetParent(this.transform.parent);
-            s.transform.SetSiblingIndex(currentIndex + indicies + 1);
-            this.expansionChildren.Add(s);
-            s.ChildLevel = this.ChildLevel + 1;
-            s.ShowItem(0.1f * indicies);
+            ShopItem childRow = this.source.ItemForKey(child.key);
+            childRow.transform.SetParent(this.transform.parent);
+            childRow.transform.SetSiblingIndex(currentIndex + childIndex + 1);
+            this.expansionChildren.Add(childRow);
+            childRow.ChildLevel = this.ChildLevel + 1;
+            childRow.ShowItem(0.1f * childIndex);
 
-            indicies++;
+            childIndex++;
         }
     }
 
@@ -349,9 +349,9 @@ public class ShopItem : MonoBehaviour {
     public void ChangeExpandIndicatorColor()
     {
         bool buyable = false;
-        foreach (ShopUpgradeItem u in this.itemGroup.children)
+        foreach (ShopUpgradeItem child in this.itemGroup.children)
         {
-            if (this.CanBuyItem(u))
+            if (this.CanBuyItem(child))
             {
                 buyable = true;
                 break;
@@ -443,7 +443,7 @@ public class ShopItem : MonoBehaviour {
     {
         yield return new WaitForSeconds(delay);
 
-        Vector2 targetVector = Vector2.zero + (new Vector2(ChildOffsetPerLevel * 0.5f, 0)) * (float)this._childLevel;
+        Vector2 targetVector = Vector2.zero + (new Vector2(ChildOffsetPerLevel * 0.5f, 0)) * this._childLevel;
         while (Vector2.Distance(this.transformRect.anchoredPosition, targetVector) > 0.2f)
         {
             this.transformRect.anchoredPosition = Vector2.Lerp(this.transformRect.anchoredPosition, targetVector, 0.6f);
