@@ -47,7 +47,7 @@ public class ShopPanel : IndicatorLoad, IShopItemSelect, IShopItemGroupSource, I
     private bool isLoadedItems = false;
     private bool isLoadedVenues = false;
 
-    private int itemSelected = 0;
+    private int selectedIndex = 0;
 
     /// <summary>
     /// Unlike ShopItem.CanBuyItem, this takes the level explicitly and does not check maxLevel
@@ -128,8 +128,7 @@ public class ShopPanel : IndicatorLoad, IShopItemSelect, IShopItemGroupSource, I
         {
             this.activeCount--;
             this.items.Remove(item.key);
-            GameObject gameObject = item.gameObject;
-            GameObject.Destroy(gameObject);
+            GameObject.Destroy(item.gameObject);
 
             this.UpdateGridSize();
         }
@@ -163,9 +162,9 @@ public class ShopPanel : IndicatorLoad, IShopItemSelect, IShopItemGroupSource, I
                 Boolean.TryParse(pair.value, out interactable);
 
                 Selectable[] selectables = targetParent.GetComponentsInChildren<Selectable>();
-                foreach (Selectable s in selectables)
+                foreach (Selectable selectable in selectables)
                 {
-                    s.interactable = interactable;
+                    selectable.interactable = interactable;
                 }
             }
         }
@@ -297,7 +296,7 @@ public class ShopPanel : IndicatorLoad, IShopItemSelect, IShopItemGroupSource, I
     public void SetCategory(ShopItemCategory newCategory, int index)
     {
         this.category = newCategory;
-        this.itemSelected = index;
+        this.selectedIndex = index;
         if (this.category == ShopItemCategory.Items)
         {
             activeTab.text = "Items";
@@ -346,37 +345,37 @@ public class ShopPanel : IndicatorLoad, IShopItemSelect, IShopItemGroupSource, I
         string clickedItem = null;
         for (int i = 0; i < loader.Count; i++)
         {
-            ShopUpgradeItemGroup shopItem = this.loader.items[i];
+            ShopUpgradeItemGroup itemGroup = this.loader.items[i];
             // The index counts loader entries, including ones skipped below, so the preselected
             // row is missed if it was filtered out or is at its maximum level.
-            if (i == itemSelected)
+            if (i == selectedIndex)
             {
-                clickedItem = shopItem.key;
+                clickedItem = itemGroup.key;
             }
 
-            int currentLevel = PlayerData.Instance.LevelForKey(shopItem.descriptor.key);
+            int currentLevel = PlayerData.Instance.LevelForKey(itemGroup.descriptor.key);
             if (this.filterList != null)
             {
-                if (!this.filterList.Contains(shopItem.key))
+                if (!this.filterList.Contains(itemGroup.key))
                 {
                     continue;
                 }
             }
 
             // Items that cannot go past their current level are left out of the list.
-            if (!shopItem.descriptor.CanUpgradeToLevel(currentLevel + 1))
+            if (!itemGroup.descriptor.CanUpgradeToLevel(currentLevel + 1))
             {
                 continue;
             }
 
-            ShopItem item = LoadShopItem(shopItem.key);
-            if (shopItem.type == ShopUpgradeItemGroup.ShopUpgradeType.Single)
+            ShopItem item = LoadShopItem(itemGroup.key);
+            if (itemGroup.type == ShopUpgradeItemGroup.ShopUpgradeType.Single)
             {
-                item.SetUpgradeData(shopItem.descriptor);
+                item.SetUpgradeData(itemGroup.descriptor);
             }
             else
             {
-                item.SetUpgradeData(shopItem);
+                item.SetUpgradeData(itemGroup);
             }
         }
 
@@ -399,20 +398,20 @@ public class ShopPanel : IndicatorLoad, IShopItemSelect, IShopItemGroupSource, I
 
     private ShopItem LoadShopItem(string key)
     {
-        ShopUpgradeItem shopItem = this.loader.ItemForKey(key);
+        ShopUpgradeItem upgradeItem = this.loader.ItemForKey(key);
 
-        GameObject item = GameObject.Instantiate(this.shopItemPrefab);
-        item.transform.SetParent(this.targetParent);
-        item.transform.localScale = Vector3.one;
-        item.transform.localPosition = Vector3.zero;
+        GameObject itemObject = GameObject.Instantiate(this.shopItemPrefab);
+        itemObject.transform.SetParent(this.targetParent);
+        itemObject.transform.localScale = Vector3.one;
+        itemObject.transform.localPosition = Vector3.zero;
 
-        ShopItem shopController = item.GetComponent<ShopItem>();
+        ShopItem shopController = itemObject.GetComponent<ShopItem>();
         // Hashtable.Add throws on a duplicate key, so a key can have only one live row.
-        this.items.Add(shopItem.key, shopController);
+        this.items.Add(upgradeItem.key, shopController);
 
         shopController.source = this;
         shopController.selectTarget = this;
-        shopController.SetUpgradeData(shopItem);
+        shopController.SetUpgradeData(upgradeItem);
 
         this.activeCount++;
         this.UpdateGridSize();
