@@ -78,10 +78,10 @@ public class OffersItem : MonoBehaviour
     public void DidPressBuyButton()
     {
         if (this.offerData.productID == "play_video_ad"){
-            int times = PlayerData.Instance.LevelForKey("INCENTIVE_REMAINING");
+            int remaining = PlayerData.Instance.LevelForKey("INCENTIVE_REMAINING");
             // Both a remaining daily count and an ad that is ready are needed, otherwise the
             // player gets the "daily amount" message.
-            if (times > 0 && AdManager.HasIncentivizedAds())
+            if (remaining > 0 && AdManager.HasIncentivizedAds())
             {
                 AdManager.RequestIncentivized(panel.DidShowAd);
             }else

@@ -91,10 +91,10 @@ public class OffersPanel : MonoBehaviour, IModal
                 itemObj.transform.SetParent(this.targetParent);
                 itemObj.transform.localScale = Vector3.one;
 
-                OffersItem inAppItem = itemObj.GetComponent<OffersItem>();
-                inAppItem.panel = this;
-                inAppItem.SetOffersData(item);
-                this.offerItems.Add(inAppItem);
+                OffersItem offerItem = itemObj.GetComponent<OffersItem>();
+                offerItem.panel = this;
+                offerItem.SetOffersData(item);
+                this.offerItems.Add(offerItem);
 
             }
             
@@ -106,7 +106,7 @@ public class OffersPanel : MonoBehaviour, IModal
     /// </summary>
     public void DidShowAd(bool isSuccessful)
     {
-        ShowModal(false, "Congratulations!", "Ad viewed! Here are your coins!", "OK!", 50.0f, 0.0f, 0.0f);
+        ShowModal(false, "Congratulations!", "Ad viewed! Here are your coins!", "OK!", AdManager.COIN_REWARD_PER_AD, 0.0f, 0.0f);
         LoadItems();
     }
 
@@ -120,13 +120,13 @@ public class OffersPanel : MonoBehaviour, IModal
             this.modal = null;
         }
 
-        GameObject obj = Instantiate(this.purchaseModalPrefab);
-        obj.transform.SetParent(this.gameObject.transform);
-        obj.transform.localScale = Vector3.one;
-        obj.GetComponent<RectTransform>().offsetMin = Vector3.zero;
-        obj.GetComponent<RectTransform>().offsetMax = Vector3.zero;
+        GameObject modalObject = Instantiate(this.purchaseModalPrefab);
+        modalObject.transform.SetParent(this.gameObject.transform);
+        modalObject.transform.localScale = Vector3.one;
+        modalObject.GetComponent<RectTransform>().offsetMin = Vector3.zero;
+        modalObject.GetComponent<RectTransform>().offsetMax = Vector3.zero;
 
-        this.modal = obj.GetComponent<EarningModal>();
+        this.modal = modalObject.GetComponent<EarningModal>();
         this.modal.modalDelegate = this;
         this.modal.ActivateClose(showClose);
         this.modal.SetString(title, description, confirm);
@@ -195,7 +195,7 @@ public class OffersPanel : MonoBehaviour, IModal
             int connected = PlayerData.Instance.LevelForKey("FB_CONNECTED");
             if (connected == 0)
             {
-                ShowModal(false, "Congratulations!", "FB Connected! Here are your coins!", "OK!", 1000.0f, 0.0f, 0.0f);
+                ShowModal(false, "Congratulations!", "FB Connected! Here are your coins!", "OK!", SocialManager.FB_CONNECT_REWARD, 0.0f, 0.0f);
                 PlayerData.Instance.SetKeyValue("FB_CONNECTED", 1);
             }
         }
@@ -222,7 +222,7 @@ public class OffersPanel : MonoBehaviour, IModal
         {
             PlayerData.Instance.SetKeyValue("TW_FOLLOW_WAIT",0);
             PlayerData.Instance.SetKeyValue("TW_FOLLOW", 1);
-            ShowModal(false, "Congratulations!", "Thank you for following us!", "OK!", 1000.0f, 0.0f, 0.0f);
+            ShowModal(false, "Congratulations!", "Thank you for following us!", "OK!", SocialManager.TW_FOLLOW_REWARD, 0.0f, 0.0f);
         }
     }
 
@@ -232,7 +232,7 @@ public class OffersPanel : MonoBehaviour, IModal
         {
             PlayerData.Instance.SetKeyValue("FB_LIKED_WAIT", 0);
             PlayerData.Instance.SetKeyValue("FB_LIKED", 1);
-            ShowModal(false, "Congratulations!", "Thank you for liking our page!", "OK!", 200.0f, 0.0f, 0.0f);
+            ShowModal(false, "Congratulations!", "Thank you for liking our page!", "OK!", SocialManager.FB_LIKED_REWARD, 0.0f, 0.0f);
         }
     }
 
