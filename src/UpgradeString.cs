@@ -74,7 +74,6 @@ public class UpgradeString {
 
 	public UpgradeString Copy()
 	{
-		UpgradeString item = new UpgradeString(upgradeSequence);
-		return item;
+		return new UpgradeString(upgradeSequence);
 	}
 }

@@ -35,11 +35,11 @@ public class UpgradeStringRange : UpgradeString {
 	
 	Range ParseRange(string rangeString)
 	{
-		string[] temp = rangeString.Split('-');
-		if (temp.Length == 2) {
-			return new Range(int.Parse(temp[0]), int.Parse(temp[1]));
+		string[] bounds = rangeString.Split('-');
+		if (bounds.Length == 2) {
+			return new Range(int.Parse(bounds[0]), int.Parse(bounds[1]));
 		} else {
-			return new Range(int.Parse(temp[0]), int.Parse(temp[0]));
+			return new Range(int.Parse(bounds[0]), int.Parse(bounds[0]));
 		}
 	}
 
