@@ -41,11 +41,9 @@ public class CoinPanel : MonoBehaviour
 
     private void DidEarnCoins(CoinChangeEvent coinEvent)
     {
-        float coins = coinEvent.coins;
-
         // Get target coins
 
-        targetCoins = coins;
+        targetCoins = coinEvent.coins;
 
         // Check whether we are coming down from a higher price, or going up to a new price
 

@@ -96,7 +96,6 @@ public class PlayerManager : MonoBehaviour
             AudioManager.sfxVolume = _phoneSettings.sfxVolume;
         }
 
-        Hashtable valueTable = _playerData.GetValues();
         string valueString = ConvertHashtableToString(_playerData.GetValues());
         Debug.Log("This is the value save data: " + valueString);
 

@@ -57,7 +57,6 @@ public class ShopMoneyBar : MonoBehaviour
                 // play the audio
                 if (targetValue > lerpedValue)
                 {
-                    float moneyDifference = targetValue - lerpedValue;
                     // A sound plays only for increases, and at most once per playInterval seconds,
                     // so rapid coin events do not stack audio.
                     if (Time.time > lastPlayed + playInterval)
