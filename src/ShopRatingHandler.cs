@@ -23,18 +23,18 @@ public class ShopRatingHandler : MonoBehaviour {
 			// add more
 			while (panels.Count < count) {
 				GameObject go = GameObject.Instantiate(shopRatingPrefab);
-				ShopRatingRow graph = go.GetComponent<ShopRatingRow>();
-				panels.Add(graph);
-				graph.transform.SetParent(transform);
-				graph.transform.localScale = Vector3.one;
+				ShopRatingRow row = go.GetComponent<ShopRatingRow>();
+				panels.Add(row);
+				row.transform.SetParent(transform);
+				row.transform.localScale = Vector3.one;
 			}
 
 		} else if (panels.Count > count) {
 			// remove a few
 			while(panels.Count > count) {
-				ShopRatingRow graph = panels[panels.Count - 1];
-				panels.Remove(graph);
-				Destroy(graph.gameObject);
+				ShopRatingRow row = panels[panels.Count - 1];
+				panels.Remove(row);
+				Destroy(row.gameObject);
 			}
 
 		}

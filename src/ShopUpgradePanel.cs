@@ -234,12 +234,12 @@ public class ShopUpgradePanel : MonoBehaviour {
             modal.transform.localScale = Vector3.one;
             ((RectTransform)modal.transform).offsetMin = Vector2.zero;
             ((RectTransform)modal.transform).offsetMax = Vector2.zero;
-            ShopPurchaseModal panel = modal.GetComponent<ShopPurchaseModal>();
-            panel.SetFrame(shopframe);
+            ShopPurchaseModal purchaseModal = modal.GetComponent<ShopPurchaseModal>();
+            purchaseModal.SetFrame(shopframe);
             if (PlayerData.Instance.CurrentCoins < totalCoinPrice) {
-                panel.SetData("coins");
+                purchaseModal.SetData("coins");
             } else {
-                panel.SetData("gems");
+                purchaseModal.SetData("gems");
             }
         }
     }
