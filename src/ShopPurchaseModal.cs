@@ -34,7 +34,7 @@ public class ShopPurchaseModal : MonoBehaviour {
     /// </summary>
     public void PurchaseMoreCurrency()
     {
-        if ((bool)(this.frame as ShopFrame))
+        if (this.frame as ShopFrame)
         {
             if (currency == "coins")
             {
@@ -45,7 +45,7 @@ public class ShopPurchaseModal : MonoBehaviour {
                 ((ShopFrame)this.frame).DidPressGems();
             }
         }
-        else if ((bool)(this.frame as VenueFrame))
+        else if (this.frame as VenueFrame)
         {
             if (currency == "coins")
             {

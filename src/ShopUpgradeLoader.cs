@@ -312,7 +312,7 @@ public class ShopUpgradeItem : ShopUpgradeBase
 		int level = PlayerData.Instance.LevelForKey(key);
 
 		// Gives a fraction from 0 to 1 for levels between 0 and maxLevel.
-		return (float)level/(float)maxLevel;
+		return (float)level/maxLevel;
 	}
 
 	public float ValueLevelProgress(int level)
@@ -392,7 +392,7 @@ public class ShopUpgradeItemGroup: ShopUpgradeBase
 		}
 
 		// An empty group gives 0/0, which is NaN.
-		return (float)currentLevel/(float)maxLevel;
+		return (float)currentLevel/maxLevel;
 	}
 }
 
