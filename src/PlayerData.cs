@@ -142,7 +142,7 @@ public class PlayerData
 		ChangeLevel ("CLEANING_LEVEL", 1);
 
 		ChangeLevel ("SHOW_LEVEL_AD", 2);
-		ChangeLevel ("INCENTIVE_REMAINING", 10); 
+		ChangeLevel ("INCENTIVE_REMAINING", AdManager.INCENTIVE_ADS_PER_DAY); 
 	}
 
 	public static PlayerData Instance
