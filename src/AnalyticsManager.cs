@@ -29,9 +29,9 @@ public class AnalyticsManager : Inutil.Singleton<AnalyticsManager>
 	{
 	}
 
-	public static void SetGender(System.Object obj)
+	public static void SetGender(System.Object genderValue)
 	{
-		string gender = obj.ToString();
+		string gender = genderValue.ToString();
 		if (gender == "male") {
 			Analytics.SetUserGender(Gender.Male);
 		} else if (gender == "female") {

@@ -55,11 +55,11 @@ public class ShopThumbnailAsset
     public string assetBundleName;
     public Color color;
 
-    public ShopThumbnailAsset(string assetKey, string assetName, string assetBundleKey, Color color)
+    public ShopThumbnailAsset(string assetKey, string assetName, string assetBundleName, Color color)
     {
         this.assetKey = assetKey;
         this.assetName = assetName;
-        this.assetBundleName = assetBundleKey;
+        this.assetBundleName = assetBundleName;
         this.color = color;
     }
 
