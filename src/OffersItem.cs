@@ -66,7 +66,7 @@ public class OffersItem : MonoBehaviour
         this.coinsCount.text = Constants.FormattedCoins(data.quantity);
     }
 
-    public OffersData GetInAppData()
+    public OffersData GetOffersData()
     {
         return offerData;
     }

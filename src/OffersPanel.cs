@@ -12,7 +12,7 @@ public class OffersPanel : MonoBehaviour, IModal
 {
 
     [SerializeField]
-    private OffersFrame inAppFrame;
+    private OffersFrame offersFrame;
     [SerializeField]
     private Transform targetParent;
 
