@@ -18,7 +18,7 @@ public class ShopThumbnailLoader : IndicatorLoad
 	List<ShopThumbnailPair> assetsToLoad;
 
 	List<string> bundles;
-	List<string> loadedBundle;
+	List<string> loadedBundles;
 
 
 
@@ -82,7 +82,7 @@ public class ShopThumbnailLoader : IndicatorLoad
 
 
 			bundles = new List<string>();
-			loadedBundle = new List<string>();
+			loadedBundles = new List<string>();
 
 			// Each bundle is requested only once, even when several assets share it.
 			foreach(ShopThumbnailPair pair in assetsToLoad) {
@@ -118,11 +118,11 @@ public class ShopThumbnailLoader : IndicatorLoad
 	/// </summary>
 	void DidLoadBundle(string bundle)
 	{
-		if (! loadedBundle.Contains(bundle)) {
-			loadedBundle.Add(bundle);
+		if (! loadedBundles.Contains(bundle)) {
+			loadedBundles.Add(bundle);
 		}
 		
-		if (bundles.Count == loadedBundle.Count) {
+		if (bundles.Count == loadedBundles.Count) {
 			LoadPairs();
 		}
 	}
