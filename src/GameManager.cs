@@ -121,8 +121,7 @@ public class GameManager : Singleton<GameManager>, IFrameLoad, IFrameDelegate
 	///!!---ROWS (SET 1)---!!
 	public Fill FillForKey(short key)
 	{
-		Fill newFill = recipeList.FillForKey(key);
-		return newFill;
+		return recipeList.FillForKey(key);
 	}
 	
 	///!!---ROWS (SET 2)----!!
@@ -357,7 +356,7 @@ public class GameManager : Singleton<GameManager>, IFrameLoad, IFrameDelegate
 			
 			// A drink is chosen at 80% odds, or always when snacks are locked, so locked snacks
 			// never produce snack orders.
-			if (snackList.AreSnacksLocked() || UnityEngine.Random.Range(0.0f, 1.0f) < 0.8f)
+			if (snackList.AreSnacksLocked() || UnityEngine.Random.Range(0.0f, 1.0f) < Balance.drinkOrderChance)
 			{
 				int components = venueList.GetComponentsPerOrder();
 				// Caps this drink so the running total cannot pass the maximum. With max 5, 4
@@ -375,7 +374,7 @@ public class GameManager : Singleton<GameManager>, IFrameLoad, IFrameDelegate
 		
 		// A booster order is added after the main orders at 35% odds. It is not counted in the
 		// component total.
-		if (boosterList.AreBoostersAvailable() && UnityEngine.Random.Range(0.0f, 1.0f) < 0.35f)
+		if (boosterList.AreBoostersAvailable() && UnityEngine.Random.Range(0.0f, 1.0f) < Balance.boosterOrderChance)
 		{
 			orders.Add(GenerateBoosterOrder());
 		}
@@ -437,8 +436,8 @@ public class GameManager : Singleton<GameManager>, IFrameLoad, IFrameDelegate
 		///OrderData Snack = 1
 		if (orderType == 1) 
 		{
-			int index2; Int32.TryParse(splitAttributes[index++], out index2);
-			SnackDetail snackDetail = snackList.SnackDetailForIndex(index2);
+			int snackIndex; Int32.TryParse(splitAttributes[index++], out snackIndex);
+			SnackDetail snackDetail = snackList.SnackDetailForIndex(snackIndex);
 			int priceLevel = PlayerData.Instance.LevelForKey(snackDetail.priceUpgradeKey);
 			return new SnackOrderData(snackDetail.Data(priceLevel), snackDetail);
 		}
@@ -446,8 +445,8 @@ public class GameManager : Singleton<GameManager>, IFrameLoad, IFrameDelegate
 		///OrderData Booster = 2
 		if (orderType == 2)
 		{
-			string isTruth = splitAttributes[index++];
-			BoosterDetail boosterDetail = boosterList.BoosterDetailForKey(isTruth);
+			string boosterKey = splitAttributes[index++];
+			BoosterDetail boosterDetail = boosterList.BoosterDetailForKey(boosterKey);
 			BoosterData boosterData = boosterDetail.BoosterData();
 			
 			return new BoosterOrderData(boosterData, boosterDetail);
@@ -1074,9 +1073,9 @@ public class GameManager : Singleton<GameManager>, IFrameLoad, IFrameDelegate
 			dayData.SetFloatForKey("SERVE_TIME_KEY", serveTime);
 		}
 		
-		int customerSound = dayData.IntForKey("CUSTOMERS_HAPPY_KEY");
+		int customersHappy = dayData.IntForKey("CUSTOMERS_HAPPY_KEY");
 		
-		EventManager.Instance.TriggerEvent(new CustomerServeEvent(customerSound));
+		EventManager.Instance.TriggerEvent(new CustomerServeEvent(customersHappy));
 	}
 	
 	////DRINKS SOLD
