@@ -22,10 +22,10 @@ public class CustomerData {
 	/// the result is 2 when that is the top level.
 	/// </summary>
 	public int SatisfactionRatingForPatience(float patience){
-		float p = patience / maxPatience;
+		float fraction = patience / maxPatience;
 		int i = satisfactionRating.Count - 1;
 		for (; i > 0; i--) {
-			if(p > satisfactionRating.GetFloatForLevel(i)) {
+			if(fraction > satisfactionRating.GetFloatForLevel(i)) {
 				break;
 			}
 		}
@@ -47,21 +47,21 @@ public class CustomerBlueprint {
     public CustomerBlueprint() { }
 
     public CustomerData RandomCustomerData () {
-        string s = GetRandomString(this.presetsKey);
-        return CustomerDataWithPresetKey(s);
+        string presetKey = GetRandomString(this.presetsKey);
+        return CustomerDataWithPresetKey(presetKey);
     }
 
     public CustomerData CustomerDataWithPresetKey(string preset) {
-        CustomerData d = this.CustomerData();
-        d.sprites = Inutil.Singleton<GameManager>.Instance.customerPresets.GetCustomerPreset(preset);
-        d.voiceSet = Inutil.Singleton<GameManager>.Instance.customerPresets.GetCustomerVoices(preset);
-        return d;
+        CustomerData data = this.CustomerData();
+        data.sprites = Inutil.Singleton<GameManager>.Instance.customerPresets.GetCustomerPreset(preset);
+        data.voiceSet = Inutil.Singleton<GameManager>.Instance.customerPresets.GetCustomerVoices(preset);
+        return data;
     }
 
     private CustomerData CustomerData () {
         // Preset-driven sprites and voices are left unset here; CustomerDataWithPresetKey fills
         // them.
-        CustomerData d = new CustomerData(
+        return new CustomerData(
             ) { key = key,
             maxPatience = maxPatience,
             tipValues = tipValues,
@@ -70,13 +70,12 @@ public class CustomerBlueprint {
             satisfactionThreshold = satisfactionThreshold,
             drinkPreference = this.drinkPreference
         };
-        return d;
     }
 
     public string GetRandomString (string[] array) {
         if (array != null && array.Length > 0) {
-            int p = UnityEngine.Random.Range(0, array.Length);
-            return array[p];
+            int index = UnityEngine.Random.Range(0, array.Length);
+            return array[index];
         }
         // Returns null when no presets exist, which is passed on as the preset key.
         return null;
