@@ -42,7 +42,7 @@ public class CurrencySpawner : MonoBehaviour {
             for (var i = 0; i < count; i++) {
                 // Each item carries the running total it represents, e.g. startAmount 100, value
                 // 5, count 3 gives 105, 110, 115.
-                var go = Particle(type, frame, transform, image, position, targetPosition, startAmount + value * (i + 1), spawnCount++);
+                Particle(type, frame, transform, image, position, targetPosition, startAmount + value * (i + 1), spawnCount++);
             }
 
             // Restarting the sound routine keeps a second burst from layering its clicks over one

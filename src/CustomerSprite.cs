@@ -544,7 +544,7 @@ public class CustomerSprite : MonoBehaviour
 		{
 			string beardAccAssetString = data.mouthAsset.BeardAccAsset;
 			Sprite beardSprite = AssetLoader.Instance.ObjectForKey<Sprite>(beardAccAssetString, typeof(Sprite));
-			SpriteRenderer renderer = AddSpritePair(beardSprite, headParent, (int)CustomerZOrder.BeardAcc, "beardAcc");
+			AddSpritePair(beardSprite, headParent, (int)CustomerZOrder.BeardAcc, "beardAcc");
 		}
 		
 		SetSatisfactionLevel(currentSatisfactionLevel);

@@ -54,8 +54,7 @@ public class CustomerSpriteAssets : ScriptableObject {
 	/// </summary>
 	private T FindObjectWithType<T>(Hashtable table, string key) where T : SpriteAsset {
 		if(key != null && table.Contains(key)) {
-			T foundAsset = (T)table[key];
-			return foundAsset;
+			return (T)table[key];
 		}
 
 		return null;

@@ -22,9 +22,7 @@ public class PatienceBarFill : PatienceBarBase
 		// sprite.
 		int index = level - 1;
 		if (index >= 0 && index < sprites.Count) {
-			string spriteStr = sprites[index];
-			Sprite sprite = AssetLoader.Instance.ObjectForKey<Sprite>(spriteStr, typeof(Sprite));
-			image.sprite = sprite;
+			image.sprite = AssetLoader.Instance.ObjectForKey<Sprite>(sprites[index], typeof(Sprite));
 		}
 	}
 

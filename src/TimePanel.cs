@@ -71,8 +71,7 @@ public class TimePanel : MonoBehaviour {
 
 	void DidChangeTime(TimeChangeEvent timeChange)
 	{
-		float time = timeChange.time;
-		SetProgress(time);
+		SetProgress(timeChange.time);
 	}
 
 	public void SetProgress(float progress)
