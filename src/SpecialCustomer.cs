@@ -216,9 +216,9 @@ public class SpecialCustomer : Customer {
         // bonus.
         currentBill *= 2.0f;
 
-        float tip1 = customerData.tipValues.GetFloatForLevel(ratingIndex);
-        float tip2 = Inutil.Singleton<GameManager>.Instance.GetCurrentTipBonus();
-        float tipValue = tip1 + tip2;    
+        float ratingTip = customerData.tipValues.GetFloatForLevel(ratingIndex);
+        float tipBonus = Inutil.Singleton<GameManager>.Instance.GetCurrentTipBonus();
+        float tipValue = ratingTip + tipBonus;    
 
         Debug.Log("WILL LEAVE PAYMENT: " + ratingIndex + " " + tipValue);
 
@@ -245,23 +245,23 @@ public class SpecialCustomer : Customer {
     /// three of its thumbnails stay active, then hides the extra bubble once it shows nothing.
     /// </summary>
     public void CheckOrderBubbleContents() {
-        int i1 = 0;
-        int i2 = 0;
+        int activeInMain = 0;
+        int activeInExtra = 0;
         for (int i = 0; i < thumbList.Count; i++) {
             if (thumbList[i].activeInHierarchy && !extraBubble[i]) {
-                i1++;
+                activeInMain++;
             }
         }
         // At most one order moves per call, so the main bubble climbs back by one per served item.
-        if (i1 < 3) {
+        if (activeInMain < 3) {
             MoveOrderToMainBubble();
         }
         for (int i = 0; i < thumbList.Count; i++) {
             if (thumbList[i].activeInHierarchy && extraBubble[i]) {
-                i2++;
+                activeInExtra++;
             }
         }
-        if (i2 == 0) {
+        if (activeInExtra == 0) {
             currentBubbleExtra.Hide();
         }
     }
