@@ -222,10 +222,10 @@ public class StatsTracker
         // Colours 1 to 24 are counted, matching the range incremented in AddToStats.
         for (int i = 1; i < 25; i++)
         {
-            int tempColorCount = PlayerData.Instance.LevelForKey(venuePrefix + "STATS_COLOR" + (i) + "_SOLD");
-            if (tempColorCount > mostSoldColorCount)
+            int colorCount = PlayerData.Instance.LevelForKey(venuePrefix + "STATS_COLOR" + (i) + "_SOLD");
+            if (colorCount > mostSoldColorCount)
             {
-                mostSoldColorCount = tempColorCount;
+                mostSoldColorCount = colorCount;
                 mostSoldColor = i;
             }
         }
@@ -250,8 +250,8 @@ public class StatsTracker
         float currentLongestTime = PlayerData.Instance.FloatForKey("STATS_LONGEST_TIME");
         // The cast applies before the division, so the seconds are truncated and then
         // integer-divided. For example, 150.7 seconds becomes 150 / 60 = 2 minutes.
-        int minutalValue = (int)currentLongestTime / 60;
-        PlayerData.Instance.SetKeyValue("STATS_LONGEST_MINUTES", minutalValue);
+        int longestMinutes = (int)currentLongestTime / 60;
+        PlayerData.Instance.SetKeyValue("STATS_LONGEST_MINUTES", longestMinutes);
     }
 
     public static void TrackVenueGoals(DataTable dayData, VenueGoal[] venueGoals)
@@ -291,13 +291,13 @@ public class StatsTracker
             PlayerData.Instance.IncrementKey("VENUE1_STATS_BOOSTER_TO_DWARF", dayData.IntForKey("BOOSTER1_TO_DWARF_SOLD_KEY") + dayData.IntForKey("BOOSTER2_TO_DWARF_SOLD_KEY"));
         }
         //Check venue goals, (Which should be in a list, similar to achievements, but there times are different).
-        foreach (VenueGoal vg in venueGoals)
+        foreach (VenueGoal goal in venueGoals)
         {
             // The goal flag is checked first, so each goal sets its key and raises GOALS_DONE only
             // once, even though this runs every day.
-            if (PlayerData.Instance.LevelForKey(vg.key) == 0 && PlayerData.Instance.LevelForKey(vg.conditionKey) >= vg.amountRequired)
+            if (PlayerData.Instance.LevelForKey(goal.key) == 0 && PlayerData.Instance.LevelForKey(goal.conditionKey) >= goal.amountRequired)
             {
-                PlayerData.Instance.SetKeyValue(vg.key, 1);
+                PlayerData.Instance.SetKeyValue(goal.key, 1);
                 PlayerData.Instance.IncrementKey("VENUE" + venueIndex + "_GOALS_DONE");
             }
         }
@@ -317,13 +317,13 @@ public class StatsTracker
 
         }
         //Check venue goals, (Which should be in a list, similar to achievements, but there times are different).
-        foreach (VenueGoal vg in venueGoals)
+        foreach (VenueGoal goal in venueGoals)
         {
             // This is the same once-only goal rule as in TrackVenueGoals, but it credits the venue
             // passed in rather than the current venue.
-            if (PlayerData.Instance.LevelForKey(vg.key) == 0 && PlayerData.Instance.LevelForKey(vg.conditionKey) >= vg.amountRequired)
+            if (PlayerData.Instance.LevelForKey(goal.key) == 0 && PlayerData.Instance.LevelForKey(goal.conditionKey) >= goal.amountRequired)
             {
-                PlayerData.Instance.SetKeyValue(vg.key, 1);
+                PlayerData.Instance.SetKeyValue(goal.key, 1);
                 PlayerData.Instance.IncrementKey("VENUE" + venue + "_GOALS_DONE");
             }
         }
@@ -334,10 +334,10 @@ public class StatsTracker
         float venueProgress = 0;
         for (int i = 0; i < venueGoals.Length; i++)
         {
-            VenueGoal vg = venueGoals[i];
+            VenueGoal goal = venueGoals[i];
             // Each goal counts as an equal share, capped at full. For example, two goals at 50/100
             // and 3/2 give 0.25 + 0.5 = 0.75.
-            float venueGoalProgress = (float)PlayerData.Instance.LevelForKey(vg.conditionKey) / (float)vg.amountRequired;
+            float venueGoalProgress = PlayerData.Instance.LevelForKey(goal.conditionKey) / goal.amountRequired;
             venueGoalProgress = Mathf.Min(venueGoalProgress, 1); //Ensure cap goal maxes at 100%
             venueProgress += venueGoalProgress / venueGoals.Length;
         }
@@ -349,18 +349,18 @@ public class StatsTracker
 
     public static void ReportAchievements(AchievementsData[] achievementsList)
     {
-        foreach (AchievementsData ad in achievementsList)
+        foreach (AchievementsData achievement in achievementsList)
         {
             // Entries with an empty storeId are skipped and never reported.
-            if (ad.storeId != string.Empty)
+            if (achievement.storeId != string.Empty)
             {
                 // Progress is sent as a percentage: 7 of 10 gives 70, and anything over the
                 // requirement is reported as 100.
-                float reportValue = ((float)PlayerData.Instance.LevelForKey(ad.conditionKey) / ad.amountRequired) * 100;
+                float reportValue = (PlayerData.Instance.LevelForKey(achievement.conditionKey) / achievement.amountRequired) * 100;
                 reportValue = Mathf.Min(reportValue, 100);//Max out at 100.
 
                 //Use the google play key
-                UnityEngine.Social.ReportProgress(ad.googlePlayId, reportValue, AchievementReported);
+                UnityEngine.Social.ReportProgress(achievement.googlePlayId, reportValue, AchievementReported);
 			}
         }
     }
