@@ -317,9 +317,9 @@ public class CustomerArea : MonoBehaviour, ICustomerDelegate
     void CheckIfEmpty()
     {
         var allVacant = true;
-        foreach (bool o in occupied)
+        foreach (bool isOccupied in occupied)
         {
-            if (o)
+            if (isOccupied)
             {
                 allVacant = false;
                 break;

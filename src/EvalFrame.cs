@@ -75,8 +75,8 @@ public class EvalFrame : Lanretor.UI.FadeInFrame {
         levelText.text              = data.StringForKey("LEVEL_NAME_KEY");
         dayText.text                = "DAY " + PlayerData.Instance.GetDaysForCurrentVenue() + " COMPLETED";
 
-        foreach(AssetPlacer p in placers) {
-            p.ReplaceAssets(null);
+        foreach(AssetPlacer placer in placers) {
+            placer.ReplaceAssets(null);
         }
     }
 
@@ -119,15 +119,15 @@ public class EvalFrame : Lanretor.UI.FadeInFrame {
     IEnumerator BonusCoinsAnimation(float duration) {
         if(duration > 0) {
             float durationMult = 1.0f / duration;
-            float i = 0;
-            while(i < duration) {
-                float progress = Mathf.Clamp(i * durationMult, 0, 1);
+            float elapsed = 0;
+            while(elapsed < duration) {
+                float progress = Mathf.Clamp(elapsed * durationMult, 0, 1);
                 // Lerps from the current value each frame, so it eases toward the target rather
                 // than moving at a fixed rate.
                 bonusCoinsStart = Mathf.Lerp(bonusCoinsStart, bonusCoinsEnd, progress);
                 bonusRow.value.text = (int)bonusCoinsStart + string.Empty;
                 yield return null;
-                i+=Time.deltaTime;
+                elapsed+=Time.deltaTime;
             }
         }
 

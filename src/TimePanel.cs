@@ -58,8 +58,8 @@ public class TimePanel : MonoBehaviour {
 		yield return new WaitForSeconds(delay);
 		if (duration > 0.0f) {
 			float durationMult = 1.0f / duration;
-			for(float i = 0; i < duration; i += Time.deltaTime) {
-				SetProgress(Mathf.Clamp(durationMult * i, 0,1));	
+			for(float elapsed = 0; elapsed < duration; elapsed += Time.deltaTime) {
+				SetProgress(Mathf.Clamp(durationMult * elapsed, 0,1));	
 				yield return null;
 			}
 		}
