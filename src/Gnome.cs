@@ -128,11 +128,11 @@ public class Gnome : MonoBehaviour
         bundleIsLoaded = false;
     }
 
-    private void SetColorAlpha(SpriteRenderer spriter, float newColor)
+    private void SetColorAlpha(SpriteRenderer spriter, float alpha)
     {
-        Color theColor = spriter.color;
-        theColor.a = newColor;
-        spriter.color = theColor;
+        Color color = spriter.color;
+        color.a = alpha;
+        spriter.color = color;
     }
 
     /// <summary>
@@ -310,11 +310,11 @@ public class Gnome : MonoBehaviour
     /// </summary>
     public void SetDrawOrder(int Order)
     {
-        ParticleSystemRenderer ps_renderer = topSparkle.GetComponent<ParticleSystemRenderer>();
-        ps_renderer.sortingOrder = (Order + (int)GnomeSortOrder.Top);
+        ParticleSystemRenderer topSparkleRenderer = topSparkle.GetComponent<ParticleSystemRenderer>();
+        topSparkleRenderer.sortingOrder = (Order + (int)GnomeSortOrder.Top);
 
-        ParticleSystemRenderer ps_renderer2 = bottomSparkle.GetComponent<ParticleSystemRenderer>();
-        ps_renderer2.sortingOrder = (Order + (int)GnomeSortOrder.Bottom);
+        ParticleSystemRenderer bottomSparkleRenderer = bottomSparkle.GetComponent<ParticleSystemRenderer>();
+        bottomSparkleRenderer.sortingOrder = (Order + (int)GnomeSortOrder.Bottom);
 
         eyes.sortingOrder = Order + (int)GnomeSortOrder.Eyes;
         mouth.sortingOrder = Order + (int)GnomeSortOrder.Mouth;
