@@ -19,8 +19,8 @@ public class CustomerWalker : MonoBehaviour
 	public float walkSpeed = 5.0f;
 	public float bounceWidth = 1.0f;
 
-	private float _curr;
-	private float _mult;
+	private float _elapsed;
+	private float _durationMult;
 
 	[SerializeField]
 	private AudioSource footsteps;
@@ -50,13 +50,13 @@ public class CustomerWalker : MonoBehaviour
 
 	public void WalkIn()
 	{
-		_curr = 0;
+		_elapsed = 0;
 		StartCoroutine(WalkTo(_startPos, _targetPos, CustomerWalkState.Wait));
 	}
 	
 	public void WalkOut()
 	{
-		_curr = 0;
+		_elapsed = 0;
 		StartCoroutine(WalkTo(_targetPos, _endPos, CustomerWalkState.Exit));
 	}
 
@@ -69,7 +69,7 @@ public class CustomerWalker : MonoBehaviour
 
 		float walkDistance = Vector3.Distance(from, to);
 		float duration = walkDistance / walkSpeed;
-		_mult = 1.0f / duration;
+		_durationMult = 1.0f / duration;
 		// There is at least one hop. For example, 3.4 units with width 1 gives 3 hops, each a
 		// third of the progress, and the height peaks at 0.1.
 		int bounceCount = Mathf.Max(Mathf.RoundToInt(walkDistance / bounceWidth), 1);
@@ -82,12 +82,12 @@ public class CustomerWalker : MonoBehaviour
 		// back, rather than resetting, keeps the pace even.
 		float footstepTimer = footSpacing;
 
-		while (_curr < duration)
+		while (_elapsed < duration)
 		{
-			float progress = _curr * _mult;
+			float progress = _elapsed * _durationMult;
 			Vector3 targetPosition = Vector3.Lerp(from, to, progress);
 			
-			_curr += Time.deltaTime;
+			_elapsed += Time.deltaTime;
 
 			bounceProgress = progress;
 			// Wraps progress into the current hop so the sine restarts at 0 each hop.
