@@ -84,36 +84,36 @@ public class Emblem : MonoBehaviour {
         Quaternion currentQuaternion = emblemTransform.localRotation;
         Quaternion target = Quaternion.Euler(rotationVector);
 
-        float currentTimeMin = rotStartTime;
+        float swingDuration = rotStartTime;
 
         // The first swing takes half of rotStartTime because it starts from rest at zero degrees.
-        while(currentTime < currentTimeMin * .5f) {
+        while(currentTime < swingDuration * .5f) {
             currentTime += Time.deltaTime;
-            emblemTransform.localRotation = Quaternion.Lerp(Quaternion.identity, target, Mathf.Min(currentTime / (currentTimeMin*.5f), 1));
+            emblemTransform.localRotation = Quaternion.Lerp(Quaternion.identity, target, Mathf.Min(currentTime / (swingDuration*.5f), 1));
             yield return null;
         }
 
-        currentTime -= currentTimeMin * .5f;
+        currentTime -= swingDuration * .5f;
 
         // Each swing flips direction and shrinks: with defaults 40, -20, 10, -5, 2.5 degrees,
         // durations halving likewise.
         rotationVector *= - rotDecay;
-        currentTimeMin *= rotDecay;
+        swingDuration *= rotDecay;
 
         for(int i = 0; i < 4; i++) {
             currentQuaternion = emblemTransform.localRotation;
             target = Quaternion.Euler(rotationVector);
 
-            while(currentTime < currentTimeMin) {
+            while(currentTime < swingDuration) {
                 currentTime += Time.deltaTime;
-                emblemTransform.localRotation = Quaternion.Lerp(currentQuaternion, target, Mathf.Min(currentTime / currentTimeMin, 1));
+                emblemTransform.localRotation = Quaternion.Lerp(currentQuaternion, target, Mathf.Min(currentTime / swingDuration, 1));
                 yield return null;
             }
 
-            currentTime -= currentTimeMin;
+            currentTime -= swingDuration;
 
             rotationVector *= -rotDecay;
-            currentTimeMin *= rotDecay;
+            swingDuration *= rotDecay;
             // Snaps to the exact target so frame rounding cannot accumulate across swings.
             emblemTransform.localRotation = target;
             yield return null;
@@ -121,14 +121,14 @@ public class Emblem : MonoBehaviour {
 
         currentQuaternion = emblemTransform.localRotation;
         // The final return to upright gets half of the last swing duration.
-        while(currentTime < currentTimeMin*.5f)
+        while(currentTime < swingDuration*.5f)
         {
             currentTime += Time.deltaTime;
-            emblemTransform.localRotation = Quaternion.Lerp(currentQuaternion, Quaternion.identity, Mathf.Min(currentTime / (currentTimeMin*.5f), 1));
+            emblemTransform.localRotation = Quaternion.Lerp(currentQuaternion, Quaternion.identity, Mathf.Min(currentTime / (swingDuration*.5f), 1));
             yield return null;
         }
 
-        currentTime -= currentTimeMin*.5f;
+        currentTime -= swingDuration*.5f;
         emblemTransform.localRotation = Quaternion.identity;
         sparkticle.Play();
     }
