@@ -162,9 +162,9 @@ public class PotionMasterList : ScriptableObject
 
     public bool CheckPrefListIfEmpty(int[] prefList)
     {
-        foreach (int i in prefList)
+        foreach (int weight in prefList)
         {
-            if (i > 0)
+            if (weight > 0)
             {
                 return false;
             }
