@@ -107,7 +107,7 @@ public class PPFrameManager : FrameManager {
 
 		// Every Show method follows this order: instantiate, show the frame, then pass it its
 		// data.
-		GameObject framePrefab = Instantiate(venueFramePrefab) as GameObject;
+		GameObject framePrefab = Instantiate(venueFramePrefab);
         Frame framed = framePrefab.GetComponent<Frame>();
 
         Show(framed, true);
@@ -116,7 +116,7 @@ public class PPFrameManager : FrameManager {
     }
 	public void ShowShop(ShopItemCategory category, int index) {
 
-		GameObject framePrefab = Instantiate(shopFramePrefab) as GameObject;
+		GameObject framePrefab = Instantiate(shopFramePrefab);
 		Frame framed = framePrefab.GetComponent<Frame>();
 
 		Show(framed, true);
@@ -124,7 +124,7 @@ public class PPFrameManager : FrameManager {
 		shopFrame.SetCategory(category, index);
 	}
     public void ShowInAppCoins() {
-        GameObject framePrefab = Instantiate(inAppFramePrefab) as GameObject;
+        GameObject framePrefab = Instantiate(inAppFramePrefab);
         Frame framed = framePrefab.GetComponent<Frame>();
         // The coins and gems screens share one prefab; subId and the in-app type string tell them
         // apart.
@@ -134,7 +134,7 @@ public class PPFrameManager : FrameManager {
         inAppFrame.SetInAppType("coins");
     }
     public void ShowInAppGems() {
-        GameObject framePrefab = Instantiate(inAppFramePrefab) as GameObject;
+        GameObject framePrefab = Instantiate(inAppFramePrefab);
         Frame framed = framePrefab.GetComponent<Frame>();
         framed.subId = "INAPPFRAMEGEMS";
         Show(framed, true);
@@ -142,7 +142,7 @@ public class PPFrameManager : FrameManager {
         inAppFrame.SetInAppType("gems");
     }
     public void ShowOffers() {
-        GameObject framePrefab = Instantiate(offersFramePrefab) as GameObject;
+        GameObject framePrefab = Instantiate(offersFramePrefab);
         Frame framed = framePrefab.GetComponent<Frame>();
         framed.subId = "OFFERSFRAME";
         Show(framed, true);
@@ -157,56 +157,56 @@ public class PPFrameManager : FrameManager {
     }
 	public void ShowStats(int index) {
 		
-		GameObject framePrefab = Instantiate(statsFramePrefab) as GameObject;
+		GameObject framePrefab = Instantiate(statsFramePrefab);
 		Frame framed = framePrefab.GetComponent<Frame>();
 		Show(framed, true);
 		StatsFrame statsFrame = framePrefab.GetComponent<StatsFrame> ();
 		statsFrame.SetVenueShown(index);
 	}
 	public void ShowAchievements() {
-		GameObject framePrefab = Instantiate(achievementsFramePrefab) as GameObject;
+		GameObject framePrefab = Instantiate(achievementsFramePrefab);
 		Frame framed = framePrefab.GetComponent<Frame>();
 		Show(framed, true);
 	}
 	public void ShowOptions() {
-		GameObject framePrefab = Instantiate(optionsFramePrefab) as GameObject;
+		GameObject framePrefab = Instantiate(optionsFramePrefab);
 		Frame framed = framePrefab.GetComponent<Frame>();
 		Show(framed, true);
 	}
 	public void ShowFacebook() {
-		GameObject framePrefab = Instantiate(facebookFramePrefab) as GameObject;
+		GameObject framePrefab = Instantiate(facebookFramePrefab);
 		Frame framed = framePrefab.GetComponent<Frame>();
 		Show(framed, true);
 	}
 	public void ShowWatchAd(int index) {
-		GameObject framePrefab = Instantiate(watchAdPrefab) as GameObject;
+		GameObject framePrefab = Instantiate(watchAdPrefab);
 		Frame framed = framePrefab.GetComponent<Frame>();
 		Show(framed, true);
 		WatchAdFrame watchAdFrame = framePrefab.GetComponent<WatchAdFrame> ();
 		watchAdFrame.SetVenueToBoost(index);
 	}
 	public void ShowReview() {
-		GameObject framePrefab = Instantiate(reviewPrefab) as GameObject;
+		GameObject framePrefab = Instantiate(reviewPrefab);
 		Frame framed = framePrefab.GetComponent<Frame>();
 		Show(framed, true);
 	}
 	
 	public void ShowPause() {
-        GameObject framePrefab = Instantiate(pauseFramePrefab) as GameObject;
+        GameObject framePrefab = Instantiate(pauseFramePrefab);
         Frame framed = framePrefab.GetComponent<Frame>();
         
         Show(framed, true);
     }
 
     public void ShowMapCoins() {
-        GameObject framePrefab = Instantiate(mapCoinsFramePrefab) as GameObject;
+        GameObject framePrefab = Instantiate(mapCoinsFramePrefab);
         Frame framed = framePrefab.GetComponent<Frame>();
 
         Show(framed, true);
     }
 
     public void ShowMapUI() {
-        GameObject framePrefab = Instantiate(mapUIFramePrefab) as GameObject;
+        GameObject framePrefab = Instantiate(mapUIFramePrefab);
         Frame framed = framePrefab.GetComponent<Frame>();
 
         Show(framed, true);
@@ -222,7 +222,7 @@ public class PPFrameManager : FrameManager {
         else {
             // Keeps the current frame visible under the exit frame.
             Instance.CurrentFrame.shouldHide = false;
-            GameObject framePrefab = Instantiate(exitFramePrefab) as GameObject;
+            GameObject framePrefab = Instantiate(exitFramePrefab);
             Frame framed = framePrefab.GetComponent<Frame>();
 
             Show(framed, true);
@@ -230,7 +230,7 @@ public class PPFrameManager : FrameManager {
     }
 
     public void ShowPurchaseSuccess(string productId, InAppType type, int quantity) {
-        GameObject framePrefab = Instantiate(purchasePrefab) as GameObject;
+        GameObject framePrefab = Instantiate(purchasePrefab);
         Frame framed = framePrefab.GetComponent<Frame>();
 
         // Purchase results use ShowOnTop so they appear over whatever frame is open, such as the
@@ -241,7 +241,7 @@ public class PPFrameManager : FrameManager {
     }
 
     public void ShowPurchaseError(string failureReason) {
-        GameObject framePrefab = Instantiate(purchasePrefab) as GameObject;
+        GameObject framePrefab = Instantiate(purchasePrefab);
         Frame framed = framePrefab.GetComponent<Frame>();
 
         ShowOnTop(framed, true);
