@@ -107,47 +107,47 @@ public class PPFrameManager : FrameManager {
 
 		// Every Show method follows this order: instantiate, show the frame, then pass it its
 		// data.
-		GameObject framePrefab = Instantiate(venueFramePrefab);
-        Frame framed = framePrefab.GetComponent<Frame>();
+		GameObject frameInstance = Instantiate(venueFramePrefab);
+        Frame framed = frameInstance.GetComponent<Frame>();
 
         Show(framed, true);
-        VenueFrame venueFrame = framePrefab.GetComponent<VenueFrame>();
+        VenueFrame venueFrame = frameInstance.GetComponent<VenueFrame>();
 		venueFrame.SetVenue(index);
     }
 	public void ShowShop(ShopItemCategory category, int index) {
 
-		GameObject framePrefab = Instantiate(shopFramePrefab);
-		Frame framed = framePrefab.GetComponent<Frame>();
+		GameObject frameInstance = Instantiate(shopFramePrefab);
+		Frame framed = frameInstance.GetComponent<Frame>();
 
 		Show(framed, true);
-		ShopFrame shopFrame = framePrefab.GetComponent <ShopFrame>();
+		ShopFrame shopFrame = frameInstance.GetComponent <ShopFrame>();
 		shopFrame.SetCategory(category, index);
 	}
     public void ShowInAppCoins() {
-        GameObject framePrefab = Instantiate(inAppFramePrefab);
-        Frame framed = framePrefab.GetComponent<Frame>();
+        GameObject frameInstance = Instantiate(inAppFramePrefab);
+        Frame framed = frameInstance.GetComponent<Frame>();
         // The coins and gems screens share one prefab; subId and the in-app type string tell them
         // apart.
         framed.subId = "INAPPFRAMECOINS";
         Show(framed, true);
-        InAppFrame inAppFrame = framePrefab.GetComponent<InAppFrame>();
+        InAppFrame inAppFrame = frameInstance.GetComponent<InAppFrame>();
         inAppFrame.SetInAppType("coins");
     }
     public void ShowInAppGems() {
-        GameObject framePrefab = Instantiate(inAppFramePrefab);
-        Frame framed = framePrefab.GetComponent<Frame>();
+        GameObject frameInstance = Instantiate(inAppFramePrefab);
+        Frame framed = frameInstance.GetComponent<Frame>();
         framed.subId = "INAPPFRAMEGEMS";
         Show(framed, true);
-        InAppFrame inAppFrame = framePrefab.GetComponent<InAppFrame>();
+        InAppFrame inAppFrame = frameInstance.GetComponent<InAppFrame>();
         inAppFrame.SetInAppType("gems");
     }
     public void ShowOffers() {
-        GameObject framePrefab = Instantiate(offersFramePrefab);
-        Frame framed = framePrefab.GetComponent<Frame>();
+        GameObject frameInstance = Instantiate(offersFramePrefab);
+        Frame framed = frameInstance.GetComponent<Frame>();
         framed.subId = "OFFERSFRAME";
         Show(framed, true);
-        OffersFrame statsFrame = framePrefab.GetComponent<OffersFrame>();
-        statsFrame.LoadItems();
+        OffersFrame offersFrame = frameInstance.GetComponent<OffersFrame>();
+        offersFrame.LoadItems();
     }
 	
 	
@@ -157,57 +157,57 @@ public class PPFrameManager : FrameManager {
     }
 	public void ShowStats(int index) {
 		
-		GameObject framePrefab = Instantiate(statsFramePrefab);
-		Frame framed = framePrefab.GetComponent<Frame>();
+		GameObject frameInstance = Instantiate(statsFramePrefab);
+		Frame framed = frameInstance.GetComponent<Frame>();
 		Show(framed, true);
-		StatsFrame statsFrame = framePrefab.GetComponent<StatsFrame> ();
+		StatsFrame statsFrame = frameInstance.GetComponent<StatsFrame> ();
 		statsFrame.SetVenueShown(index);
 	}
 	public void ShowAchievements() {
-		GameObject framePrefab = Instantiate(achievementsFramePrefab);
-		Frame framed = framePrefab.GetComponent<Frame>();
+		GameObject frameInstance = Instantiate(achievementsFramePrefab);
+		Frame framed = frameInstance.GetComponent<Frame>();
 		Show(framed, true);
 	}
 	public void ShowOptions() {
-		GameObject framePrefab = Instantiate(optionsFramePrefab);
-		Frame framed = framePrefab.GetComponent<Frame>();
+		GameObject frameInstance = Instantiate(optionsFramePrefab);
+		Frame framed = frameInstance.GetComponent<Frame>();
 		Show(framed, true);
 	}
 	public void ShowFacebook() {
-		GameObject framePrefab = Instantiate(facebookFramePrefab);
-		Frame framed = framePrefab.GetComponent<Frame>();
+		GameObject frameInstance = Instantiate(facebookFramePrefab);
+		Frame framed = frameInstance.GetComponent<Frame>();
 		Show(framed, true);
 	}
 	public void ShowWatchAd(int index) {
-		GameObject framePrefab = Instantiate(watchAdPrefab);
-		Frame framed = framePrefab.GetComponent<Frame>();
+		GameObject frameInstance = Instantiate(watchAdPrefab);
+		Frame framed = frameInstance.GetComponent<Frame>();
 		Show(framed, true);
-		WatchAdFrame watchAdFrame = framePrefab.GetComponent<WatchAdFrame> ();
+		WatchAdFrame watchAdFrame = frameInstance.GetComponent<WatchAdFrame> ();
 		watchAdFrame.SetVenueToBoost(index);
 	}
 	public void ShowReview() {
-		GameObject framePrefab = Instantiate(reviewPrefab);
-		Frame framed = framePrefab.GetComponent<Frame>();
+		GameObject frameInstance = Instantiate(reviewPrefab);
+		Frame framed = frameInstance.GetComponent<Frame>();
 		Show(framed, true);
 	}
 	
 	public void ShowPause() {
-        GameObject framePrefab = Instantiate(pauseFramePrefab);
-        Frame framed = framePrefab.GetComponent<Frame>();
+        GameObject frameInstance = Instantiate(pauseFramePrefab);
+        Frame framed = frameInstance.GetComponent<Frame>();
         
         Show(framed, true);
     }
 
     public void ShowMapCoins() {
-        GameObject framePrefab = Instantiate(mapCoinsFramePrefab);
-        Frame framed = framePrefab.GetComponent<Frame>();
+        GameObject frameInstance = Instantiate(mapCoinsFramePrefab);
+        Frame framed = frameInstance.GetComponent<Frame>();
 
         Show(framed, true);
     }
 
     public void ShowMapUI() {
-        GameObject framePrefab = Instantiate(mapUIFramePrefab);
-        Frame framed = framePrefab.GetComponent<Frame>();
+        GameObject frameInstance = Instantiate(mapUIFramePrefab);
+        Frame framed = frameInstance.GetComponent<Frame>();
 
         Show(framed, true);
     }
@@ -222,30 +222,30 @@ public class PPFrameManager : FrameManager {
         else {
             // Keeps the current frame visible under the exit frame.
             Instance.CurrentFrame.shouldHide = false;
-            GameObject framePrefab = Instantiate(exitFramePrefab);
-            Frame framed = framePrefab.GetComponent<Frame>();
+            GameObject frameInstance = Instantiate(exitFramePrefab);
+            Frame framed = frameInstance.GetComponent<Frame>();
 
             Show(framed, true);
         }
     }
 
     public void ShowPurchaseSuccess(string productId, InAppType type, int quantity) {
-        GameObject framePrefab = Instantiate(purchasePrefab);
-        Frame framed = framePrefab.GetComponent<Frame>();
+        GameObject frameInstance = Instantiate(purchasePrefab);
+        Frame framed = frameInstance.GetComponent<Frame>();
 
         // Purchase results use ShowOnTop so they appear over whatever frame is open, such as the
         // in-app screen.
         ShowOnTop(framed, true);
-        PurchaseFrame frame = framePrefab.GetComponent<PurchaseFrame>();
+        PurchaseFrame frame = frameInstance.GetComponent<PurchaseFrame>();
         frame.PurchaseSuccess(productId, type, quantity);
     }
 
     public void ShowPurchaseError(string failureReason) {
-        GameObject framePrefab = Instantiate(purchasePrefab);
-        Frame framed = framePrefab.GetComponent<Frame>();
+        GameObject frameInstance = Instantiate(purchasePrefab);
+        Frame framed = frameInstance.GetComponent<Frame>();
 
         ShowOnTop(framed, true);
-        PurchaseFrame frame = framePrefab.GetComponent<PurchaseFrame>();
+        PurchaseFrame frame = frameInstance.GetComponent<PurchaseFrame>();
         frame.PurchaseError(failureReason);
     }
 
