@@ -40,7 +40,7 @@ public class GraphMaker : MonoBehaviour
 		float height = graphPosition.rect.height;
 		float maxVal = dataValues.Max();
 		// Seven bars plus six equal gaps make 13 slots; a 260-wide graph gives bars 20 wide.
-		float width = graphPosition.rect.width / ((float)maxRowCount*2 - 1);
+		float width = graphPosition.rect.width / (maxRowCount*2 - 1);
 
 		for (int i=0; i<count; i++)
 		{
@@ -57,7 +57,7 @@ public class GraphMaker : MonoBehaviour
 			barTransform.localPosition = new Vector3(graphPosition.localPosition.x + (width) * i * 2, graphPosition.localPosition.y);
 
             //assign the data to the internal script object
-            statsBar.height = ((float)height * Mathf.Max(dataValues[i], 0)) / maxVal;
+            statsBar.height = (height * Mathf.Max(dataValues[i], 0)) / maxVal;
 			statsBar.value = dataValues[i];
 			statsBar.amount.text = "0";
 
@@ -106,7 +106,7 @@ public class GraphMaker : MonoBehaviour
 		{
 			float runningTimeScaled = runningTime / time;
 			barTransform.sizeDelta = new Vector2( barTransform.rect.width, bar.height * runningTimeScaled);
-			bar.amount.text = FormatLargeValue((int)((float)bar.value * runningTimeScaled));
+			bar.amount.text = FormatLargeValue((int)(bar.value * runningTimeScaled));
 
 			runningTime += Time.deltaTime;
 			yield return null;
@@ -122,10 +122,10 @@ public class GraphMaker : MonoBehaviour
 	public string FormatLargeValue(int value)
 	{
 		if(value >= 1000000)
-			return Math.Round(((float)value / 1000000.0f), 2) + "M";
+			return Math.Round((value / 1000000.0f), 2) + "M";
 
 		if(value >= 1000)
-			return Math.Round(((float)value / 1000.0f), 2) + "K";
+			return Math.Round((value / 1000.0f), 2) + "K";
 
 		return value.ToString();
 	}
