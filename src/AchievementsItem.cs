@@ -117,33 +117,30 @@ public class AchievementsItem : EnhancedScrollerCellView {
 		CurrencySpawner spawner = GameObject.FindWithTag("CoinLayer").GetComponent<CurrencySpawner>();
 		if (data.rewardType == AchievementRewardType.Coins) {
 			CurrencyItem.total = 0;
-			int startVal = 0;
-			float fromPosition = (float)PlayerData.Instance.CurrentCoins;
+			float fromPosition = PlayerData.Instance.CurrentCoins;
 			// At least 30 coins fly; larger rewards give one per 100, for example 5000 gives 50
 			// pieces of 100 each.
 			int numSpawned = Mathf.Max(data.reward / 100, 30);
-			float animateAmount = (float)data.reward / (float)numSpawned;
+			float animateAmount = (float)data.reward / numSpawned;
 			spawner.SpawnItem(claimButton.transform.position, fromPosition, numSpawned, animateAmount, CurrencyType.Coin);
 			PlayerData.Instance.EarnCoins(data.reward);
 		}
 		else if (data.rewardType == AchievementRewardType.RubyGems) {
 			CurrencyItem.total = 0;
-			int startVal = 0;
-			float fromPosition = (float)PlayerData.Instance.CurrentRubies;
+			float fromPosition = PlayerData.Instance.CurrentRubies;
 			// At least 20 gems fly; larger rewards give one per 5, for example 200 gives 40 pieces
 			// of 5 each.
 			int numSpawned = Mathf.Max(data.reward / 5, 20);
-			float animateAmount = (float)data.reward / (float)numSpawned;
+			float animateAmount = (float)data.reward / numSpawned;
 			spawner.SpawnItem(claimButton.transform.position, fromPosition, numSpawned, animateAmount, CurrencyType.Ruby);
 			PlayerData.Instance.EarnRubyGems(data.reward);
 		}
         else if (data.rewardType == AchievementRewardType.SapphireGems)
         {
             CurrencyItem.total = 0;
-            int startVal = 0;
-            float fromPosition = (float)PlayerData.Instance.CurrentSapphires;
+            float fromPosition = PlayerData.Instance.CurrentSapphires;
             int numSpawned = Mathf.Max(data.reward / 5, 20);
-            float animateAmount = (float)data.reward / (float)numSpawned;
+            float animateAmount = (float)data.reward / numSpawned;
             spawner.SpawnItem(claimButton.transform.position, fromPosition, numSpawned, animateAmount, CurrencyType.Sapphire);
             PlayerData.Instance.EarnSapphireGems(data.reward);
         }
