@@ -117,31 +117,31 @@ public class AchievementsItem : EnhancedScrollerCellView {
 		CurrencySpawner spawner = GameObject.FindWithTag("CoinLayer").GetComponent<CurrencySpawner>();
 		if (data.rewardType == AchievementRewardType.Coins) {
 			CurrencyItem.total = 0;
-			float fromPosition = PlayerData.Instance.CurrentCoins;
+			float startAmount = PlayerData.Instance.CurrentCoins;
 			// At least 30 coins fly; larger rewards give one per 100, for example 5000 gives 50
 			// pieces of 100 each.
 			int numSpawned = Mathf.Max(data.reward / 100, 30);
 			float animateAmount = (float)data.reward / numSpawned;
-			spawner.SpawnItem(claimButton.transform.position, fromPosition, numSpawned, animateAmount, CurrencyType.Coin);
+			spawner.SpawnItem(claimButton.transform.position, startAmount, numSpawned, animateAmount, CurrencyType.Coin);
 			PlayerData.Instance.EarnCoins(data.reward);
 		}
 		else if (data.rewardType == AchievementRewardType.RubyGems) {
 			CurrencyItem.total = 0;
-			float fromPosition = PlayerData.Instance.CurrentRubies;
+			float startAmount = PlayerData.Instance.CurrentRubies;
 			// At least 20 gems fly; larger rewards give one per 5, for example 200 gives 40 pieces
 			// of 5 each.
 			int numSpawned = Mathf.Max(data.reward / 5, 20);
 			float animateAmount = (float)data.reward / numSpawned;
-			spawner.SpawnItem(claimButton.transform.position, fromPosition, numSpawned, animateAmount, CurrencyType.Ruby);
+			spawner.SpawnItem(claimButton.transform.position, startAmount, numSpawned, animateAmount, CurrencyType.Ruby);
 			PlayerData.Instance.EarnRubyGems(data.reward);
 		}
         else if (data.rewardType == AchievementRewardType.SapphireGems)
         {
             CurrencyItem.total = 0;
-            float fromPosition = PlayerData.Instance.CurrentSapphires;
+            float startAmount = PlayerData.Instance.CurrentSapphires;
             int numSpawned = Mathf.Max(data.reward / 5, 20);
             float animateAmount = (float)data.reward / numSpawned;
-            spawner.SpawnItem(claimButton.transform.position, fromPosition, numSpawned, animateAmount, CurrencyType.Sapphire);
+            spawner.SpawnItem(claimButton.transform.position, startAmount, numSpawned, animateAmount, CurrencyType.Sapphire);
             PlayerData.Instance.EarnSapphireGems(data.reward);
         }
 
