@@ -38,8 +38,8 @@ public class MapVenue : MonoBehaviour, IPointerClickHandler {
 
     public int venueIndex;
 
-    string venueValueString;
-	string venueBoostString;
+    string venueShownKey;
+	string venueBoostsKey;
 
 	public ParticleSystem particleSystem;
 	public ParticleSystem boostParticleSystem;
@@ -82,9 +82,9 @@ public class MapVenue : MonoBehaviour, IPointerClickHandler {
 	/// fog leaves.
 	/// </summary>
 	void DidFinishLoading(LoadingFinishEnd end) {
-		int venueIsShown = PlayerData.Instance.LevelForKey(venueValueString);
+		int venueIsShown = PlayerData.Instance.LevelForKey(venueShownKey);
 		if (venueIsShown == 0 && HasEnoughDays(data.venueValue)) {
-			PlayerData.Instance.SetKeyValue(venueValueString, 1);
+			PlayerData.Instance.SetKeyValue(venueShownKey, 1);
 			foreach (var instance in instances) {
 				instance.AnimateOut();
 			}
@@ -98,7 +98,7 @@ public class MapVenue : MonoBehaviour, IPointerClickHandler {
 				label.GetComponent<Animator>().SetBool("ShowProgress", true);
 				// With zero boosts the boost button shows. Otherwise the boosted state replaces
 				// the name.
-				if (PlayerData.Instance.LevelForKey(venueBoostString) == 0) {
+				if (PlayerData.Instance.LevelForKey(venueBoostsKey) == 0) {
 					label.GetComponent<Animator>().SetBool("ShowBoost", true);
 				} else {
 					label.GetComponent<Animator>().SetBool("ShowBoosted", true);
@@ -122,11 +122,11 @@ public class MapVenue : MonoBehaviour, IPointerClickHandler {
 
 	void DidBoostVenue(VenueBoostedEvent boostEvent) {
 
-		if (PlayerData.Instance.LevelForKey(venueBoostString) > 0) {
+		if (PlayerData.Instance.LevelForKey(venueBoostsKey) > 0) {
 			label.GetComponent<Animator>().SetBool("ShowBoost", false);
             label.GetComponent<Animator>().SetBool("ShowName", false);
 			label.GetComponent<Animator>().SetBool("ShowBoosted", true);
-			label.SetBoostQuantity(PlayerData.Instance.LevelForKey(venueBoostString));
+			label.SetBoostQuantity(PlayerData.Instance.LevelForKey(venueBoostsKey));
 		}
 	}
 
@@ -171,8 +171,8 @@ public class MapVenue : MonoBehaviour, IPointerClickHandler {
 		this.data = data;
 		this.venueIndex = data.venueValue;
 
-		this.venueValueString = "VENUE"+data.venueValue+"_ISSHOWN";
-		this.venueBoostString = "VENUE"+data.venueValue+"_BOOSTS_LEFT";
+		this.venueShownKey = "VENUE"+data.venueValue+"_ISSHOWN";
+		this.venueBoostsKey = "VENUE"+data.venueValue+"_BOOSTS_LEFT";
 
 		GenericButton button = GetComponent<GenericButton>();
 		button.category = "MAP_VENUE_"+data.unlockKey;
@@ -206,7 +206,7 @@ public class MapVenue : MonoBehaviour, IPointerClickHandler {
         labelObject.transform.localScale = Vector3.one; 
 		labelObject.transform.position = data.labelPos;
 
-		label.SetBoostQuantity(PlayerData.Instance.LevelForKey(venueBoostString));
+		label.SetBoostQuantity(PlayerData.Instance.LevelForKey(venueBoostsKey));
 
 		if (HasEnoughDays(data.venueValue)) {
 			canPress = true;
@@ -214,11 +214,11 @@ public class MapVenue : MonoBehaviour, IPointerClickHandler {
 			canPress = false;
 		}
 
-		int value = PlayerData.Instance.LevelForKey(venueValueString);
+		int venueIsShown = PlayerData.Instance.LevelForKey(venueShownKey);
 
 		// When not yet shown, the label stays hidden and fog sprites bob with phases 1, 2, 3 and
 		// so on, until DidFinishLoading sends them out.
-		if (value != 0) {
+		if (venueIsShown != 0) {
 			label.gameObject.SetActive(true);
             label.GetComponent<Animator>().SetBool("ShowName", true);
 		} else {
@@ -238,12 +238,12 @@ public class MapVenue : MonoBehaviour, IPointerClickHandler {
 
 		// _Progress is 1 for locked venues and 0 for unlocked ones. AnimateSepia moves it from 1
 		// to 0 on purchase.
-		float p = 1.0F;
+		float sepiaProgress = 1.0F;
 		Debug.Log("UNLOCKED: "+PlayerData.Instance.LevelForKey("VENUES_UNLOCKED"));
 		if (PlayerData.Instance.LevelForKey("VENUES_UNLOCKED") > data.venueValue)  {
-			p = 0;
+			sepiaProgress = 0;
 			label.GetComponent<Animator>().SetBool("ShowProgress", true);
-			if (PlayerData.Instance.LevelForKey(venueBoostString) == 0) {
+			if (PlayerData.Instance.LevelForKey(venueBoostsKey) == 0) {
 				label.GetComponent<Animator>().SetBool("ShowBoost", true);
 			} else {
 				label.GetComponent<Animator>().SetBool("ShowBoosted", true);
@@ -251,7 +251,7 @@ public class MapVenue : MonoBehaviour, IPointerClickHandler {
 			}
 		}
 
-		spriter.material.SetFloat("_Progress", p);
+		spriter.material.SetFloat("_Progress", sepiaProgress);
 	}
 
 	void AnimateEarnedCoinsEvent(EarnCoinsFromVenueEvent earnEvent) {
@@ -262,10 +262,10 @@ public class MapVenue : MonoBehaviour, IPointerClickHandler {
 
 			CurrencySpawner spawn = GameObject.FindWithTag("CoinLayer").GetComponent<CurrencySpawner>();
 			CurrencyItem.total = 0;
-			float animDuration = 20f;
+			float coinsPerItem = 20f;
 			float diff = PlayerData.Instance.CurrentCoins - PlayerData.Instance.FloatForKey("PREVIOUS_DAY_COINS");
-			int items = Mathf.CeilToInt(diff/animDuration);
-			spawn.SpawnItem(this.gameObject.transform.position, PlayerData.Instance.FloatForKey("PREVIOUS_DAY_COINS"), items, animDuration, CurrencyType.Coin);
+			int items = Mathf.CeilToInt(diff/coinsPerItem);
+			spawn.SpawnItem(this.gameObject.transform.position, PlayerData.Instance.FloatForKey("PREVIOUS_DAY_COINS"), items, coinsPerItem, CurrencyType.Coin);
 			PlayerData.Instance.SetFloatValue("PREVIOUS_DAY_COINS", PlayerData.Instance.CurrentCoins);
 			PlayerData.Instance.SetKeyValue("ANIMATE_PREVIOUS_DAY_COINS", 0);
 			PlayerManager.Instance.Save();
