@@ -31,8 +31,7 @@ public class VenueManager : MonoBehaviour, IFrameLoad {
     }
 
     public void SetVenue(VenueData data) {
-        Sprite asset = AssetLoader.Instance.ObjectForKey<Sprite>(data.background.assetName, typeof(Sprite));
-        backgroundImage.sprite = asset;
+        backgroundImage.sprite = AssetLoader.Instance.ObjectForKey<Sprite>(data.background.assetName, typeof(Sprite));
 
         // With no music, the current clip is left as it is. The clip is set and rewound here but
         // not started.
@@ -94,11 +93,11 @@ public class VenueManager : MonoBehaviour, IFrameLoad {
 		// drawOrder puts an item in front of it.
 		backgroundImage.sortingOrder = -500;
 
-		VenueData[] venue = GameManager.Instance.GetVenueList();
+		VenueData[] venues = GameManager.Instance.GetVenueList();
 		// This is the same key as currentVenue. It indexes the GameManager list directly, so the
 		// saved value must be in range.
 		int current = PlayerData.Instance.LevelForKey("VENUE_ACTIVE");
-		SetVenue(venue[current]);
+		SetVenue(venues[current]);
 	}
 
 	void AddVenueUpgradeItem(VenueUpgradeItem item) {
