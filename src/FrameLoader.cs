@@ -15,18 +15,18 @@ public class FrameLoader : MonoBehaviour
 	[SerializeField]
 	protected List<string> assetsToLoad;
 
-	protected Action<FrameLoader> loader;
+	protected Action<FrameLoader> didLoadCallback;
 
 	public virtual void FrameLoad(Action<FrameLoader> didLoad)
 	{
-		loader = didLoad;
+		didLoadCallback = didLoad;
 		// The counter must be set before any load starts, because a load that completes
 		// synchronously decrements it right away.
 		count = assetsToLoad.Count;
 		// With an empty list no load will report back, so the callback is invoked at once.
 		if (count == 0)
 		{
-			loader.Invoke(this);
+			didLoadCallback.Invoke(this);
 		}
 		
 		foreach (string assetBundle in assetsToLoad)
@@ -41,7 +41,7 @@ public class FrameLoader : MonoBehaviour
 		
 		if (count == 0)
 		{
-			loader.Invoke(this);
+			didLoadCallback.Invoke(this);
 		}
 	}
 

@@ -12,7 +12,7 @@ public class GameFrameLoader : FrameLoader
 
 	public override void FrameLoad (Action<FrameLoader> didLoad)
 	{
-		loader = didLoad;
+		didLoadCallback = didLoad;
 		List<string> assetBundles = GameManager.Instance.AssetsToLoad();
 		List<string> upgradeAssets = UpgradeManager.Instance.AssetsToLoad();
 		// The count covers all three lists before any load begins, so an early callback cannot
