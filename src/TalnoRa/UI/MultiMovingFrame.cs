@@ -25,11 +25,11 @@ namespace TalnoRa.UI
         /// <summary>
         /// Counts running item tweens; the show and hide routines wait until it returns to zero.
         /// </summary>
-        private int loadedRoutines = 0;
+        private int runningRoutines = 0;
 
         private IEnumerator Lerp(RectTransform movingTransform, Vector2 start, Vector2 target, float duration)
         {
-            loadedRoutines++;
+            runningRoutines++;
             float i = 0;
             while (i < duration)
             {
@@ -42,7 +42,7 @@ namespace TalnoRa.UI
                 yield return null;
             }
             movingTransform.anchoredPosition = target;
-            loadedRoutines--;
+            runningRoutines--;
         }
         protected override IEnumerator ShowRoutine()
         {
@@ -52,7 +52,7 @@ namespace TalnoRa.UI
                 StartCoroutine(Lerp(item.movingTransform, item.hiddenPosition, item.shownPosition, item.showDuration));
             }
             // With an empty item array the count is already zero and the routine ends at once.
-            while (loadedRoutines > 0) { yield return null; }
+            while (runningRoutines > 0) { yield return null; }
 
         }
 
@@ -63,7 +63,7 @@ namespace TalnoRa.UI
             {
                 StartCoroutine(Lerp(item.movingTransform, item.shownPosition, item.hiddenPosition, item.hideDuration));
             }
-            while (loadedRoutines > 0) { yield return null; }
+            while (runningRoutines > 0) { yield return null; }
 
         }
 

@@ -28,7 +28,7 @@ namespace TalnoRa.UI
         [SerializeField]
         private ScalingFrameItem[] scalingItems;
 
-        private int loadedRoutines = 0;
+        private int runningRoutines = 0;
 
         /// <summary>
         /// The start scale is applied before the delay, so delayed items sit at their start scale
@@ -36,7 +36,7 @@ namespace TalnoRa.UI
         /// </summary>
         private IEnumerator LerpScale(RectTransform scalingTransform, Vector3 start, Vector3 target, float duration, AnimationCurve curve, float delay = 0.0f)
         {
-            loadedRoutines++;
+            runningRoutines++;
             scalingTransform.localScale = start;
 
             yield return new WaitForSeconds(delay);
@@ -58,7 +58,7 @@ namespace TalnoRa.UI
             scalingTransform.localScale = target;
             // Each tween decrements only after finishing; a tween stopped early leaves the count
             // raised, so the wait loop would never end.
-            loadedRoutines--;
+            runningRoutines--;
         }
         /// <summary>
         /// Snaps every item to its hidden scale before animation so showing always grows from the
@@ -80,7 +80,7 @@ namespace TalnoRa.UI
             {
                 StartCoroutine(LerpScale(item.scalingTransform, item.hiddenScale, item.shownScale, item.showDuration, item.showCurve, item.showDelay));
             }
-            while (loadedRoutines > 0) { yield return null; }
+            while (runningRoutines > 0) { yield return null; }
             
 
         }
@@ -93,7 +93,7 @@ namespace TalnoRa.UI
                 StartCoroutine(LerpScale(item.scalingTransform, item.shownScale, item.hiddenScale, item.hideDuration, item.hideCurve, item.hideDelay));
             }
 
-            while (loadedRoutines > 0) { yield return null; }
+            while (runningRoutines > 0) { yield return null; }
             
 
         }
