@@ -31,16 +31,16 @@ public class VenueItem : MonoBehaviour {
     private VenueData venueData;
     public IVenueItemSource venueSource;
 
-    private AssetLocation locationName;
+    private AssetLocation thumbnailLocation;
 
     private void DidLoadBundle(string bundlename) {
-        venueImage.sprite = AssetLoader.Instance.ObjectForKey<Sprite>(locationName.assetName, typeof(Sprite));
+        venueImage.sprite = AssetLoader.Instance.ObjectForKey<Sprite>(thumbnailLocation.assetName, typeof(Sprite));
     }
 
     public void SetVenueData(VenueData data) {
         venueData = data;
-        locationName = data.thumbnail;
-        // The image is set only in the bundle callback, after locationName is stored.
+        thumbnailLocation = data.thumbnail;
+        // The image is set only in the bundle callback, after thumbnailLocation is stored.
         AssetLoader.Instance.LoadAssetBundle(data.thumbnail.assetBundleName, DidLoadBundle);
         Refresh();
     }

@@ -72,7 +72,7 @@ public class VenuePanel : MonoBehaviour
     private GameObject purchaseModalPrefab;
 
     private VenueData venueData;
-    private AssetLocation locationName;
+    private AssetLocation thumbnailLocation;
 
     // Use this for initialization
     void Start()
@@ -83,8 +83,8 @@ public class VenuePanel : MonoBehaviour
     void DidLoadBundle(string bundlename)
     {
         // Runs only after the bundle requested in SetVenueShown has loaded, so the sprite lookup
-        // uses the thumbnail stored in locationName at that time.
-        venueImage.sprite = AssetLoader.Instance.ObjectForKey<Sprite>(locationName.assetName, typeof(Sprite));
+        // uses the thumbnail stored in thumbnailLocation at that time.
+        venueImage.sprite = AssetLoader.Instance.ObjectForKey<Sprite>(thumbnailLocation.assetName, typeof(Sprite));
     }
 
     /// <summary>
@@ -96,7 +96,7 @@ public class VenuePanel : MonoBehaviour
     {
         venueData = venueTemplates.GetVenueList()[venueIndex];
 
-        locationName = venueData.thumbnail;
+        thumbnailLocation = venueData.thumbnail;
 
         // The image is filled in later by DidLoadBundle, so venueImage keeps its previous sprite
         // until the bundle arrives.
