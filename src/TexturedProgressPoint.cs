@@ -10,7 +10,7 @@ public class TexturedProgressPoint : ProgressPoint {
 	protected Vector2 texStart;
 	
 	[SerializeField]
-	protected Vector2 textEnd;
+	protected Vector2 texEnd;
 
 	[SerializeField]
 	protected Vector2 offset;
@@ -19,9 +19,9 @@ public class TexturedProgressPoint : ProgressPoint {
 	{
 		base.SetProgress(progress);
 
-		// The background slides from texStart at progress 0 to textEnd at 1, and Lerp clamps
+		// The background slides from texStart at progress 0 to texEnd at 1, and Lerp clamps
 		// outside that range.
-		Vector2 pos = Vector2.Lerp(texStart, textEnd, progress);
+		Vector2 pos = Vector2.Lerp(texStart, texEnd, progress);
 		pos += offset;
 
 		background.anchoredPosition = pos;
