@@ -90,7 +90,6 @@ public class MainMenuFrame : ScalingFrame {
     }
 
     private void UpdateDayString() {
-        int venue = PlayerData.Instance.GetCurrentVenue();
         string displayString = "Finished Days: " + PlayerData.Instance.GetDaysForCurrentVenue();
         textUI.text = displayString;
     }
@@ -106,11 +105,11 @@ public class MainMenuFrame : ScalingFrame {
     }
 
     /// <summary>
-    /// Raises a stored value to at least current and never lowers it.
+    /// Raises a stored value to at least minimum and never lowers it.
     /// </summary>
-    private void UseMax(string key, int current) {
+    private void UseMax(string key, int minimum) {
         int currentLevel = PlayerData.Instance.LevelForKey(key);
-        currentLevel = Mathf.Max(current, currentLevel);
+        currentLevel = Mathf.Max(minimum, currentLevel);
         PlayerData.Instance.SetKeyValue(key, currentLevel);
     }
 
