@@ -12,18 +12,18 @@ public class UnlockList : ScriptableObject
     {
         bool didUnlock = false;
 
-        foreach (UnlockCondition unlockPair in this.unlocks)
+        foreach (UnlockCondition unlockCondition in this.unlocks)
         {
-            ConditionPair condition = unlockPair.conditionPair;
+            ConditionPair condition = unlockCondition.conditionPair;
 
             // Guarded rule fires once: only while isUnlockedKey is still 0, and the condition
             // level is a minimum.
-            if (condition.key != String.Empty && unlockPair.isUnlockedKey != String.Empty)
+            if (condition.key != String.Empty && unlockCondition.isUnlockedKey != String.Empty)
             {
-                if (PlayerData.Instance.LevelForKey(condition.key) >= condition.level && PlayerData.Instance.LevelForKey(unlockPair.isUnlockedKey) == 0)
+                if (PlayerData.Instance.LevelForKey(condition.key) >= condition.level && PlayerData.Instance.LevelForKey(unlockCondition.isUnlockedKey) == 0)
                 {
                     didUnlock = true;
-                    foreach (ConditionPair pair in unlockPair.unlocks)  // Someones unlock key pair for this new feature is set on an unlock level
+                    foreach (ConditionPair pair in unlockCondition.unlocks)  // Someones unlock key pair for this new feature is set on an unlock level
                     {
                         // Increase adds pair.level to the key; otherwise the key is set to it.
                         if (pair.type == UnlockType.Increase)
@@ -37,10 +37,10 @@ public class UnlockList : ScriptableObject
                     }
                 }
             } 
-            else if (unlockPair.isUnlockedKey == String.Empty && PlayerData.Instance.LevelForKey(condition.key) == condition.level)
+            else if (unlockCondition.isUnlockedKey == String.Empty && PlayerData.Instance.LevelForKey(condition.key) == condition.level)
             {
                 didUnlock = true;
-                foreach (ConditionPair pair in unlockPair.unlocks)  // Someones unlock key pair for this new feature is set on an unlock level
+                foreach (ConditionPair pair in unlockCondition.unlocks)  // Someones unlock key pair for this new feature is set on an unlock level
                 {
                     PlayerData.Instance.SetKeyValue(pair.key, pair.level);
                 }
