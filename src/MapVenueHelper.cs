@@ -37,14 +37,14 @@ public class MapVenueHelper : MonoBehaviour {
 	/// Returns null when the named child is missing. When it exists, the target child must exist
 	/// too: its position becomes offPosition, where the fog moves to.
 	/// </summary>
-	public MapSpriteInstance AddMapSpriteInstance(string trans, string target) {
+	public MapSpriteInstance AddMapSpriteInstance(string childName, string targetName) {
 
-		Transform fogTransform = transform.Find(trans);
+		Transform fogTransform = transform.Find(childName);
 		if (fogTransform != null) {
 			MapSpriteInstance instance = new MapSpriteInstance();
 			instance.position = fogTransform.position;
 			instance.key = fogTransform.name;
-			Transform fogTargetTransform = transform.Find(target);
+			Transform fogTargetTransform = transform.Find(targetName);
 			instance.offPosition = fogTargetTransform.position;
 			return instance;
 		}
