@@ -95,15 +95,15 @@ public class BlurShaderPanel : MonoBehaviour
         Callback.Trigger(callback);
     }
 
-    private void SetProgress(float endProgress)
+    private void SetProgress(float progress)
     {
         // Change color
 
-        image.color = Color.Lerp(startColor, endColor, endProgress);
+        image.color = Color.Lerp(startColor, endColor, progress);
 
         // Animate blur amount
 
-        float blurAmount = Mathf.Lerp(startBlur, endBlur, endProgress);
+        float blurAmount = Mathf.Lerp(startBlur, endBlur, progress);
 
         image.material.SetFloat("_BlurAmount", blurAmount);
     }
