@@ -38,17 +38,17 @@ public class MapSprite : MonoBehaviour {
 	IEnumerator MoveOutRoutine(float movementValue, float movementScale) {
 		Vector3 start = instance.position;
 		Vector3 end = instance.offPosition;
-		float duration = 0;
+		float elapsed = 0;
 		float progress = 0;
 		// At speed 0.5 the move takes about 2 seconds. progress can pass 1 on the last frame, so
 		// the position is snapped to end afterwards.
 		while (progress < 1) {
-			duration += Time.deltaTime;
+			elapsed += Time.deltaTime;
 			progress += Time.deltaTime * speed;
 
 			Vector3 lerped = Vector3.Lerp(start, end, progress);
 			// Adds a vertical wobble of 0.005 to 0.01 units at 2.5 to 3.5 radians per second.
-			lerped.y += movementValue*Mathf.Sin(duration*movementScale);
+			lerped.y += movementValue*Mathf.Sin(elapsed*movementScale);
 			transform.position = lerped;
 			yield return null;
 		}
@@ -70,10 +70,10 @@ public class MapSprite : MonoBehaviour {
 	/// </summary>
 	IEnumerator AnimateMovement(float offset, float movementValue, float movementScale) {
 		Vector3 startPosition = this.transform.position;
-		float duration = 0;
+		float elapsed = 0;
 		while (true) {
-			transform.position = startPosition+new Vector3(0, movementValue*Mathf.Sin(offset+duration*movementScale));
-			duration += Time.deltaTime;
+			transform.position = startPosition+new Vector3(0, movementValue*Mathf.Sin(offset+elapsed*movementScale));
+			elapsed += Time.deltaTime;
 			yield return null;
 		}
 	}
