@@ -250,13 +250,13 @@ public class VenuePanel : MonoBehaviour
     public bool IsVenueAvailable(int index)
     {
         // Only indices 0 and 1 are playable. Every other venue shows the coming soon panel.
-        return index < 2;
+        return index < Balance.availableVenues;
     }
 
     public bool IsDayRequirementMet(int index)
     {
         // For index 0 this reads "VENUE-1_DAYS".
-        return PlayerData.Instance.LevelForKey("VENUE" + (index - 1) + "_DAYS") >= 30;
+        return PlayerData.Instance.LevelForKey("VENUE" + (index - 1) + "_DAYS") >= Balance.daysToUnlockNextVenue;
     }
 
     public bool CanBuyVenue(int index)
