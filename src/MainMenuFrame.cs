@@ -124,7 +124,7 @@ public class MainMenuFrame : ScalingFrame {
             int currentLevel = PlayerData.Instance.LevelForKey(key);
             // Entering venue 1 marks at least 30 days done in venue 0, the day count that unlock
             // text asks for.
-            currentLevel = Mathf.Max(currentLevel, 30);
+            currentLevel = Mathf.Max(currentLevel, Balance.daysToUnlockNextVenue);
 
             UseMax("DURATION_VENUE" + venue, 1);
             UseMax("PATIENCE_VENUE" + venue, 1);
