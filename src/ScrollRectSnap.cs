@@ -79,7 +79,7 @@ public class ScrollRectSnap : MonoBehaviour, IBeginDragHandler, IEventSystemHand
             }
         }
         // Initializing the position.
-        _scroll_rect.horizontalNormalizedPosition = _screens > 1 ? (float)(_startingScreen - 1) / (float)(_screens - 1) : 0f;
+        _scroll_rect.horizontalNormalizedPosition = _screens > 1 ? (float)(_startingScreen - 1) / (_screens - 1) : 0f;
 
         // We are setting the container size to specific variable
         // just to make it more understandable what is going on
