@@ -127,8 +127,8 @@ public class CurrencyItem : MonoBehaviour {
         while(progress < 1) {
             // With animScale 3 the burst outward lasts about a third of a second.
             progress += Time.deltaTime * animScale;
-            float s = Inutil.Math.Bezier.CubicBezier(0, .5f, .6f, 1f, progress);
-            transform.position = Vector3.Lerp(startPosition, animatePosition, s);
+            float smoothing = Inutil.Math.Bezier.CubicBezier(0, .5f, .6f, 1f, progress);
+            transform.position = Vector3.Lerp(startPosition, animatePosition, smoothing);
             yield return null;
         }
 
