@@ -12,7 +12,7 @@ public class TableAssets : ScriptableObject
     /// <summary>
     /// Levels are 1-based while asset locations are 0-based, so level 1 maps to entry 0.
     /// </summary>
-    public AssetLocation RackAssetForKey(int level)
+    public AssetLocation RackAssetForLevel(int level)
     {
         return rackAsset.GetAssetLocationForLevel(level - 1);
     }

@@ -61,7 +61,7 @@ public class TableManager : MonoBehaviour, IFrameLoad {
 
         legsLocation = tableAssets.LegAssetForLevel(level);
         topLocation = tableAssets.TopAssetForLevel(level);
-        rackLocation = tableAssets.RackAssetForKey(level);
+        rackLocation = tableAssets.RackAssetForLevel(level);
 		centerLocation = tableAssets.CenterAssetForLevel(level);
 
         LoadTopAsset();
@@ -79,7 +79,7 @@ public class TableManager : MonoBehaviour, IFrameLoad {
 
         legsLocation = tableAssets.LegAssetForLevel(level);
         topLocation = tableAssets.TopAssetForLevel(level);
-        rackLocation = tableAssets.RackAssetForKey(level);
+        rackLocation = tableAssets.RackAssetForLevel(level);
 		centerLocation = tableAssets.CenterAssetForLevel(level);
 
         List<string> assets = new List<string> { legsLocation.assetBundleName, topLocation.assetBundleName, rackLocation.assetBundleName, centerLocation.assetBundleName };
