@@ -165,15 +165,15 @@ public class Cup : MonoBehaviour, IDraggable {
   		{
   			// Mixing a colour already in the cup yields the same key, but prices and refills are
   			// still summed.
-  			short newCode = (short) (newFill.FillValue | fillData.FillValue);
+  			short combinedFillValue = (short) (newFill.FillValue | fillData.FillValue);
 
   			// A copy, so the sums don't change the shared recipe that orders are made from.
-  			Fill code = Inutil.Singleton<GameManager>.Instance.FillForKey(newCode).Copy();
-  			code.patienceRefill = newFill.patienceRefill + fillData.patienceRefill;
-  			code.fillPrice = newFill.fillPrice + fillData.fillPrice;
-  			code.discardCost = newFill.discardCost + fillData.discardCost;
+  			Fill combinedFill = Inutil.Singleton<GameManager>.Instance.FillForKey(combinedFillValue).Copy();
+  			combinedFill.patienceRefill = newFill.patienceRefill + fillData.patienceRefill;
+  			combinedFill.fillPrice = newFill.fillPrice + fillData.fillPrice;
+  			combinedFill.discardCost = newFill.discardCost + fillData.discardCost;
 
-  			SetFill(code);
+  			SetFill(combinedFill);
   		}
   	}
 
@@ -195,7 +195,7 @@ public class Cup : MonoBehaviour, IDraggable {
   		{
   			// True only if every bit of fillKey is present, e.g. 0b101 contains 0b100 but not
   			// 0b110.
-  			return (short)(fillData.FillValue & fillKey) == fillKey;
+  			return (fillData.FillValue & fillKey) == fillKey;
   		}
   	}
   	public void Pour()
@@ -233,11 +233,11 @@ public class Cup : MonoBehaviour, IDraggable {
   	private IEnumerator ProgressAnimation(string name, float startProgress, float endProgress, float duration)
   	{
   		lineRenderer.material.SetFloat(name, startProgress);
-  		float val = 0.0f;
-  		while(val < duration)
+  		float elapsedTime = 0.0f;
+  		while(elapsedTime < duration)
   		{
-  			lineRenderer.material.SetFloat(name, Mathf.Lerp(startProgress, endProgress, val / duration));
-  			val += Time.deltaTime;
+  			lineRenderer.material.SetFloat(name, Mathf.Lerp(startProgress, endProgress, elapsedTime / duration));
+  			elapsedTime += Time.deltaTime;
   			yield return null;
   		}
   		lineRenderer.material.SetFloat(name, endProgress);
@@ -246,11 +246,11 @@ public class Cup : MonoBehaviour, IDraggable {
   	private IEnumerator RotateTo(Vector3 startRotation, Vector3 endRotation, float duration)
   	{
    		this.transform.rotation = Quaternion.Euler(startRotation);
-   		float currentRotation = 0.0f;
-   		while(currentRotation < duration)
+   		float elapsedTime = 0.0f;
+   		while(elapsedTime < duration)
    		{
-   			currentRotation += Time.deltaTime;
-   			float progress = currentRotation / duration;
+   			elapsedTime += Time.deltaTime;
+   			float progress = elapsedTime / duration;
    			this.transform.rotation = Quaternion.Euler(Vector3.Lerp(startRotation, endRotation, progress));
    			yield return null;
    		}
