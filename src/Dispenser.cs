@@ -218,7 +218,7 @@ public class Dispenser : DraggableContainer, IGenericButtonDelegate, IRefillable
 		bool shouldFill = false;
         if (cup.FillData != null) {
             // Fills only when the cup's bitmask lacks all of this fill's bits.
-            if((short)(cup.FillData.FillValue & fill.FillValue) != fill.FillValue) {
+            if((cup.FillData.FillValue & fill.FillValue) != fill.FillValue) {
                 shouldFill = true;
             }
         } else {
@@ -332,7 +332,7 @@ public class Dispenser : DraggableContainer, IGenericButtonDelegate, IRefillable
 				break;
 			}
 		}
-		currentAmount = (int)(targetAmount);
+		currentAmount = targetAmount;
 		UpdateFillGraphic();
 
 		refiller.Full();
@@ -348,13 +348,13 @@ public class Dispenser : DraggableContainer, IGenericButtonDelegate, IRefillable
 		MeshRenderer meshR = fillPosition.GetComponent<MeshRenderer>();
 		meshR.material.SetFloat(name, startProgress);
 
-		float val = 0f;
+		float elapsedTime = 0f;
 
 		// Drives the shader property from startProgress to endProgress over duration seconds, then
 		// snaps to the exact end value.
-		while(val < duration) {
-			meshR.material.SetFloat(name, Mathf.Lerp(startProgress,endProgress,val/duration));
-			val += Time.deltaTime;
+		while(elapsedTime < duration) {
+			meshR.material.SetFloat(name, Mathf.Lerp(startProgress,endProgress,elapsedTime/duration));
+			elapsedTime += Time.deltaTime;
 			yield return null;
 		}
 
@@ -434,13 +434,13 @@ public class Dispenser : DraggableContainer, IGenericButtonDelegate, IRefillable
 
 	public void DidEmpty() {
 		// Subtracting this color halves RGB and leaves alpha unchanged, which dims the dispenser.
-		Color alpha = new Color(0.5f,0.5f,0.5f,0);
-		frontSprite.color = Color.white - alpha;
-		backSprite.color = Color.white - alpha;
-		tapSprite.color = Color.white - alpha;
+		Color dimming = new Color(0.5f,0.5f,0.5f,0);
+		frontSprite.color = Color.white - dimming;
+		backSprite.color = Color.white - dimming;
+		tapSprite.color = Color.white - dimming;
 
-		fillRenderer.color = fill.Primary - alpha;
-		fillTopRenderer.color = fill.Secondary - alpha;
+		fillRenderer.color = fill.Primary - dimming;
+		fillTopRenderer.color = fill.Secondary - dimming;
 	}
 
 	public void DidFull() {
