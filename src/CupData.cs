@@ -50,8 +50,8 @@ public class CupData {
     /// Only one add-on of each type is allowed per cup.
     /// </summary>
     public bool CanAdd(AddOnData data) {
-        foreach (AddOnData a in this.addOns) {
-            if (a.type == data.type) {
+        foreach (AddOnData addOn in this.addOns) {
+            if (addOn.type == data.type) {
                 return false;
             }
         }
@@ -62,8 +62,8 @@ public class CupData {
     /// A rune key can be added only once.
     /// </summary>
     public bool CanAdd(RuneData newRune) {
-        foreach (RuneData a in this.runes) {
-            if (a.Key == newRune.Key) {
+        foreach (RuneData rune in this.runes) {
+            if (rune.Key == newRune.Key) {
                 return false;
             }
         }
