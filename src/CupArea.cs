@@ -136,7 +136,6 @@ public class CupArea : MonoBehaviour, IDraggableDelegate, IFrameLoad {
 			// With 6 cups and max 4, startIndex is 1, so the first released cup hides index 2, the
 			// first shown one.
 			startIndex = (cups.Count - 1) - maxCups;
-			int diff = maxCups - currentAllowed;
 
 			for(int i = 0; i < cups.Count; i++)
 			{
