@@ -80,7 +80,6 @@ public class DisplayCup : MonoBehaviour {
 	/// </summary>
 	private Image AddSprite(int level, Sprite sprite, string spriteName) {
 		DisplayCupSorter bestFit = null;
-		int bestMatch = 10000;
 
 		// No break, so the last qualifying entry in insertion order wins, not the highest order.
 		for(int i = 0; i < spriteOrder.Count; i++) {
@@ -95,16 +94,16 @@ public class DisplayCup : MonoBehaviour {
 			GameObject go = bestFit.obj;
 			parentDepth = go.transform.GetSiblingIndex();
 		}
-		var addOn = new GameObject(spriteName, typeof(Image));
-        addOn.transform.SetParent(transform);
-        addOn.transform.SetSiblingIndex(parentDepth + 1);
-        addOn.transform.localPosition = Vector3.zero;
+		var spriteObject = new GameObject(spriteName, typeof(Image));
+        spriteObject.transform.SetParent(transform);
+        spriteObject.transform.SetSiblingIndex(parentDepth + 1);
+        spriteObject.transform.localPosition = Vector3.zero;
 
-		var image = addOn.GetComponent<Image>();
+		var image = spriteObject.GetComponent<Image>();
 		image.sprite = sprite;
         image.SetNativeSize();
 
-		spriteOrder.Add(new DisplayCupSorter(addOn, level));
+		spriteOrder.Add(new DisplayCupSorter(spriteObject, level));
 
 		return image;
 	}
@@ -147,13 +146,13 @@ public class DisplayCup : MonoBehaviour {
 			order += orderData.CupDetail.OrderForIndex(data.index-2);
 		}
 
-		var image = AddSprite(order, thumbnail, "addon " + data.key);
+		AddSprite(order, thumbnail, "addon " + data.key);
 	}
 
 	private void ShowRune(RuneData data) {
 		string thumbKeyForIndex = thumbnailData.RuneKeyForIndex(data.Index);
 		Sprite thumbnail = AssetLoader.Instance.ObjectForKey<Sprite>(thumbKeyForIndex, typeof(Sprite));
 
-		var image = AddSprite(21, thumbnail, "rune " + data.Key);
+		AddSprite(21, thumbnail, "rune " + data.Key);
 	}
 }
