@@ -45,10 +45,7 @@ public class AddOnDetail {
     /// </summary>
     public AddOnData Data() {
         Sprite s = Lanretor.AssetLoader.AssetLoader.Instance.ObjectForKey<Sprite>(this.thumbnail.assetBundleName, typeof(Sprite));
-        float p = parameters.price;
-        float r = parameters.patienceRefill;
-        float d = parameters.discardCost;
-        return new AddOnData (key, index, type, p, r, d);
+        return new AddOnData (key, index, type, parameters.price, parameters.patienceRefill, parameters.discardCost);
     }
 
     public string AssetForLevel(FillLevel level) {

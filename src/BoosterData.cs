@@ -31,8 +31,7 @@ public class BoosterDetail {
         // The float max is inclusive in Random.Range, so the +1 lets results go up to one past the
         // max, e.g. min 2, max 5 gives a value in 2..6.
         float amount = UnityEngine.Random.Range(this.amountRange.min, this.amountRange.max + 1);
-        BoosterData bd = new BoosterData(this.key, this.index, this.thumbnail, amount);
-        return bd;
+        return new BoosterData(this.key, this.index, this.thumbnail, amount);
     }
 
     public string AssetForLevel(FillLevel level) {

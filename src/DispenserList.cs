@@ -33,9 +33,7 @@ public class DispenserList : ScriptableObject {
 	}
 	
 	public DispenserDetail DispenserDetailForLevel(DispenserLevelList levelList) {
-		DispenserDetail detail = blueprint.DetailForLevel(levelList);
-
-		return detail;
+		return blueprint.DetailForLevel(levelList);
 	}
 			
 	public DispenserParameterBlueprint BlueprintForIndex(int index) {

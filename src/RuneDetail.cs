@@ -48,8 +48,6 @@ public class RuneDetail
 	{
 		float localPrice = price.GetFloatForLevel(currentPriceLevel);
 		
-		RuneData localData = new RuneData (key, index, currentSprite, localPrice, patienceRefill);
-		
-		return localData;
+		return new RuneData (key, index, currentSprite, localPrice, patienceRefill);
 	}
 }
