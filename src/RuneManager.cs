@@ -53,26 +53,26 @@ public class RuneManager : MonoBehaviour, IFrameLoad
 
     private void UpdateLevels(string unlockKey, string qualityKey, string cooldownKey)
     {
-        RuneSpawner coldSpawner = (RuneSpawner)runes[unlockKey];
+        RuneSpawner spawner = (RuneSpawner)runes[unlockKey];
         int qualityLevel = PlayerData.Instance.LevelForKey(qualityKey);
         int cooldownLevel = PlayerData.Instance.LevelForKey(cooldownKey);
 
-        coldSpawner.SetCooldownLevel(cooldownLevel);
-        coldSpawner.SetPriceLevel(qualityLevel);
+        spawner.SetCooldownLevel(cooldownLevel);
+        spawner.SetPriceLevel(qualityLevel);
     }
 
     private void MakeSpawner(string unlockKey, int posIndex)
     {
         RuneDetail detail = runeAssets.RuneDetailForKey(unlockKey);
 
-        GameObject coldGO = GameObject.Instantiate(runeSpawnerPrefab);
-        coldGO.transform.SetParent(positions[posIndex]);
-        coldGO.transform.localPosition = Vector3.zero;
+        GameObject spawnerObject = GameObject.Instantiate(runeSpawnerPrefab);
+        spawnerObject.transform.SetParent(positions[posIndex]);
+        spawnerObject.transform.localPosition = Vector3.zero;
 
-        RuneSpawner coldSpawner = coldGO.GetComponent<RuneSpawner>();
-        coldSpawner.SetRuneDetail(detail);
+        RuneSpawner spawner = spawnerObject.GetComponent<RuneSpawner>();
+        spawner.SetRuneDetail(detail);
 
-        runes.Add(unlockKey, coldSpawner);
+        runes.Add(unlockKey, spawner);
     }
 
     public List<string> AssetsToLoad()
