@@ -168,7 +168,7 @@ public class ServingCup : MonoBehaviour, IDraggable, IDropDelegate {
     /// _UseDiagonal values are set during a pour.
     /// </summary>
     private SpriteRenderer AddFillSprite(int level, Sprite sprite, string spriteName, Vector3 localPos) {
-        GameObject instance = GameObject.Instantiate(spriteFillPrefab) as GameObject;
+        GameObject instance = GameObject.Instantiate(spriteFillPrefab);
         instance.name = spriteName;
         instance.transform.SetParent(bouncer.transform);
         instance.transform.localPosition = localPos;
@@ -224,8 +224,8 @@ public class ServingCup : MonoBehaviour, IDraggable, IDropDelegate {
 	/// </summary>
 	public void Empty() {
 		currentFill = 0;
-		foreach (SpriteRenderer r in fills) {
-			r.gameObject.SetActive (false);
+		foreach (SpriteRenderer fillRenderer in fills) {
+			fillRenderer.gameObject.SetActive (false);
 		}
 
 		currentAddon = 0;
@@ -251,10 +251,10 @@ public class ServingCup : MonoBehaviour, IDraggable, IDropDelegate {
 	private void AddOn(AddOnData data) {
 		if (data.type == AddOnType.Garnish) {
 			Sprite addonSprite = AssetLoader.Instance.ObjectForKey<Sprite>(cupAssetData.AddOnKeyForIndex(data.index), typeof(Sprite));
-			SpriteRenderer addOnSprite = AddSprite (0, addonSprite, "addon " + data.key,  Vector3.zero);
+			SpriteRenderer addOnRenderer = AddSprite (0, addonSprite, "addon " + data.key,  Vector3.zero);
 			// The stored index is offset by 2 from the add-on index; SetZOrder passes it to
 			// OrderForIndex.
-			addOns.Add (new AddOnSpritePair(addOnSprite, data.index - 2));
+			addOns.Add (new AddOnSpritePair(addOnRenderer, data.index - 2));
 		} else {
             string spriteKey = cupAssetData.AddOnKeyForIndex (data.index);
 			Sprite sprite = AssetLoader.Instance.ObjectForKey<Sprite> (spriteKey, typeof (Sprite));
