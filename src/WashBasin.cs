@@ -155,7 +155,7 @@ public class WashBasin : MonoBehaviour, IDropDelegate, IFrameLoad {
 		// The basin's level follows "TABLE_LEVEL", and cleaningTime is reset to 0.5 here whatever
 		// the inspector held.
 		level = PlayerData.Instance.LevelForKey("TABLE_LEVEL");
-		cleaningTime = 0.5f;
+		cleaningTime = Balance.cleaningTime;
 
 		assets.Add(basinAssets.BasinAssetForLevel(level).assetBundleName);
 		
@@ -171,7 +171,7 @@ public class WashBasin : MonoBehaviour, IDropDelegate, IFrameLoad {
 	{
 		level = PlayerData.Instance.LevelForKey("TABLE_LEVEL");
 		
-		cleaningTime = 0.5f;
+		cleaningTime = Balance.cleaningTime;
 
         currentAsset = basinAssets.BasinAssetForLevel(level);
 
