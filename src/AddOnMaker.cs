@@ -236,12 +236,12 @@ public class AddOnMaker : MonoBehaviour, IDraggableDelegate, IGenericButtonDeleg
         audioSource.clip = restockStartAudio;
         AudioManager.PlaySFX(audioSource);
 
-        var maxAmount = 4f;
-        var waitTime = restockDuration / maxAmount;
-        for (var i = 0; i < maxAmount; i++)
+        var refillSteps = 4f;
+        var waitTime = restockDuration / refillSteps;
+        for (var i = 0; i < refillSteps; i++)
         {
             yield return new WaitForSeconds(waitTime);
-            currentAmount = (int)((maxFill / maxAmount) * i);
+            currentAmount = (int)((maxFill / refillSteps) * i);
             UpdateFillGraphic();
 
             audioSource.clip = restockDuringAudio;
@@ -266,7 +266,7 @@ public class AddOnMaker : MonoBehaviour, IDraggableDelegate, IGenericButtonDeleg
     {
         // At 75% or more the level is Full, at 50% or more Half, above zero NearEmpty, otherwise
         // Empty. For example, with maxFill 8: 6 is Full, 4 is Half, 1 is NearEmpty.
-        var level = (float)currentAmount / (float)maxFill;
+        var level = (float)currentAmount / maxFill;
         FillLevel levelType;
         if (level >= 0.75f)
             levelType = FillLevel.Full;
