@@ -31,9 +31,8 @@ public class FillFiller : MonoBehaviour {
     /// Redraws every filler at the preview percent whenever a value changes in the inspector.
     /// </summary>
     void OnValidate() {
-        var _percent = percent;
         for(var i = 0; i < fillers.Length; i++) {
-            fillers[i].DrawPercent(_percent);
+            fillers[i].DrawPercent(percent);
         }
     }
 

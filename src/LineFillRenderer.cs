@@ -32,7 +32,6 @@ public class LineFillRenderer : MonoBehaviour {
 
 		centers = new Vector3[nodeCount];
 		wave = new float[nodeCount];
-        var d = 0f;
 
 		CreateMesh(nodeCount, ySpacing);
 	}
