@@ -23,11 +23,11 @@ public class FillFillerItem : MonoBehaviour {
         // 0.4.
         percent = Mathf.Lerp(minPercent, maxPercent, percent);
         lastPercent = percent;
-        var ratio = Lerped(percent);
+        var scaleData = Lerped(percent);
 
-        if (ratio != null) {
-            topRenderer.transform.localPosition = ratio.position;
-            topRenderer.transform.localScale = ratio.scale;
+        if (scaleData != null) {
+            topRenderer.transform.localPosition = scaleData.position;
+            topRenderer.transform.localScale = scaleData.scale;
         }
         fillRenderer.sharedMaterial.SetFloat("_Progress", percent);
     }
