@@ -111,8 +111,8 @@ public class CondimentAnimator : MonoBehaviour {
 		Vector3 currentPosition = objTransform.localPosition;
 		while(true)
 		{
-			float upset = Mathf.Cos(currentTime) * bobAmount;
-			objTransform.localPosition = new Vector3(currentPosition.x, currentPosition.y + upset, currentPosition.z);
+			float bobOffset = Mathf.Cos(currentTime) * bobAmount;
+			objTransform.localPosition = new Vector3(currentPosition.x, currentPosition.y + bobOffset, currentPosition.z);
 			currentTime += Time.deltaTime * 3.0f;
 
 			// Wrapping at two pi keeps the phase small without changing the cosine.
