@@ -66,7 +66,7 @@ public class Grill : MonoBehaviour, IFrameLoad
         Singleton<EventManager>.Instance.AddListener<TutorialActionEvent>(DidReceiveTutorialActionEvent);
     }
 
-    void LoadGrillAsset(string str)
+    void LoadGrillAsset(string bundlename)
     {
         grillSprite.sprite = AssetLoader.Instance.ObjectForKey<Sprite>(currentAsset.grillAssetName, typeof(Sprite));
         grateSprite.sprite = AssetLoader.Instance.ObjectForKey<Sprite>(currentAsset.grateAssetName, typeof(Sprite));
@@ -77,7 +77,7 @@ public class Grill : MonoBehaviour, IFrameLoad
         }
     }
 
-    void LoadCoalAsset(string str)
+    void LoadCoalAsset(string bundlename)
     {
         for (int k = 0; k < 9; k++)
         {
