@@ -46,11 +46,11 @@ public class ItemSpawner : MonoBehaviour {
     /// </summary>
     IEnumerator SpawnRoutine(int count, float pause, Color color) {
         while (count > 0) {
-            var obj = Instantiate(item.gameObject);
-            obj.transform.SetParent(transformParent);
-            obj.transform.position = positionValue.transform.position;
-            obj.transform.position += new Vector3(Random.Range(-0.01f, 0.01f), 0, 0);
-            obj.GetComponent<ColorParticle>().SetColor(color);
+            var newItem = Instantiate(item.gameObject);
+            newItem.transform.SetParent(transformParent);
+            newItem.transform.position = positionValue.transform.position;
+            newItem.transform.position += new Vector3(Random.Range(-0.01f, 0.01f), 0, 0);
+            newItem.GetComponent<ColorParticle>().SetColor(color);
             count--;
             // The wait also follows the last item, so the routine ends one pause after the final
             // spawn.
