@@ -89,8 +89,8 @@ public class RuneAssets : ScriptableObject
         {
             // Upper bound is exclusive, so the draw is among indices 0 to availableRunes - 1; that
             // count must not exceed the array length.
-            int rune = UnityEngine.Random.Range(0, this.availableRunes);
-            return this.runeDetails[rune];
+            int index = UnityEngine.Random.Range(0, this.availableRunes);
+            return this.runeDetails[index];
         }
         else
         {
