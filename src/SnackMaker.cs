@@ -87,17 +87,17 @@ public class SnackMaker : MonoBehaviour, IDropDelegate, IGenericButtonDelegate {
                     button.transform.position + new Vector3(0, -.3f, 0)
                 );
 
-                GameObject g = (GameObject) GameObject.Instantiate (snackPrefab, dropPoints [i].position, Quaternion.identity);
-				g.transform.SetParent (dropPoints [i]);
-                g.transform.localScale = Vector3.one;
+                GameObject snackObject = (GameObject) GameObject.Instantiate (snackPrefab, dropPoints [i].position, Quaternion.identity);
+				snackObject.transform.SetParent (dropPoints [i]);
+                snackObject.transform.localScale = Vector3.one;
 
 				occupied [i] = true;
 
-                Draggable draggable = g.GetComponent<Draggable>();
+                Draggable draggable = snackObject.GetComponent<Draggable>();
                 draggable.isDraggable = false;
                 dropArea.AddDraggable(draggable);
 
-				Snack snack = g.GetComponent<Snack> ();
+				Snack snack = snackObject.GetComponent<Snack> ();
 				snack.basePosition = i;
                 snack.snackKey = this.snackKey;
 				snacks.Add(snack);
