@@ -172,18 +172,8 @@ public class PlayerManager : MonoBehaviour
         {
             BinaryFormatter formatter = new BinaryFormatter();
             FileStream file = File.Open(path, FileMode.Open);
-            try
-            {
-                _playerData = (PlayerData)formatter.Deserialize(file);
-            }
-            catch (SerializationException)
-            {
+            if (!TryDeserialize(formatter, file, ref _playerData))
                 return false;
-            }
-            finally
-            {
-                file.Close();
-            }
 
             _playerData.SaveFileMigration();
 
@@ -200,18 +190,8 @@ public class PlayerManager : MonoBehaviour
         {
             BinaryFormatter formatter = new BinaryFormatter();
             FileStream file = File.Open(path, FileMode.Open);
-            try
-            {
-                _phoneSettings = (PhoneSettings)formatter.Deserialize(file);
-            }
-            catch (SerializationException)
-            {
+            if (!TryDeserialize(formatter, file, ref _phoneSettings))
                 return false;
-            }
-            finally
-            {
-                file.Close();
-            }
 
             UpdatePhoneSettings();
 
@@ -228,18 +208,8 @@ public class PlayerManager : MonoBehaviour
         {
             BinaryFormatter formatter = new BinaryFormatter();
             FileStream file = File.Open(path, FileMode.Open);
-            try
-            {
-                _shopDisplayData = (ShopDisplayData)formatter.Deserialize(file);
-            }
-            catch (SerializationException)
-            {
+            if (!TryDeserialize(formatter, file, ref _shopDisplayData))
                 return false;
-            }
-            finally
-            {
-                file.Close();
-            }
 
             return true;
         }
@@ -254,23 +224,31 @@ public class PlayerManager : MonoBehaviour
         {
             BinaryFormatter formatter = new BinaryFormatter();
             FileStream file = File.Open(path, FileMode.Open);
-            try
-            {
-                _sessionData = (SessionData)formatter.Deserialize(file);
-            }
-            catch (SerializationException)
-            {
+            if (!TryDeserialize(formatter, file, ref _sessionData))
                 return false;
-            }
-            finally
-            {
-                file.Close();
-            }
 
             return true;
         }
 
         return false;
+    }
+
+    // An unreadable save file loads as a missing one does, and the data it would replace stays.
+    private static bool TryDeserialize<T>(BinaryFormatter formatter, FileStream file, ref T data)
+    {
+        try
+        {
+            data = (T)formatter.Deserialize(file);
+            return true;
+        }
+        catch (SerializationException)
+        {
+            return false;
+        }
+        finally
+        {
+            file.Close();
+        }
     }
 
     public void ClearSaveData()
