@@ -17,7 +17,6 @@ public class AddOnManager : MonoBehaviour, IFrameLoad
     private void Awake()
     {
         addOns = new Hashtable();
-        Inutil.Singleton<EventManager>.Instance.AddListener<TutorialActionEvent>((DidReceiveTutorialActionEvent));
     }
 
     void OnEnable()

@@ -17,7 +17,6 @@ public class BoosterManager : MonoBehaviour, IFrameLoad
     private void Awake()
     {
         boosters = new Hashtable();
-        Inutil.Singleton<EventManager>.Instance.AddListener<TutorialActionEvent>((DidReceiveTutorialActionEvent));
     }
 
     void OnEnable()

@@ -62,8 +62,6 @@ public class Grill : MonoBehaviour, IFrameLoad
             ParticleSystemRenderer particleRenderer = particle.GetComponent<ParticleSystemRenderer>();
             particleRenderer.sortingOrder = (int)Layer.Smoke;
         }
-
-        Singleton<EventManager>.Instance.AddListener<TutorialActionEvent>(DidReceiveTutorialActionEvent);
     }
 
     void LoadGrillAsset(string bundlename)

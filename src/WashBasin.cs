@@ -120,8 +120,6 @@ public class WashBasin : MonoBehaviour, IDropDelegate, IFrameLoad {
         
         // Awake needs an object tagged "ExpenseSpriter" already in the scene.
         expenseSpriter = GameObject.FindGameObjectWithTag ("ExpenseSpriter").GetComponent<ExpenseSpriter>();
-
-		Singleton<EventManager>.Instance.AddListener<TutorialActionEvent>(DidReceiveTutorialActionEvent);
 	}
 
 
